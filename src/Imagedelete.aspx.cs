@@ -334,7 +334,7 @@ using ServicesWEB;
 
         private static bool IsInsideFolder(string baseFolder, string path)
         {
-            string root = Path.GetFullPath(baseFolder).TrimEnd('\\', '/') + "\\";
+            string root = Path.GetFullPath(baseFolder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
     }

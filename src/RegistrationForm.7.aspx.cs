@@ -73,7 +73,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // Updated after both renames, so paths that later calls build from FormStatus point at
             // the _Saved files.
             FormStatus = "Saved";
-            CbpOthrDtls.JSProperties["cpSaved"] = "T";
+            InsertSPCall();
         }
 
         if (WhichType == "SaveOthrDtls")

@@ -1,0 +1,1 @@
+<%@ Application Language="C#" ClassName="KraApplication" Inherits="ASP.global_asax" %>

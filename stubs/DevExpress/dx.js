@@ -1,0 +1,243 @@
+/* Stand-in for the DevExpress client scripts: the client objects of the stand-in controls
+   (window[ClientInstanceName || ID]), their callbacks through ASP.NET's WebForm_DoCallback, and the grid's
+   selection, editing and paging on the client. */
+var dx = (function () {
+    var reg = {};
+    var domEvents = { Click: 'click', TextChanged: 'change', ValueChanged: 'change', SelectedIndexChanged: 'change',
+        CheckedChanged: 'click', KeyUp: 'keyup', KeyDown: 'keydown', KeyPress: 'keypress', GotFocus: 'focus', LostFocus: 'blur' };
+
+    function $(id) { return document.getElementById(id); }
+    function fire(o, name, e) { e = e || {}; if (o.ev[name]) o.ev[name](o, e); return e; }
+    function each(list, f) { for (var i = 0; i < list.length; i++) f(list[i], i); }
+    function enc(s) { return encodeURIComponent(s); }
+
+    // The form's current fields as a postback would send them (WebForm_DoCallback posts __theFormPostData).
+    function formData() {
+        var f = window.theForm || document.forms[0], s = '';
+        each(f.elements, function (el) {
+            var t = (el.type || '').toLowerCase();
+            if (!el.name || el.disabled || el.name == '__EVENTVALIDATION' || /^(button|submit|reset|file|image)$/.test(t)) return;
+            if ((t == 'checkbox' || t == 'radio') && !el.checked) return;
+            if (el.tagName.toLowerCase() == 'select') {
+                each(el.options, function (op) { if (op.selected) s += enc(el.name) + '=' + enc(op.value) + '&'; });
+                return;
+            }
+            s += enc(el.name) + '=' + enc(el.value) + '&';
+        });
+        return s;
+    }
+
+    function callback(o, arg) {
+        window.__theFormPostData = formData();
+        fire(o, 'BeginCallback');
+        o.cb(arg, o.id);
+    }
+
+    // The reply is the control's new HTML: put it in place, run its scripts (dx.init sets the cp… values), then EndCallback.
+    function done(html, id) {
+        var old = $(id), o = reg[id], box = document.createElement('div');
+        box.innerHTML = html;
+        var el = box.firstElementChild;
+        if (old && el) {
+            old.parentNode.replaceChild(el, old);
+            var code = [];
+            each(el.getElementsByTagName('script'), function (s) { if (!s.src) code.push(s.text); });
+            each(code, function (c) { (0, eval)(c); });
+        }
+        if (o) fire(o, 'EndCallback');
+    }
+
+    function err(message) { alert(message.replace(/\d+\|[\s\S]*$/, '')); }
+
+    var base = {
+        GetMainElement: function () { return this.el; },
+        SetVisible: function (b) { this.el.style.display = b ? '' : 'none'; },
+        GetVisible: function () { return this.el.style.display != 'none'; },
+        SetEnabled: function (b) { this.inp.disabled = !b; },
+        GetEnabled: function () { return !this.inp.disabled; },
+        Focus: function () { this.inp.focus(); },
+        PerformCallback: function (p) { callback(this, p == null ? '' : '' + p); },
+        GetValue: function () { return this.inp.value; },
+        SetValue: function (v) { this.inp.value = v == null ? '' : v; },
+        GetText: function () { return this.inp.value; },
+        SetText: function (t) { this.inp.value = t == null ? '' : t; }
+    };
+
+    function pad(n) { return (n < 10 ? '0' : '') + n; }
+    var types = {
+        date: {
+            GetDate: function () {
+                var n = this.inp.value.match(/\d+/g), k = this.x.f.match(/yyyy|MM|dd|HH|mm|ss/g), p = { MM: 1, dd: 1, HH: 0, mm: 0, ss: 0 };
+                if (!n || n.length < 3) return null;
+                each(k, function (t, i) { if (i < n.length) p[t] = parseInt(n[i], 10); });
+                return p.yyyy ? new Date(p.yyyy, p.MM - 1, p.dd, p.HH, p.mm, p.ss) : null;
+            },
+            SetDate: function (d) {
+                this.inp.value = !d ? '' : this.x.f.replace(/yyyy|MM|dd|HH|mm|ss/g, function (t) {
+                    return t == 'yyyy' ? d.getFullYear() : pad(t == 'MM' ? d.getMonth() + 1 : t == 'dd' ? d.getDate() : t == 'HH' ? d.getHours() : t == 'mm' ? d.getMinutes() : d.getSeconds());
+                });
+            },
+            GetValue: function () { return this.GetDate(); },
+            SetValue: function (d) { this.SetDate(d); }
+        },
+        combo: {
+            bind: function () {
+                var o = this;
+                if (o.x.si < 0) o.inp.selectedIndex = -1;
+                o.inp.addEventListener('change', function () { o.sync(); });
+            },
+            sync: function () {
+                var op = this.inp.options[this.inp.selectedIndex];
+                this.hid.value = op ? op.value : '';
+                this.txt.value = op ? op.text : '';
+            },
+            GetValue: function () { var op = this.inp.options[this.inp.selectedIndex]; return op ? op.value : null; },
+            SetValue: function (v) { this.find(function (op) { return v != null && op.value == '' + v; }); },
+            GetText: function () { var op = this.inp.options[this.inp.selectedIndex]; return op ? op.text : ''; },
+            SetText: function (t) { this.find(function (op) { return op.text == t; }); },
+            find: function (f) {
+                var idx = -1;
+                each(this.inp.options, function (op, i) { if (idx < 0 && f(op)) idx = i; });
+                this.SetSelectedIndex(idx);
+            },
+            GetSelectedIndex: function () { return this.inp.selectedIndex; },
+            SetSelectedIndex: function (i) { this.inp.selectedIndex = i; this.sync(); },
+            GetItemCount: function () { return this.inp.options.length; }
+        },
+        list: {
+            radios: function () { return this.el.querySelectorAll('input[type=radio]'); },
+            bind: function () { var o = this; o.el.addEventListener('click', function () { o.hid.value = o.GetValue() || ''; }); },
+            GetValue: function () { var v = null; each(this.radios(), function (r) { if (r.checked) v = r.value; }); return v; },
+            SetValue: function (v) { each(this.radios(), function (r) { r.checked = v != null && r.value == '' + v; }); this.hid.value = v == null ? '' : v; },
+            GetSelectedIndex: function () { var k = -1; each(this.radios(), function (r, i) { if (r.checked) k = i; }); return k; }
+        },
+        check: {
+            bind: function () { var o = this; o.inp.addEventListener('click', function () { o.sync(); }); },
+            sync: function () {
+                var inp = this.inp, group = inp.type == 'radio' ? document.getElementsByName(inp.name) : [inp];
+                each(group, function (r) { var h = $(r.id.replace(/_I$/, '_V')); if (h) h.value = r.checked ? '1' : '0'; });
+            },
+            GetChecked: function () { return this.inp.checked; },
+            SetChecked: function (b) { this.inp.checked = !!b; this.sync(); },
+            GetValue: function () { return this.inp.checked; },
+            SetValue: function (b) { this.SetChecked(b); },
+            GetText: function () { var l = this.el.getElementsByTagName('label')[0]; return l ? l.textContent : ''; }
+        },
+        button: {
+            bind: function () {
+                var o = this;
+                o.inp.addEventListener('click', function (h) {
+                    var e = fire(o, 'Click', { processOnServer: !!o.x.apb, htmlEvent: h });
+                    if (!e.processOnServer) h.preventDefault();
+                });
+            },
+            GetText: function () { return this.inp.value; },
+            SetText: function (t) { this.inp.value = t; }
+        },
+        panel: {},
+        popup: {
+            bind: function () { if (this.x.show && !this.shown) { this.shown = true; this.Show(); } },
+            Show: function () {
+                var o = this, el = o.el;
+                if (o.x.modal && !o.cover) {
+                    o.cover = document.createElement('div');
+                    o.cover.style.cssText = 'position:fixed;left:0;top:0;right:0;bottom:0;z-index:10000;background:#000;opacity:0.3';
+                    if (o.x.outer) o.cover.onclick = function () { o.Hide(); };
+                    document.body.appendChild(o.cover);
+                }
+                el.style.display = 'block';
+                el.style.left = Math.max(0, (window.innerWidth - el.offsetWidth) / 2) + 'px';
+                el.style.top = Math.max(0, (window.innerHeight - el.offsetHeight) / 2) + 'px';
+                fire(o, 'Shown');
+            },
+            Hide: function () {
+                this.el.style.display = 'none';
+                if (this.cover) { this.cover.parentNode.removeChild(this.cover); this.cover = null; }
+                fire(this, 'CloseUp');
+            },
+            IsVisible: function () { return this.el.style.display != 'none'; },
+            SetHeaderText: function (t) { this.el.firstChild.lastChild.nodeValue = t; }
+        },
+        grid: {
+            bind: function () {
+                var o = this;
+                o.keys = JSON.parse($(o.id + '_K').value || '[]');
+                each(o.rows(), function (tr) {
+                    tr.addEventListener('click', function (h) {
+                        if (o.x.fr) { each(o.rows(), function (r) { r.style.backgroundColor = ''; }); tr.style.backgroundColor = '#cde'; }
+                        fire(o, 'RowClick', { visibleIndex: +tr.getAttribute('data-vi'), htmlEvent: h });
+                    });
+                });
+            },
+            rows: function () {
+                var o = this, list = [];
+                each(o.el.querySelectorAll('tr[data-vi]'), function (tr) { if (tr.parentNode.closest('[data-dxgv]') == o.el) list.push(tr); });
+                return list;
+            },
+            row: function (i) { var r = null; each(this.rows(), function (tr) { if (+tr.getAttribute('data-vi') == i) r = tr; }); return r; },
+            cmd: function (a) { callback(this, a); },
+            PerformCallback: function (p) { callback(this, 'C|' + (p == null ? '' : p)); },
+            // Selection: the keys live in a hidden input that goes back with every callback and postback.
+            select: function (tr, b) {
+                var k = tr.getAttribute('data-key'), at = this.keys.indexOf(k), box = tr.querySelector('input[type=checkbox]');
+                if (b && at < 0) this.keys.push(k);
+                if (!b && at >= 0) this.keys.splice(at, 1);
+                if (box) box.checked = b;
+                $(this.id + '_K').value = JSON.stringify(this.keys);
+            },
+            selectable: function () { return this.rows().filter(function (tr) { return tr.querySelector('input[type=checkbox]'); }); },
+            pick: function (i) {
+                var all = this.selectable();
+                if (i == null) return all;
+                i = [].concat(i);
+                return all.filter(function (tr) { return i.indexOf(+tr.getAttribute('data-vi')) >= 0; });
+            },
+            SelectRows: function (i) { var o = this; each(o.pick(i), function (tr) { o.select(tr, true); }); fire(o, 'SelectionChanged'); },
+            UnselectRows: function (i) {
+                var o = this;
+                if (i == null) o.keys = [];
+                each(o.pick(i), function (tr) { o.select(tr, false); });
+                fire(o, 'SelectionChanged');
+            },
+            SelectAllRowsOnPage: function (b) { var o = this; each(o.selectable(), function (tr) { o.select(tr, b !== false); }); fire(o, 'SelectionChanged'); },
+            UnselectAllRowsOnPage: function () { this.SelectAllRowsOnPage(false); },
+            IsRowSelectedOnPage: function (i) { var tr = this.row(i); return !!tr && this.keys.indexOf(tr.getAttribute('data-key')) >= 0; },
+            GetSelectedRowCount: function () { return this.keys.length; },
+            GetSelectedKeysOnPage: function () {
+                var o = this;
+                return o.rows().map(function (tr) { return tr.getAttribute('data-key'); }).filter(function (k) { return o.keys.indexOf(k) >= 0; });
+            },
+            GetVisibleRowsOnPage: function () { return this.rows().length; },
+            GetRowKey: function (i) { var tr = this.row(i); return tr ? tr.getAttribute('data-key') : null; },
+            StartEditRow: function (i) { this.cmd('E|' + i); },
+            CancelEdit: function () { this.cmd('X|'); },
+            DeleteRow: function (i) { if (!this.x.cd || confirm('Confirm Delete?')) this.cmd('D|' + i); }
+        }
+    };
+
+    function init(c) {
+        var o = reg[c.id] || (reg[c.id] = {}), k, m = types[c.t] || {};
+        for (k in base) o[k] = base[k];
+        for (k in m) o[k] = m[k];
+        o.id = c.id; o.t = c.t; o.x = c.x || {}; o.ev = c.ev || {}; o.cb = c.cb;
+        o.el = $(c.id); o.inp = $(c.id + '_I') || o.el; o.hid = $(c.id + '_V'); o.txt = $(c.id + '_T');
+        for (k in c.cp) o[k] = c.cp[k];
+        window[c.name] = o;
+        if (o.bind) o.bind();
+        for (k in domEvents)
+            if (o.ev[k] && !(c.t == 'button' && k == 'Click')) (function (n) {
+                o.inp.addEventListener(domEvents[n], function (h) { fire(o, n, { htmlEvent: h }); });
+            })(k);
+        if (!o.ready) { o.ready = true; fire(o, 'Init'); }
+        return o;
+    }
+
+    // Grid selection check box clicked.
+    function sel(box, id) {
+        var o = reg[id];
+        o.select(box.closest('tr'), box.checked);
+        fire(o, 'SelectionChanged');
+    }
+
+    return { init: init, done: done, err: err, sel: sel, get: function (id) { return reg[id]; } };
+})();

@@ -1,0 +1,79 @@
+// Stands in for the larger program's sign-in page: a user of tbl_master_user signs in by login id
+// (no password check), and the session keys that the KRA pages read are set from that user's rows.
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.Data.Common;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+public partial class SignIn_Login : Page
+{
+    protected TextBox txtLoginId;
+    protected Button btnSignIn;
+    protected Label lblMessage;
+    protected Panel pnlSignIn;
+    protected Panel pnlPages;
+
+    protected void btnSignIn_Click(object sender, EventArgs e)
+    {
+        DataTable user = UserByLoginId(txtLoginId.Text.Trim());
+        if (user.Rows.Count == 0)
+        {
+            lblMessage.Text = "No user with this login id.";
+            return;
+        }
+        DataRow row = user.Rows[0];
+        // user_id comes from the database as a number, so it goes into the where texts as it is.
+        int userId = Convert.ToInt32(row["user_id"]);
+        DBEngine oDBEngine = new DBEngine(ConfigurationManager.AppSettings["DBConnectionDefault"]);
+
+        // The pages put userCompanyHierarchy inside "cmp_internalid in (...)", so it is a list of
+        // quoted company ids; userbranchHierarchy goes into "branch_id in (...)" as a list of numbers.
+        List<string> companies = new List<string>();
+        foreach (DataRow r in oDBEngine.GetDataTable("tbl_trans_userCompany", "ucm_companyId", "ucm_userId=" + userId).Rows)
+        {
+            companies.Add("'" + r[0].ToString().Replace("'", "''") + "'");
+        }
+        List<string> branches = new List<string>();
+        foreach (DataRow r in oDBEngine.GetDataTable("tbl_trans_userBranch", "ubr_branchId", "ubr_userId=" + userId).Rows)
+        {
+            branches.Add(Convert.ToInt32(r[0]).ToString());
+        }
+
+        Session["userid"] = userId.ToString();
+        Session["serverdate"] = oDBEngine.GetDate();
+        Session["userCompanyHierarchy"] = companies.Count > 0 ? string.Join(",", companies) : "''";
+        Session["userbranchHierarchy"] = branches.Count > 0 ? string.Join(",", branches) : "0";
+        Session["userlastsegment"] = row["user_lastsegment"].ToString();
+        Session["EntryProfileType"] = row["user_EntryProfileType"].ToString();
+
+        lblMessage.Text = "Signed in as " + Server.HtmlEncode(row["user_name"].ToString()) + ".";
+        pnlSignIn.Visible = false;
+        pnlPages.Visible = true;
+    }
+
+    // The user's row, the login id passed as a parameter.
+    static DataTable UserByLoginId(string loginId)
+    {
+        DbProviderFactory factory = DbProviderFactories.GetFactory(ConfigurationManager.AppSettings["DBProviderName"]);
+        using (DbConnection con = factory.CreateConnection())
+        using (DbCommand cmd = factory.CreateCommand())
+        {
+            con.ConnectionString = ConfigurationManager.AppSettings["DBConnectionDefault"];
+            cmd.Connection = con;
+            cmd.CommandText = "select user_id, user_name, user_lastsegment, user_EntryProfileType from tbl_master_user where user_loginId = @login";
+            DbParameter p = factory.CreateParameter();
+            p.ParameterName = "@login";
+            p.DbType = DbType.String;
+            p.Value = loginId;
+            cmd.Parameters.Add(p);
+            DbDataAdapter da = factory.CreateDataAdapter();
+            da.SelectCommand = cmd;
+            DataTable dt = new DataTable();
+            da.Fill(dt);
+            return dt;
+        }
+    }
+}
