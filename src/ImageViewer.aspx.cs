@@ -77,11 +77,11 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
 
              if (ApplicableFor == "Customer/Client")
                  {
-                     val = 77;
+                     val = 71;
                  }
              else
              {
-                 val = 78;
+                 val = 72;
 
              }
 
@@ -272,11 +272,11 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
 
                             if (ApplicableFor == "Customer/Client")
                  {
-                     val = 77;
+                     val = 71;
                  }
              else
              {
-                 val = 78;
+                 val = 72;
 
              }
 

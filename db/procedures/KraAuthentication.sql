@@ -55,7 +55,9 @@ begin
              case when k.KYCMain_ClientType = 'N' then 'Yes' else 'No' end as "partner",
              k.KYCMain_AuthUser1                                     as "KYCMain_AuthUser1",
              k.KYCMain_AuthUser2                                     as "KYCMain_AuthUser2",
-             k.KYCMain_AuthUser3                                     as "KYCMain_AuthUser3"
+             k.KYCMain_AuthUser3                                     as "KYCMain_AuthUser3",
+             -- <no>_<company>_<profile>: names the draft and the document records of the application (Documents link)
+             k.KYCMain_ApplicationNo || '_' || k.KYCMain_CompanyID || '_' || k.KYCMain_EntryProfileStatus as "DocFile"
         from Master_KYCMain k
         left join tbl_master_user u1 on u1.user_id = k.KYCMain_AuthUser1
         left join tbl_master_user u2 on u2.user_id = k.KYCMain_AuthUser2

@@ -1,7 +1,7 @@
 -- KraCreateTradingAccAll: the procedure of the trading-account page (KRA_KraCreateTradinAcc), on PostgreSQL.
 -- An application can get an account when it is approved three times (KYCMain_AuthUser3 set), is of one of
--- the user's companies (p_company: the session's userCompanyHierarchy, quoted ids separated by commas), is
--- not an existing client's (KYCMain_ClientID empty) and has no account yet (KYCMain_ContactID empty).
+-- the user's companies (p_company: the session's userCompanyHierarchy, quoted ids separated by commas) and
+-- has no account yet (KYCMain_ContactID empty).
 -- UCCs follow GS_UCCPATTERN (segment 998) in config_Globalsettings: the value's trailing zeros give the
 -- width of the number, what comes before them the prefix ('KL00000' -> KL00001, KL00002, ...); the next
 -- number is one more than the highest already used as cnt_ucc, crg_tcode or an application's KYCMain_UCC.
@@ -73,7 +73,6 @@ begin
        and nullif(trim(p_ids), '') is not null
        and KYCMain_AuthUser3 is not null
        and nullif(trim(KYCMain_ContactID), '') is null
-       and nullif(trim(KYCMain_ClientID), '') is null
        and KYCMain_CompanyID = any(v_company);
     if found then
       v_ids := array[trim(p_kycid)::int];
@@ -88,7 +87,6 @@ begin
          and not k.KYCMain_ID = any(v_skip)
          and k.KYCMain_AuthUser3 is not null
          and nullif(trim(k.KYCMain_ContactID), '') is null
-         and nullif(trim(k.KYCMain_ClientID), '') is null
          and k.KYCMain_CompanyID = any(v_company)
        order by k.KYCMain_ID
        for update
@@ -151,7 +149,6 @@ begin
             or (v_mode <> 'create'
                 and k.KYCMain_AuthUser3 is not null
                 and nullif(trim(k.KYCMain_ContactID), '') is null
-                and nullif(trim(k.KYCMain_ClientID), '') is null
                 and k.KYCMain_CompanyID = any(v_company)
                 and (k.KYCMain_ID = any(v_ids)
                      or (v_mode = 's'

@@ -40,6 +40,11 @@
             var st = document.getElementById('spanstatus');
             if (krastatus == '1') st.innerHTML = 'Verified';
             else if (krastatus == '0') st.innerHTML = 'Not verified: ' + reason.split('$').join(', ');
+            else st.innerHTML = 'Not checked yet';
+        }
+        // Opens the page again for the documents of the client or of its contact persons (appFor).
+        function ShowFor(appFor) {
+            window.location.search = window.location.search.replace(/([?&]appFor=)[^&]*/, '$1' + encodeURIComponent(appFor));
         }
         function MarkedImages() {
             var m = [];
@@ -63,6 +68,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <div><a href="javascript:ShowFor('Customer/Client');">Client documents</a> | <a href="javascript:ShowFor('ContactPerson');">Contact person documents</a></div>
         <div>Status: <span id="spanstatus"></span></div>
         <div id="divimages"></div>
         <input type="button" value="Verify" onclick="Verify();" />

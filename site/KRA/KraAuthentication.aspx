@@ -39,6 +39,14 @@
             }
             height();
         }
+        // A click on the Documents cell (the last one: <no>_<company>_<profile>) opens the document viewer
+        // of that application: its submitted draft and its document records.
+        function OpenDocuments(e) {
+            var td = e.htmlEvent.target.closest('td'), name = td ? td.textContent.trim() : '';
+            if (!td || td != td.parentNode.lastElementChild || name == '') return;
+            window.open('ImageViewer.aspx?parentF=../KRA/KRADoc/KRA_' + encodeURIComponent(name) + '_Saved&docF=KRADocRecords_'
+                + encodeURIComponent(name) + '&appFor=Customer/Client');
+        }
         // The partner cell of a non-individual record (GvAuthRecord_HtmlRowCreated).
         function openpopupgrid(id) {
             gridpartner.PerformCallback(id);
@@ -92,10 +100,11 @@
                 <dxwgv:GridViewDataTextColumn FieldName="Pending" Caption="Pending" VisibleIndex="8" />
                 <dxwgv:GridViewDataTextColumn FieldName="AuthorizedBy" Caption="Authorized By" VisibleIndex="9" />
                 <dxwgv:GridViewDataTextColumn FieldName="partner" Caption="Partner" VisibleIndex="10" />
+                <dxwgv:GridViewDataTextColumn FieldName="DocFile" Caption="Documents (click)" VisibleIndex="11" />
             </Columns>
             <Settings ShowFilterRow="False" />
             <SettingsPager PageSize="20" />
-            <ClientSideEvents EndCallback="function(s,e){GvAuthRecord_EndCallback(s,e);}" />
+            <ClientSideEvents EndCallback="function(s,e){GvAuthRecord_EndCallback(s,e);}" RowClick="function(s,e){OpenDocuments(e);}" />
         </dxwgv:ASPxGridView>
         <dxpc:ASPxPopupControl ID="PopUp_ScripAlert" runat="server" ClientInstanceName="PopUp_ScripAlert" HeaderText="Related Persons" Width="700px" Height="300px"
             Modal="True" PopupHorizontalAlign="WindowCenter" PopupVerticalAlign="WindowCenter" CloseAction="CloseButton">

@@ -17,21 +17,23 @@
         }
         // The GS_UCCPATTERN setting is missing (Page_Load): nothing can be listed.
         function callpage() {
-            alert('The UCC pattern (GS_UCCPATTERN) is not set up: trading accounts cannot be created.');
             el('divaccounts').style.display = 'none';
+            el('divnopattern').style.display = '';
         }
         var lastCommand = '';
         // hdnstore is "next" once the selected rows are shown with their UCC, empty for the list.
         function GridCommand(cmd) {
             lastCommand = cmd;
-            if (cmd == 'Show' || cmd == 'back') el('hdnstore').value = '';
+            // The list commands (buttons and the record chooser's L/U/A) leave the Next view.
+            if (cmd == 'Show' || cmd == 'back' || cmd == 'L' || cmd == 'U' || cmd == 'A') el('hdnstore').value = '';
             GvAuthRecord.PerformCallback(cmd);
         }
         function GvAuthRecord_EndCallback(s, e) {
             if (lastCommand == 'Next') el('hdnstore').value = 'next';
             if (lastCommand == 'create') el('hdnstore').value = '';
             lastCommand = '';
-            if (s.cpEmpty == 'nullvalue' || s.cpEmptyoth == 'nullvalue') alert('No record found.');
+            if (s.cpEmpty == 'nullvalue') alert('No pending record found.');
+            else if (s.cpEmptyoth == 'nullvalue') alert('No record found.');
             height();
         }
         // The first cell in Manual mode (GvAuthRecord_HtmlRowCreated): a UCC typed by hand.
@@ -53,7 +55,7 @@
                 if (r[0] == 'Succ') {
                     alert(r[1]);
                     el('divucc').style.display = 'none';
-                    GridCommand('Next');
+                    GridCommand(el('hdnstore').value == 'next' ? 'Next' : 'Show');
                 }
                 else {
                     alert(r[0] + ': ' + r[1]);
@@ -125,6 +127,7 @@
             <input type="button" value="Close" onclick="el('divucc').style.display='none';" />
         </div>
         </div>
+        <div id="divnopattern" style="display:none;color:Red">The UCC pattern (GS_UCCPATTERN) is not set up: trading accounts cannot be created.</div>
         <asp:HiddenField ID="hdnstore" runat="server" />
     </form>
 </body>

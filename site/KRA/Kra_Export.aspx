@@ -69,14 +69,18 @@
         function CbpSuggestdocument_EndCallback(s, e) {
             if (s.cpbatchexist == 'Exist') alert('This batch number is already used.');
             if (s.cpmessage == 'message') alert('Nothing to export.');
+            // The cancelled batch's records are back among the records to export: list those.
             if (s.cpcancelbatch == 'successfullycancel') {
                 alert('Batch cancelled.');
-                BatchCancelGrid.PerformCallback('Show');
+                CmbRecordChoser.SetValue('U');
+                ShowRecords();
             }
+            // Download the file just written (a postback), and list what is left to export.
             if (s.cpdownload == 'downloadcomplete') {
                 popup_export.Hide();
                 alert('Batch ' + s.cpsuccess + ' exported.');
                 el('BtnForExportEvent').click();
+                GvAuthRecord.PerformCallback('Show');
             }
         }
         // The partner cell of a non-individual record (GvAuthRecord_HtmlRowCreated).

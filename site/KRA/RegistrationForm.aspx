@@ -28,6 +28,13 @@
         var curPage = 1, pageCount = 1;
         var selKind = '', selQuery = '', selItems = [];
 
+        // The cp… values stay on a client object until a later reply overwrites them: take this
+        // reply's flags off the object so that a flag is acted on once.
+        function Flags(s) {
+            var f = {};
+            for (var k in s) if (k.indexOf('cp') == 0 && s[k] != null) { f[k] = s[k]; s[k] = null; }
+            return f;
+        }
         function Trim(t) { return (t == null ? '' : String(t)).replace(/^\s+|\s+$/g, ''); }
         // Element of a server control by its ID, also when a naming container prefixes its client id.
         function El(id) { return document.getElementById(id) || document.querySelector('[id$="_' + id + '"]'); }
@@ -79,6 +86,7 @@
             if (n != '') CbpAppliNo.PerformCallback('CheckAppliNoExist~' + n);
         }
         function CbpAppliNo_End(s) {
+            s = Flags(s);
             var r = s.cpAppliNoCheck;
             if (!r) { Status('Application number is free.'); return; }
             if (r == 'Exist') alert('This application number is already in use.');
@@ -96,6 +104,7 @@
             ComboStatus.PerformCallback((v == 'N' ? 'NonIndividualBind~' : 'IndividualBind~') + ComboClType.GetText());
         }
         function ComboStatus_End(s) {
+            s = Flags(s);
             if (s.cpSetText) Status('Tax status list for ' + s.cpSetText);
             if (s.cpStopAfteOneBind == 'Yes') SetHidden('HiddenField_I_NI_BindIndicator', '1');
             if (pendingIncome != null) { var p = pendingIncome; pendingIncome = null; ComboAnnualIncm.PerformCallback(p); }
@@ -114,6 +123,7 @@
             else CbpComon.PerformCallback('SaveCommon~' + n);
         }
         function CbpComon_End(s) {
+            s = Flags(s);
             if (s.cpSetAplinoXML) {
                 appNo = s.cpSetAplinoXML.split('!')[0];
                 document.getElementById('spnAppNo').innerHTML = appNo;
@@ -139,6 +149,7 @@
             CbpIdntty.PerformCallback('SaveIdntty~' + st);
         }
         function CbpIdntty_End(s) {
+            s = Flags(s);
             if (bindMode == 'exist') {
                 if (s.cpFetchExistingIdntty == 'T') CbpAdrs.PerformCallback('ExistingClientBindAdrs');
                 else { bindMode = ''; alert('The client\'s identity could not be copied.'); }
@@ -157,6 +168,7 @@
             CbpAdrs.PerformCallback('SaveAdrs');
         }
         function CbpAdrs_End(s) {
+            s = Flags(s);
             if (bindMode == 'exist') {
                 if (s.cpFetchExistingAdrs == 'T') CbpOthrDtls.PerformCallback('ExistingClientBindOthrDtls');
                 else { bindMode = ''; alert('The client\'s address could not be copied.'); }
@@ -180,6 +192,7 @@
             CbpOthrDtls.PerformCallback('Reset');
         }
         function CbpOthrDtls_End(s) {
+            s = Flags(s);
             if (bindMode == 'exist') {
                 bindMode = '';
                 if (s.cpFetchExistingOthrDtl == 'T') {
@@ -205,8 +218,14 @@
 
         // ---- R5/R6: documents check and submit -----------------------------------------
         function CheckDocs() { if (NeedCommon()) return; submitAfterCheck = false; CbpImage.PerformCallback('CheckImage'); }
+        // The delete page for the documents of this application (its KRADocRecords_<no>_<company>_<profile> file).
+        function DeleteDocs(profile) {
+            if (NeedCommon()) return;
+            window.open('Imagedelete.aspx?docF=KRADocRecords_' + encodeURIComponent(appNo + '_' + Val(ComboCompany) + '_' + profile) + '&appFor=Customer/Client');
+        }
         function SubmitForm() { if (NeedCommon()) return; submitAfterCheck = true; CbpImage.PerformCallback('CheckImage'); }
         function CbpImage_End(s) {
+            s = Flags(s);
             var ok = s.cpImageChecked == 'T', m = '';
             if (s.cpDocumentCheckng == 'F') m = 'There is no document file for this application.';
             else if (s.cpDocumentCheckng == 'Less') m = 'Fewer than three documents, or fewer than three mandatory documents.';
@@ -231,6 +250,7 @@
                 + '~' + Val(ComboPEP) + '~' + Val(ComboCHIPVConTypeE) + '~' + Val(ComboRelWthapliE));
         }
         function GvCHRecord_End(s) {
+            s = Flags(s);
             var names = { Name: 'the name', Pan: 'the PAN', Adrs: 'the address', Pin: 'the PIN', Contct: 'a phone or mobile number', OtherState: 'the other state' };
             if (s.cpRecordAdded == 'T') alert('Related person added.');
             if (s.cpUpdtAlrt) alert('Fill in ' + (names[s.cpUpdtAlrt] || s.cpUpdtAlrt) + '.');
@@ -262,6 +282,7 @@
         }
         function GridFilter(k) { GridEntryRecord.PerformCallback('BindFilter~' + curPage + '~' + k); }
         function GridEntryRecord_End(s) {
+            s = Flags(s);
             if (s.cpSetGlobalFields) {
                 var g = s.cpSetGlobalFields.split('~');
                 SetHidden('Hdn_PageSize', g[0]);
@@ -999,6 +1020,7 @@
     <ClientSideEvents EndCallback="function(s,e){CbpImage_End(s);}" />
 </dxcp:ASPxCallbackPanel>
 <input type="button" value="Check documents" onclick="CheckDocs()" />
+<input type="button" value="Delete documents" onclick="DeleteDocs('<%: _EntryProfileType %>')" />
 <input type="button" id="btnSubmit" value="Submit" onclick="SubmitForm()" style="display:none" />
 </fieldset>
 

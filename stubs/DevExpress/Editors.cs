@@ -22,6 +22,7 @@ namespace DevExpress.Web.ASPxEditors
         public ListEditItem() { }
         public ListEditItem(string text, object value) { Text = text; Value = value; }
         public string Text { get; set; }
+        [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.StringConverter))]
         public object Value { get; set; }
     }
 
@@ -139,8 +140,13 @@ namespace DevExpress.Web.ASPxEditors
         {
             var s = (object[])state;
             base.LoadViewState(s[0]);
-            Items.Clear();
-            foreach (Pair p in (object[])s[1]) Items.Add((string)p.First, p.Second);
+            // Items the markup gave and the code did not replace stay the markup's own (their values are the markup's strings).
+            var saved = (object[])s[1];
+            if (saved.Length != Items.Count || saved.Cast<Pair>().Where((p, i) => (string)p.First != Items[i].Text || Convert.ToString(p.Second) != Convert.ToString(Items[i].Value)).Any())
+            {
+                Items.Clear();
+                foreach (Pair p in saved) Items.Add((string)p.First, p.Second);
+            }
             value = s[2];
             postedText = (string)s[3];
         }

@@ -27,10 +27,11 @@ var dx = (function () {
         return s;
     }
 
+    // Started on the next tick: WebForm_DoCallback run from inside another callback's completion (an EndCallback
+    // that performs a callback) would make ASP.NET's script complete that first callback again, without end.
     function callback(o, arg) {
-        window.__theFormPostData = formData();
         fire(o, 'BeginCallback');
-        o.cb(arg, o.id);
+        setTimeout(function () { window.__theFormPostData = formData(); o.cb(arg, o.id); }, 0);
     }
 
     // The reply is the control's new HTML: put it in place, run its scripts (dx.init sets the cp… values), then EndCallback.

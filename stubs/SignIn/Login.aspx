@@ -19,8 +19,6 @@
                 <li><a href="../KRA/KraAuthentication.aspx">Authorization</a></li>
                 <li><a href="../KRA/Kra_Export.aspx">Export to a KRA</a></li>
                 <li><a href="../KRA/KraCreateTradinAcc.aspx">Create trading accounts</a></li>
-                <li><a href="../KRA/ImageViewer.aspx?parentF=../KRA/KRADoc/KRA_none&amp;docF=KRADocRecords_none&amp;appFor=Customer/Client">Documents viewer</a></li>
-                <li><a href="../KRA/Imagedelete.aspx?docF=KRADocRecords_none&amp;appFor=Customer/Client">Delete documents</a></li>
             </ul>
         </asp:Panel>
     </form>

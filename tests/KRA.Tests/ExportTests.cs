@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace KRA.Tests
+{
+    /// <summary>E1–E6: the export page lists approved applications, exports them in numbered batches, cancels batches.</summary>
+    public class ExportTests
+    {
+        const string Page = "/KRA/Kra_Export.aspx";
+
+        /// <summary>An approved (three times) application of today; returns its id and its application number.</summary>
+        static int Approved(string type, out string appliNo, int persons = 0)
+        {
+            appliNo = "EX" + Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
+            int id = Convert.ToInt32(Site.Sql(
+                "insert into Master_KYCMain (KYCMain_ClientType, KYCMain_CompanyID, KYCMain_DocNo, KYCMain_ApplicationNo, KYCMain_ApplicationDate, KYCMain_FirstName," +
+                " KYCMain_LastName, KYCMain_PAN, KYCMain_AuthUser1, KYCMain_AuthDateTime1, KYCMain_AuthUser2, KYCMain_AuthDateTime2, KYCMain_AuthUser3, KYCMain_AuthDateTime3)" +
+                " values (@p0, 'COR0000002', @p1, @p1, localtimestamp, 'Exp', @p1, @p2, 1, now(), 2, now(), 3, now()) returning KYCMain_ID",
+                type, appliNo, appliNo.Substring(2, 10)));
+            for (int i = 0; i < persons; i++)
+                Site.Sql("insert into Master_KYCDetail (KYCDetail_MainID, KYCDetail_Name) values (@p0, @p1)", id, appliNo + "P" + i);
+            return id;
+        }
+
+        /// <summary>The signed-in page on company COR0000002, the client type and KRA given.</summary>
+        static Site Open(string type = "I", string kra = "2")
+        {
+            var site = new Site();
+            site.Open(Page);
+            site.Fields["ddlcompanytype"] = "COR0000002";
+            site.Fields["ddlClientType"] = type;
+            site.Fields["ddlExportType"] = kra;
+            return site;
+        }
+
+        /// <summary>A callback (fields set first, name=value pairs); the browser keeps the reply's hidden inputs (grid state).</summary>
+        static string Cb(Site site, string id, string param, params string[] values)
+        {
+            for (int i = 0; i < values.Length; i += 2) site.Fields[values[i]] = values[i + 1];
+            string reply = site.Callback(id, param);
+            foreach (Match m in Regex.Matches(reply, "<input type=\"hidden\" name=\"([^\"]+)\"(?: id=\"[^\"]*\")? value=\"([^\"]*)\""))
+                site.Fields[m.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(m.Groups[2].Value);
+            return reply;
+        }
+
+        static string[] Tick(params int[] ids) { return new[] { "GvAuthRecord$DXK", "[\"" + string.Join("\",\"", ids) + "\"]" }; }
+
+        static string Cp(string reply, string name)
+        {
+            var m = Regex.Matches(reply, "\"" + name + "\":(?:\"([^\"]*)\"|([^,}]*))").Cast<Match>().LastOrDefault();
+            return m == null || m.Groups[2].Value == "null" ? null : m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
+        }
+
+        static string NextBatch(string kra, int width)
+        {
+            return Site.Sql("select coalesce(max(ExportFiles_BatchNumber), 0) + 1 from Trans_ExportFiles where ExportFiles_Segment = '1' and ExportFiles_Type = @p0",
+                "KRA_" + kra).ToString().PadLeft(width, '0');
+        }
+
+        /// <summary>Show, tick the records, Next, Export with the batch Next proposed; returns the batch.</summary>
+        static string Export(Site site, params int[] ids)
+        {
+            Cb(site, "GvAuthRecord", "C|Show");
+            string reply = Cb(site, "GvAuthRecord", "C|Next", Tick(ids));
+            string batch = Cp(reply, "cpbatchnumber");
+            reply = Cb(site, "CbpSuggestdocument", "Export~" + batch, "hdnbatch", batch, "hdnbatchnumber", batch);
+            Assert.Equal("downloadcomplete", Cp(reply, "cpdownload"));
+            return batch;
+        }
+
+        [Fact]
+        public void E1_OpenListsRolesCompaniesAndKrasUnlocked()
+        {
+            string html = new Site().Open(Page);
+            Assert.Contains(">Eastern Commodities Ltd</option>", html);
+            Assert.Contains(">DOTEX</option>", html);
+            Assert.Contains(">Mutual Fund</option>", html);
+            Assert.DoesNotContain("message('", html);
+        }
+
+        [Fact]
+        public void E2_ShowListsTheRecordsOfCompanyTypeAndKraWithRolesAndFilterRow()
+        {
+            string mine, other;
+            Approved("N", out mine);
+            Approved("I", out other);
+            var site = Open("N");
+            string reply = Cb(site, "GvAuthRecord", "C|Show");
+            Assert.Contains(mine, reply);
+            Assert.DoesNotContain(other, reply);
+
+            reply = Cb(site, "ddlimtype", "Intermediary Role~1");
+            Assert.Contains(">Depository Participant</option>", reply);
+            Assert.DoesNotContain("Mutual Fund", reply);
+
+            reply = Cb(site, "GvAuthRecord", "C|s");
+            Assert.Contains("GvAuthRecord$DXF3", reply);
+            reply = Cb(site, "GvAuthRecord", "F|", "GvAuthRecord$DXF3", mine);
+            Assert.Equal(1, Regex.Matches(reply, "dxgvDataRow").Count);
+            reply = Cb(site, "GvAuthRecord", "C|All");
+            Assert.DoesNotContain("GvAuthRecord$DXF3", reply);
+            Assert.Contains(mine, reply);
+        }
+
+        [Fact]
+        public void E3_NextCountsAndExportWritesRecordsAndMarksTheRecords()
+        {
+            string a, b;
+            int ida = Approved("I", out a), idb = Approved("I", out b);
+            var site = Open();
+            string reply = Cb(site, "GvAuthRecord", "C|Show");
+            int listed = Regex.Matches(reply, "class=\"dxgvDataRow\"").Count;
+            string expected = NextBatch("NDML", 8);
+            reply = Cb(site, "GvAuthRecord", "C|Next", Tick(ida, idb));
+            Assert.Equal(listed.ToString(), Cp(reply, "cptotaldoc"));
+            Assert.Equal("2", Cp(reply, "cpexportdoc"));
+            Assert.Equal(expected, Cp(reply, "cpbatchnumber"));
+
+            reply = Cb(site, "CbpSuggestdocument", "Export~" + expected, "hdnbatch", expected, "hdnbatchnumber", expected);
+            Assert.Equal("downloadcomplete", Cp(reply, "cpdownload"));
+            Assert.Equal("KRA/ExportFiles/NEWKRA/KYC_I_" + DateTime.Now.ToString("yyyyMMdd") + ".T" + expected, Site.Sql(
+                "select ExportFiles_Path from Trans_ExportFiles where ExportFiles_Type = 'KRA_NDML' and ExportFiles_BatchNumber = @p0", int.Parse(expected)));
+            Assert.Equal(2L, Site.Sql("select count(*) from Master_KYCMain where KYCMain_ID in (@p0, @p1) and KYCMain_BatchNumber = @p2 and Kycmain_kraID = 2",
+                ida, idb, int.Parse(expected)));
+            reply = Cb(site, "GvAuthRecord", "C|Show");
+            Assert.DoesNotContain(a, reply);
+        }
+
+        [Fact]
+        public void E4_DownloadReturnsTheFileOfTheBatch()
+        {
+            string a;
+            int id = Approved("I", out a);
+            var site = Open();
+            string batch = Export(site, id);
+            string file = site.Post(null, null, "BtnForExportEvent", "Download");
+            Assert.StartsWith("SB|IN-DP-0002|" + batch + "|" + a + "|", file);
+            Assert.Single(file.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        [Fact]
+        public void E5_ExportedBatchesShowTheirRecordsAndCancelBringsThemBack()
+        {
+            string a;
+            int id = Approved("I", out a);
+            var site = Open();
+            string batch = Export(site, id);
+            site.Fields["CmbRecordChoser"] = "L";
+            string reply = Cb(site, "BatchCancelGrid", "C|Show");
+            string vi = Regex.Match(reply, "data-vi=\"(\\d+)\" data-key=\"" + batch + "\"").Groups[1].Value;
+            Assert.Contains("openpopupgrid(&#39;" + batch + "&#39;,&#39;1&#39;)", reply);
+            reply = Cb(site, "BatchCancelGrid", "R|" + vi);
+            Assert.Contains("DETAIL VIEW OF CANCEL BATCHES", reply);
+            Assert.Contains(a, reply);
+
+            reply = Cb(site, "CbpSuggestdocument", "Cancelbatch~" + batch);
+            Assert.Equal("successfullycancel", Cp(reply, "cpcancelbatch"));
+            site.Fields["CmbRecordChoser"] = "U";
+            Assert.Contains(a, Cb(site, "GvAuthRecord", "C|Show"));
+        }
+
+        [Fact]
+        public void E6_PartnerPopupListsTheRelatedPersons()
+        {
+            string a;
+            int id = Approved("N", out a, 2);
+            var site = Open("N");
+            Assert.Contains("openpopupgridc(&#39;" + id + "&#39;)", Cb(site, "GvAuthRecord", "C|Show"));
+            string reply = Cb(site, "gridpartner", "C|" + id);
+            Assert.Equal("open", Cp(reply, "cpopencontrol"));
+            Assert.Contains(a + "P0", reply);
+            Assert.Contains(a + "P1", reply);
+        }
+
+        [Fact]
+        public void BatchNumbersCountPerKraAndAUsedNumberIsRefused()
+        {
+            var site = Open("I", "3");
+            string expected = NextBatch("DOTEX", 3);
+            Assert.Equal(expected, Cp(Cb(site, "GvAuthRecord", "C|Next"), "cpbatchnumber"));
+
+            string a;
+            site = Open();
+            string batch = Export(site, Approved("I", out a));
+            Assert.Equal((int.Parse(batch) + 1).ToString("00000000"), Cp(Cb(site, "GvAuthRecord", "C|Next"), "cpbatchnumber"));
+
+            int again = Approved("I", out a);
+            Cb(site, "GvAuthRecord", "C|Show");
+            Cb(site, "GvAuthRecord", "C|Next", Tick(again));
+            string reply = Cb(site, "CbpSuggestdocument", "Export~" + batch, "hdnbatchnumber", batch);
+            Assert.Equal("Exist", Cp(reply, "cpbatchexist"));
+            Assert.Equal(DBNull.Value, Site.Sql("select KYCMain_BatchNumber from Master_KYCMain where KYCMain_ID = @p0", again));
+        }
+
+        [Fact]
+        public void ACompanyWithoutIntermediaryIdIsRefused()
+        {
+            string a;
+            Approved("I", out a);
+            var site = Open();
+            string reply = Cb(site, "GvAuthRecord", "C|Show", "ddlcompanytype", "COR0000003");
+            Assert.Equal("imidnotexist", Cp(reply, "cpvalidate"));
+            Assert.Contains("No data to display", reply);
+            reply = Cb(site, "GvAuthRecord", "C|Show", "ddlcompanytype", "COR0000002");
+            Assert.Equal("", Cp(reply, "cpvalidate"));
+            Assert.Contains(a, reply);
+        }
+
+        [Fact]
+        public void AnotherUserWorkingInTheExportMenuLocksThePage()
+        {
+            string login = "lk" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var site = new Site();
+            int other = Convert.ToInt32(Site.Sql("insert into tbl_master_user (user_name, user_loginId, user_status, user_activity) values ('Lock Tester', @p0, 1," +
+                " (select mnu_id from tbl_trans_menu where mnu_menuName = 'Export KYC Data For KRAs')) returning user_id", login));
+            try
+            {
+                Assert.Contains("message('Lock Tester [ " + login + " ] ');", site.Open(Page));
+                Site.Sql("update tbl_master_user set user_status = 0 where user_id = @p0", other);
+                Assert.DoesNotContain("message('", site.Open(Page));
+            }
+            finally
+            {
+                Site.Sql("delete from tbl_master_user where user_id = @p0", other);
+            }
+        }
+
+        [Fact]
+        public void CancelUnmarksOnlyTheBatchOfTheChosenKra()
+        {
+            string a, b;
+            int ida = Approved("I", out a), idb = Approved("I", out b);
+            var site = Open();
+            string batch = Export(site, ida);
+            Site.Sql("update Master_KYCMain set KYCMain_BatchNumber = @p0, Kycmain_kraID = 1 where KYCMain_ID = @p1", int.Parse(batch), idb);
+            string reply = Cb(site, "CbpSuggestdocument", "Cancelbatch~" + batch);
+            Assert.Equal("successfullycancel", Cp(reply, "cpcancelbatch"));
+            Assert.Equal(DBNull.Value, Site.Sql("select KYCMain_BatchNumber from Master_KYCMain where KYCMain_ID = @p0", ida));
+            Assert.Equal(int.Parse(batch), Site.Sql("select KYCMain_BatchNumber from Master_KYCMain where KYCMain_ID = @p0", idb));
+            Assert.Null(Cp(Cb(site, "CbpSuggestdocument", "Cancelbatch~" + batch), "cpcancelbatch"));
+        }
+    }
+}
