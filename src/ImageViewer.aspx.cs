@@ -77,11 +77,11 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
 
              if (ApplicableFor == "Customer/Client")
                  {
-                     val = 71;
+                     val = 77;
                  }
              else
              {
-                 val = 72;
+                 val = 78;
 
              }
 
@@ -272,11 +272,11 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
 
                             if (ApplicableFor == "Customer/Client")
                  {
-                     val = 71;
+                     val = 77;
                  }
              else
              {
-                 val = 72;
+                 val = 78;
 
              }
 

@@ -25,7 +25,7 @@ namespace KRA.Tests
 
         /// <summary>
         /// An application's files as the registration form writes them: its submitted draft (RowID, then the fields, with
-        /// IsDocVerified and IsDocVerifiedContactPerson at nodes 71 and 72, both "-1") and its document records, one row per
+        /// IsDocVerified and IsDocVerifiedContactPerson at nodes 77 and 78, both "-1") and its document records, one row per
         /// type id given ("c" a contact person's); an image file for each type but those in missing. Returns &lt;no&gt;_&lt;company&gt;_F.
         /// </summary>
         string Application(string[] types, params string[] missing)
@@ -33,7 +33,7 @@ namespace KRA.Tests
             string no = "DT" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(), name = no + "_DOCTEST_F";
             var kra = new XElement("KRA", new XElement("RowID", "1"));
             for (int i = 1; i <= 80; i++)
-                kra.Add(i == 71 ? new XElement("IsDocVerified", "-1") : i == 72 ? new XElement("IsDocVerifiedContactPerson", "-1")
+                kra.Add(i == 77 ? new XElement("IsDocVerified", "-1") : i == 78 ? new XElement("IsDocVerifiedContactPerson", "-1")
                     : new XElement(i <= DraftFields.Length ? DraftFields[i - 1] : "F" + i, i == 6 ? no : ""));
             made.Add(Path.Combine(Folder, "KRA_" + name + "_Saved"));
             made.Add(Path.Combine(Folder, "KRADocRecords_" + name));

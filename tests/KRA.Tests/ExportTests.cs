@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -7,30 +6,45 @@ using Xunit;
 namespace KRA.Tests
 {
     /// <summary>E1–E6: the export page lists approved applications, exports them in numbered batches, cancels batches.</summary>
-    public class ExportTests
+    public class ExportTests : IDisposable
     {
         const string Page = "/KRA/Kra_Export.aspx";
+        // Each test works on a company of its own (with a KRA intermediary id), so its lists hold only its records.
+        readonly string company = "EXT" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
+
+        public ExportTests()
+        {
+            Site.Sql("insert into tbl_master_company (cmp_internalid, cmp_Name, cmp_KRAIntermediaryID) values (@p0, @p0, 'IN-' || @p0);" +
+                " insert into tbl_trans_userCompany (ucm_userId, ucm_companyId) select user_id, @p0 from tbl_master_user where user_loginId = 'admin'", company);
+        }
+
+        public void Dispose()
+        {
+            Site.Sql("delete from Master_KYCDetail where KYCDetail_MainID in (select KYCMain_ID from Master_KYCMain where KYCMain_CompanyID = @p0);" +
+                " delete from Master_KYCMain where KYCMain_CompanyID = @p0; delete from tbl_trans_userCompany where ucm_companyId = @p0;" +
+                " delete from tbl_master_company where cmp_internalid = @p0", company);
+        }
 
         /// <summary>An approved (three times) application of today; returns its id and its application number.</summary>
-        static int Approved(string type, out string appliNo, int persons = 0)
+        int Approved(string type, out string appliNo, int persons = 0)
         {
             appliNo = "EX" + Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
             int id = Convert.ToInt32(Site.Sql(
                 "insert into Master_KYCMain (KYCMain_ClientType, KYCMain_CompanyID, KYCMain_DocNo, KYCMain_ApplicationNo, KYCMain_ApplicationDate, KYCMain_FirstName," +
                 " KYCMain_LastName, KYCMain_PAN, KYCMain_AuthUser1, KYCMain_AuthDateTime1, KYCMain_AuthUser2, KYCMain_AuthDateTime2, KYCMain_AuthUser3, KYCMain_AuthDateTime3)" +
-                " values (@p0, 'COR0000002', @p1, @p1, localtimestamp, 'Exp', @p1, @p2, 1, now(), 2, now(), 3, now()) returning KYCMain_ID",
-                type, appliNo, appliNo.Substring(2, 10)));
+                " values (@p0, @p3, @p1, @p1, localtimestamp, 'Exp', @p1, @p2, 1, now(), 2, now(), 3, now()) returning KYCMain_ID",
+                type, appliNo, appliNo.Substring(2, 10), company));
             for (int i = 0; i < persons; i++)
                 Site.Sql("insert into Master_KYCDetail (KYCDetail_MainID, KYCDetail_Name) values (@p0, @p1)", id, appliNo + "P" + i);
             return id;
         }
 
-        /// <summary>The signed-in page on company COR0000002, the client type and KRA given.</summary>
-        static Site Open(string type = "I", string kra = "2")
+        /// <summary>The signed-in page on the test's company, the client type and KRA given.</summary>
+        Site Open(string type = "I", string kra = "2")
         {
             var site = new Site();
             site.Open(Page);
-            site.Fields["ddlcompanytype"] = "COR0000002";
+            site.Fields["ddlcompanytype"] = company;
             site.Fields["ddlClientType"] = type;
             site.Fields["ddlExportType"] = kra;
             return site;
@@ -61,12 +75,14 @@ namespace KRA.Tests
         }
 
         /// <summary>Show, tick the records, Next, Export with the batch Next proposed; returns the batch.</summary>
-        static string Export(Site site, params int[] ids)
+        string Export(Site site, params int[] ids) { string next; return Export(site, out next, ids); }
+
+        string Export(Site site, out string next, params int[] ids)
         {
             Cb(site, "GvAuthRecord", "C|Show");
-            string reply = Cb(site, "GvAuthRecord", "C|Next", Tick(ids));
-            string batch = Cp(reply, "cpbatchnumber");
-            reply = Cb(site, "CbpSuggestdocument", "Export~" + batch, "hdnbatch", batch, "hdnbatchnumber", batch);
+            next = Cb(site, "GvAuthRecord", "C|Next", Tick(ids));
+            string batch = Cp(next, "cpbatchnumber");
+            string reply = Cb(site, "CbpSuggestdocument", "Export~" + batch, "hdnbatch", batch, "hdnbatchnumber", batch);
             Assert.Equal("downloadcomplete", Cp(reply, "cpdownload"));
             return batch;
         }
@@ -108,25 +124,21 @@ namespace KRA.Tests
         [Fact]
         public void E3_NextCountsAndExportWritesRecordsAndMarksTheRecords()
         {
-            string a, b;
+            string a, b, c;
             int ida = Approved("I", out a), idb = Approved("I", out b);
+            Approved("I", out c);
             var site = Open();
-            string reply = Cb(site, "GvAuthRecord", "C|Show");
-            int listed = Regex.Matches(reply, "class=\"dxgvDataRow\"").Count;
-            string expected = NextBatch("NDML", 8);
-            reply = Cb(site, "GvAuthRecord", "C|Next", Tick(ida, idb));
-            Assert.Equal(listed.ToString(), Cp(reply, "cptotaldoc"));
-            Assert.Equal("2", Cp(reply, "cpexportdoc"));
-            Assert.Equal(expected, Cp(reply, "cpbatchnumber"));
-
-            reply = Cb(site, "CbpSuggestdocument", "Export~" + expected, "hdnbatch", expected, "hdnbatchnumber", expected);
-            Assert.Equal("downloadcomplete", Cp(reply, "cpdownload"));
+            string expected = NextBatch("NDML", 8), next;
+            Assert.Equal(expected, Export(site, out next, ida, idb));
+            Assert.Equal("3", Cp(next, "cptotaldoc"));
+            Assert.Equal("2", Cp(next, "cpexportdoc"));
             Assert.Equal("KRA/ExportFiles/NEWKRA/KYC_I_" + DateTime.Now.ToString("yyyyMMdd") + ".T" + expected, Site.Sql(
                 "select ExportFiles_Path from Trans_ExportFiles where ExportFiles_Type = 'KRA_NDML' and ExportFiles_BatchNumber = @p0", int.Parse(expected)));
             Assert.Equal(2L, Site.Sql("select count(*) from Master_KYCMain where KYCMain_ID in (@p0, @p1) and KYCMain_BatchNumber = @p2 and Kycmain_kraID = 2",
                 ida, idb, int.Parse(expected)));
-            reply = Cb(site, "GvAuthRecord", "C|Show");
-            Assert.DoesNotContain(a, reply);
+            string after = Cb(site, "GvAuthRecord", "C|Show");
+            Assert.DoesNotContain(a, after);
+            Assert.Contains(c, after);
         }
 
         [Fact]
@@ -136,8 +148,8 @@ namespace KRA.Tests
             int id = Approved("I", out a);
             var site = Open();
             string batch = Export(site, id);
-            string file = site.Post(null, null, "BtnForExportEvent", "Download");
-            Assert.StartsWith("SB|IN-DP-0002|" + batch + "|" + a + "|", file);
+            string file = site.Post(null, null, new System.Collections.Generic.Dictionary<string, string> { { "BtnForExportEvent", "Download" } });
+            Assert.StartsWith("SB|IN-" + company + "|" + batch + "|" + a + "|", file);
             Assert.Single(file.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
@@ -204,7 +216,7 @@ namespace KRA.Tests
             string reply = Cb(site, "GvAuthRecord", "C|Show", "ddlcompanytype", "COR0000003");
             Assert.Equal("imidnotexist", Cp(reply, "cpvalidate"));
             Assert.Contains("No data to display", reply);
-            reply = Cb(site, "GvAuthRecord", "C|Show", "ddlcompanytype", "COR0000002");
+            reply = Cb(site, "GvAuthRecord", "C|Show", "ddlcompanytype", company);
             Assert.Equal("", Cp(reply, "cpvalidate"));
             Assert.Contains(a, reply);
         }
