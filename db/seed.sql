@@ -81,8 +81,8 @@ insert into tbl_master_documentType (dty_documentType, dty_mandatory, dty_applic
   ('Partner PAN Card',    0, 'ContactPerson'),
   ('Partner Photograph',  0, 'ContactPerson');
 insert into tbl_master_document (doc_contactId, doc_documentTypeId, doc_documentName, doc_source, CreateUser, doc_receivedate) values
-  ('CLA0000001', 1, 'PAN Card', '1/CLA0000001_pan.jpg', 1, '2020-01-10'),
-  ('CLA0000001', 2, 'Address Proof', '2/CLA0000001_address.jpg', 1, '2020-01-10');
+  ('CLA0000001', 1, 'PAN Card', '1~1/CLA0000001_pan.jpg', 1, '2020-01-10'),
+  ('CLA0000001', 2, 'Address Proof', '2~2/CLA0000001_address.jpg', 1, '2020-01-10');
 
 insert into Master_AccountHolderType (AccountTypeDescription, AccountTypeTypeOfRecord) values
   ('Not Applicable', 0),
@@ -108,8 +108,9 @@ insert into Master_AddressProof (AddressProof_Description, AddressProof_CVLID, A
   ('Aadhaar', '04', '04', '04'), ('Bank Statement', '05', '05', '05'), ('Electricity Bill', '06', '06', '06');
 insert into Master_NRIStatusProof (NRIStatusProof_Description) values
   ('Passport with visa'), ('Overseas residence permit'), ('PIO / OCI card');
-insert into Master_PoliticalConnection (PoliticalConnection_Description) values
-  ('Politically Exposed Person'), ('Related to a Politically Exposed Person'), ('Not Applicable');
+-- Ids and texts as the registration form's related persons name them (4, 5, 6).
+insert into Master_PoliticalConnection (PoliticalConnection_ID, PoliticalConnection_Description) values
+  (4, 'Not Applicable'), (5, 'Related to Politically Exposed Person'), (6, 'Politically Exposed Person');
 insert into Master_KRAIdentification (IdentificationCode, IdentificationCategory) values
   ('A', 'Passport'), ('B', 'Election ID Card'), ('C', 'PAN Card'), ('D', 'ID Card'), ('E', 'Driving License'),
   ('Z', 'Others');

@@ -428,13 +428,11 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 rPersonFatherOrSpouse = "S";
             }
 
-            // Argument 1 goes into the city combo and argument 3 into the country combo. The value
-            // array below reads the city combo in the Country slot and the country combo in the
-            // City slot. As a result, argument 1 lands in Country and argument 3 in City, and
-            // these lines and that array must change together.
-            ComboCHCity.Value = country;
+            // Argument 1 goes into the country combo and argument 3 into the city combo, and the
+            // value array below reads each combo in its own slot, beside its text.
+            ComboCHCity.Value = city;
             ComboCHState.Value = state;
-            ComboCHCountry.Value = city;
+            ComboCHCountry.Value = country;
             ComboCHPEP.Value = Pep;
             ComboCHIPVConType.Value = ipvc;
             ComboRelWthapli.Value = rels;
@@ -520,7 +518,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // MM-dd-yyyy, as in the save path.
             string[] strtablecolval = {
                                                 TxtCHNameE.Text, TxtCHUINE.Text,TxtCHPanE.Text, TxtCHAddress1E.Text,TxtCHAddress2E.Text,TxtCHAddress3E.Text,
-                                          TxtCHPinE.Text,ComboCHCity.Value.ToString(),ComboCHState.Value.ToString(),ComboCHCountry.Value.ToString(),
+                                          TxtCHPinE.Text,ComboCHCountry.Value.ToString(),ComboCHState.Value.ToString(),ComboCHCity.Value.ToString(),
                                           TxtCHTelOfcE.Text, TxtCHTelResE.Text,TxtCHMobileNoE.Text,TxtCHEmlIDE.Text, ComboRelWthapli.Value.ToString(),
                                           ComboCHPEP.Value.ToString(),TxtCHIPVby.Text,Convert.ToDateTime(CHIpvDt.Date.ToString()).ToString("MM-dd-yyyy"),TxtRelWthBrokr.Text,entryTpe,
                                           TxtStateCHOthr.Text.Trim(),ComboCHIPVConType.Value.ToString(),ComboCHCountry.Text.Trim(),ComboCHState.Text.Trim(),ComboCHCity.Text.Trim(),

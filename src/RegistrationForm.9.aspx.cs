@@ -374,16 +374,16 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                         {
                             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                             {
-                                string[] key = { "ClntID", "FormNo", "ClientType", "ApplicatnNo", "Name", "ClntUCC", "FName", "MName", "LName", "cnt_id", "BranchName", "Gender", "DOB", 
+                                string[] key = { "ClntID", "FormNo", "ClientType", "ApplicatnNo", "Name", "ClntUCC", "FName", "MName", "LName", "cnt_id", "BranchName", "BranchID", "Gender", "DOB", 
                                              "CorrespondenceAddress", "Address1", "Address2", "Address3", "CrpdsCity", "CrpdsState", "CrpdsCountry", "CrpdsPin", 
                                              "RegisteredAddress", "PAddress1", "PAddress2", "PAddress3", "RegCity", "RegState", "RegCountry", "RegPin", 
                                              "Status", "StatusID", "MrgStatus", "MrgStatusID", "Proffession", "ProffessionID", "Email_Ids", "PhoneMobile_Numbers", 
                                              "FatherName", "PanCardNumber", "CreatedBy", "CreateDateTime", "TotalRecord"};
-                                string[] key1 = { "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S" };
+                                string[] key1 = { "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S" };
 
                                 string[] val = {ds.Tables[0].Rows[i]["ClntID"].ToString(),ds.Tables[0].Rows[i]["FormNo"].ToString(),ds.Tables[0].Rows[i]["ClientType"].ToString(),"",
                                             ds.Tables[0].Rows[i]["Name"].ToString(), ds.Tables[0].Rows[i]["ClntUCC"].ToString(), ds.Tables[0].Rows[i]["FName"].ToString(), ds.Tables[0].Rows[i]["MName"].ToString(),   
-                                            ds.Tables[0].Rows[i]["LName"].ToString(), ds.Tables[0].Rows[i]["cnt_id"].ToString(),ds.Tables[0].Rows[i]["BranchName"].ToString(),  
+                                            ds.Tables[0].Rows[i]["LName"].ToString(), ds.Tables[0].Rows[i]["cnt_id"].ToString(),ds.Tables[0].Rows[i]["BranchName"].ToString(), ds.Tables[0].Rows[i]["BranchID"].ToString(),  
                                             ds.Tables[0].Rows[i]["Gender"].ToString(), ds.Tables[0].Rows[i]["DOB"].ToString(),
                                             ds.Tables[0].Rows[i]["CorrespondenceAddress"].ToString(), ds.Tables[0].Rows[i]["Address1"].ToString(), 
                                             ds.Tables[0].Rows[i]["Address2"].ToString(), ds.Tables[0].Rows[i]["Address3"].ToString(), 

@@ -29,12 +29,17 @@
             GvAuthRecord.PerformCallback('Update');
         }
         function GvAuthRecord_EndCallback(s, e) {
-            if (s.cpEmpty == 'nullvalue' || s.cpEmptyoth == 'nullvalue') {
-                alert('No record found.');
+            if (s.cpEmpty == 'nullvalue') {
+                alert('No pending record found for this date range.');
+            }
+            else if (s.cpEmptyoth == 'nullvalue') {
+                alert('No record found for this date range and record type.');
             }
             if (s.cpmsgshow != null && s.cpmsgshow != '') {
                 alert(s.cpmsgshow);
-                // The message comes instead of the rows: list them again to show the approvals.
+                // The message comes instead of the rows: list them again to show the approvals,
+                // with the approved rows no longer selected.
+                s.UnselectRows();
                 GvAuthRecord.PerformCallback('Show');
             }
             height();
@@ -89,7 +94,7 @@
         <dxwgv:ASPxGridView ID="GvAuthRecord" runat="server" ClientInstanceName="GvAuthRecord" KeyFieldName="kycmain_id" AutoGenerateColumns="False" Width="100%"
             OnCustomCallback="GvAuthRecord_CustomCallback" OnHtmlRowCreated="GvAuthRecord_HtmlRowCreated">
             <Columns>
-                <dxwgv:GridViewCommandColumn ShowSelectCheckbox="True" VisibleIndex="0" />
+                <dxwgv:GridViewCommandColumn ShowSelectCheckbox="True" VisibleIndex="0" Width="30px" />
                 <dxwgv:GridViewDataTextColumn FieldName="kycmain_id" Caption="ID" VisibleIndex="1" />
                 <dxwgv:GridViewDataTextColumn FieldName="FormNo" Caption="Form No" VisibleIndex="2" />
                 <dxwgv:GridViewDataTextColumn FieldName="AppliNo" Caption="Application No" VisibleIndex="3" />

@@ -67,6 +67,15 @@ public class DBEngine
         return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
     }
 
+    /// <summary>
+    /// The first result set of a SQL text whose values (such as the text a user typed) come as parameters.
+    /// </summary>
+    internal DataTable GetDataTable(string sql, IEnumerable<DbParameter> parameters)
+    {
+        DataSet ds = Fill(sql, CommandType.Text, parameters);
+        return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
+    }
+
     internal int ExecuteNonQuery(string sql)
     {
         using (DbConnection con = Open())

@@ -87,7 +87,13 @@ namespace DevExpress.Web.ASPxEditors
                 var t = string.IsNullOrEmpty(ValueType) ? null : Type.GetType(ValueType);
                 return t == null || !(value is string) ? value : Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
             }
-            set { this.value = value is DBNull ? null : value; postedText = null; }
+            set
+            {
+                object v = value is DBNull ? null : value;
+                // The posted text stays with the posted value (items filled on an earlier callback are not posted).
+                if (Convert.ToString(v) != Convert.ToString(this.value)) postedText = null;
+                this.value = v;
+            }
         }
 
         /// <summary>The selected item; a value that is not among the items (e.g. items filled on the client's

@@ -311,9 +311,13 @@ namespace DevExpress.Web.ASPxGridView
             EditingRowVisibleIndex = visibleIndex;
             pageIndex = visibleIndex / PageSize;
             if (Templates.EditForm == null) return;
-            editForm = new GridViewEditFormTemplateContainer(this, visibleIndex, visibleIndex < Rows.Count ? Rows[visibleIndex] : null) { ID = "DXEF" };
+            // The template's Eval("Field") reads the row through a row view (a DataRow has no properties by column name).
+            DataRow r = visibleIndex < Rows.Count ? Rows[visibleIndex] : null;
+            object item = r == null ? null : new DataView(r.Table).Cast<DataRowView>().First(v => v.Row == r);
+            editForm = new GridViewEditFormTemplateContainer(this, visibleIndex, item) { ID = "DXEF" };
             Templates.EditForm.InstantiateIn(editForm);
             Controls.Add(editForm);
+            editForm.DataBind();
         }
 
         public void CancelEdit()

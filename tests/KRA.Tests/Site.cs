@@ -62,6 +62,12 @@ namespace KRA.Tests
             return Html;
         }
 
+        /// <summary>Posts form values to another address of the site (as the page's script does), keeping the page.</summary>
+        public string PostTo(string path, Dictionary<string, string> values)
+        {
+            return Send(http.PostAsync(Root + path, new FormUrlEncodedContent(values)).Result);
+        }
+
         static string Send(HttpResponseMessage r)
         {
             string body = r.Content.ReadAsStringAsync().Result;

@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace KRA.Tests
+{
+    /// <summary>R4 related persons of a non-individual application, R9 lookup lists (selection and type-ahead).</summary>
+    public class RelatedPersonTests
+    {
+        const string Company = "COR0000001";
+
+        static string Uniq() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+        /// <summary>A control callback whose re-rendered inputs (grid state, edit form) go back with the next one.</summary>
+        static string Cb(Site site, string id, string param, Dictionary<string, string> values = null)
+        {
+            string reply = site.Callback(id, param, values).TrimStart('|');
+            foreach (Match m in Regex.Matches(reply, @"<input\b[^>]*\bname=""([^""]+)""[^>]*>"))
+            {
+                if (Regex.IsMatch(m.Value, @"type=""(checkbox|radio|button)""")) continue;
+                var v = Regex.Match(m.Value, @"\bvalue=""([^""]*)""");
+                site.Fields[m.Groups[1].Value] = v.Success ? WebUtility.HtmlDecode(v.Groups[1].Value) : "";
+            }
+            return reply;
+        }
+
+        static string Flag(string reply, string name)
+        {
+            var m = Regex.Match(reply, "\"" + name + "\":\"([^\"]*)\"");
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        /// <summary>A new non-individual application with its common part saved and these related persons added.</summary>
+        static Site NewApplication(out string appNo, params string[] persons)
+        {
+            var site = new Site();
+            site.Open("/KRA/RegistrationForm.aspx");
+            site.Fields["ComboCompany"] = Company;
+            site.Fields["ComboClType"] = "N";
+            Cb(site, "CbpFormNo", "FormNoGenerate~" + Company);
+            appNo = (new Random().Next(10000000, 99999999)).ToString();
+            site.Fields["TxtAppliNo"] = appNo;
+            Assert.Equal("T", Flag(Cb(site, "CbpComon", "SaveCommon~" + appNo), "cpSaveCmn"));
+            foreach (string name in persons)
+            {
+                var f = new Dictionary<string, string> { { "TxtCHName", name }, { "TxtCHPan", "ABCDE1234F" }, { "TxtCHAddress1", "1 Park Street" },
+                    { "TxtCHPin", "700001" }, { "TxtCHMobileNo", "9830000000" }, { "ComboCHCountry", "1" }, { "ComboCHState", "1" }, { "ComboCHCity", "1" },
+                    { "ComboRelWthapli", "1" }, { "ComboCHIPVConType", "SB" }, { "rdCHPep", "4" }, { "CHIpvDt", "01-02-2024" } };
+                foreach (var kv in f) site.Fields[kv.Key] = kv.Value;
+                Assert.Equal("T", Flag(Cb(site, "GvCHRecord", "C|SaveRecords~4~" + appNo), "cpRecordAdded"));
+            }
+            return site;
+        }
+
+        [Fact]
+        public void RelatedPersons_AddEditDelete_SubmittedOneListedInPartnerPopup()
+        {
+            string a = "Ravi" + Uniq(), b = "Sita" + Uniq(), a2 = "Ravindra" + Uniq(), appNo;
+            var site = NewApplication(out appNo, a, b);
+
+            string form = Cb(site, "GvCHRecord", "E|0");
+            Assert.Contains("value=\"" + a + "\"", form);
+            site.Fields["GvCHRecord$DXEF$TxtCHNameE"] = a2;
+            site.Fields["GvCHRecord$DXEF$ComboCHCityE"] = "3";
+            site.Fields["GvCHRecord$DXEF$ComboCHCityE$T"] = "Mumbai";
+            string updated = Cb(site, "GvCHRecord", "C|Update~1~1~3~4~SB~1");
+            Assert.Equal("U", Flag(updated, "cpUpdated"));
+            Assert.Contains("<td>" + a2 + "</td><td>ABCDE1234F</td><td>1 Park Street</td><td>Mumbai</td>", updated);
+
+            string deleted = Cb(site, "GvCHRecord", "D|1");
+            Assert.Equal("D", Flag(deleted, "cpAfterRowDeleted"));
+            Assert.DoesNotContain(b, deleted);
+
+            Assert.Equal("T", Flag(Cb(site, "CbpOthrDtls", "SubmitOthrDtls"), "cpSaved"));
+            object id = Site.Sql("select kycmain_id::text from master_kycmain where kycmain_applicationno = @p0 and kycmain_companyid = @p1", appNo, Company);
+
+            var auth = new Site();
+            auth.Open("/KRA/KraAuthentication.aspx");
+            string popup = Cb(auth, "gridpartner", "C|" + id);
+            Assert.Equal("open", Flag(popup, "cpopencontrol"));
+            Assert.Contains(a2, popup);
+            Assert.DoesNotContain(b, popup);
+        }
+
+        [Fact]
+        public void BindForEditPartnerRecord_SavedApplicationsPersonsComeBackForEdit()
+        {
+            string a = "Anil" + Uniq(), appNo;
+            var site = NewApplication(out appNo, a);
+            Assert.Equal("T", Flag(Cb(site, "CbpOthrDtls", "SubmitOthrDtls"), "cpSaved"));
+            string bound = Cb(site, "GvCHRecord", "C|BindForEditPartnerRecord");
+            Assert.Equal("F", Flag(bound, "cpRecordAdded"));
+            Assert.Contains("<td>" + a + "</td>", bound);
+            // Edits go to the file prepared for edit.
+            Cb(site, "GvCHRecord", "E|0");
+            site.Fields["GvCHRecord$DXEF$TxtCHAddress1E"] = "2 Lake Road";
+            Assert.Contains("2 Lake Road", Cb(site, "GvCHRecord", "C|Update~1~1~1~4~SB~1"));
+        }
+
+        [Fact]
+        public void Update_BlankNameRefused_DeletingLastRowEmptiesGrid()
+        {
+            string a = "Mina" + Uniq(), appNo;
+            var site = NewApplication(out appNo, a);
+            Cb(site, "GvCHRecord", "E|0");
+            site.Fields["GvCHRecord$DXEF$TxtCHNameE"] = "";
+            string refused = Cb(site, "GvCHRecord", "C|Update~1~1~1~4~SB~1");
+            Assert.Equal("Name", Flag(refused, "cpUpdtAlrt"));
+            Assert.Null(Flag(refused, "cpUpdated"));
+            Cb(site, "GvCHRecord", "X|");
+            Assert.Contains("<td>" + a + "</td>", Cb(site, "GvCHRecord", "C|BindForEditPartnerRecord"));
+
+            string empty = Cb(site, "GvCHRecord", "D|0");
+            Assert.DoesNotContain(a, empty);
+        }
+
+        static string Unscript(string attr)
+        {
+            return WebUtility.HtmlDecode(attr).Replace("\\'", "'");
+        }
+
+        [Fact]
+        public void TypeAhead_BranchAndIpvBy_OfferMatchesWithTheirIds()
+        {
+            var site = new Site();
+            string html = site.Open("/KRA/RegistrationForm.aspx");
+            string branchQuery = Unscript(Regex.Match(html, @"id=""TxtBranch"" onkeyup=""CallAjax\(this,&#39;GenericAjaxList&#39;,event,&#39;([^""]*)&#39;\)""").Groups[1].Value);
+            Assert.StartsWith("tbl_master_branch", branchQuery);
+            string lines = site.PostTo("/KRA/GenericAjaxList.ashx", new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", branchQuery }, { "letter", "owra" } });
+            Assert.Equal("Howrah Branch [HWH]\t2", lines.Trim());
+
+            string first = "Ipv" + Uniq();
+            Site.Sql("insert into tbl_master_contact (cnt_internalid, cnt_contacttype, cnt_firstname, cnt_lastname) values (@p0, 'SB', @p1, 'Rao')", "SBT" + first, first);
+            string panel = Cb(site, "CbpIpvBy", "BindIPVBy~SB");
+            string ipvQuery = Unscript(Regex.Match(panel, @"&#39;(tbl_master_contact[^""]*)&#39;\)""").Groups[1].Value);
+            lines = site.PostTo("/KRA/GenericAjaxList.ashx", new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", ipvQuery }, { "letter", first.Substring(1) } });
+            string[] cols = lines.Trim().Split('\t');
+            Assert.Equal(first + "  Rao", cols[0]);
+            Assert.Equal("Main~~SBT" + first, cols[1]);
+        }
+
+        [Fact]
+        public void TypeAhead_TypedTextIsOnlyMatched_SignedOutGetsNothing()
+        {
+            var site = new Site();
+            site.Open("/KRA/RegistrationForm.aspx");
+            string query = site.Callback("__Page", "CallAjax-Branch").TrimStart('|').Substring("AjaxQuery!".Length);
+            var post = new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", query }, { "letter", "x' or '1'='1" } };
+            Assert.Equal("", site.PostTo("/KRA/GenericAjaxList.ashx", post));
+            post["letter"] = "HWH";
+            Assert.Contains("\t2", site.PostTo("/KRA/GenericAjaxList.ashx", post));
+
+            var anonymous = new Site("nobody" + Uniq());
+            Assert.Equal("", anonymous.PostTo("/KRA/GenericAjaxList.ashx", post));
+        }
+
+        [Fact]
+        public void BranchSelection_TwoBranchesPicked_ExistingClientFetchListsTheirClients()
+        {
+            var site = new Site();
+            site.Open("/KRA/RegistrationForm.aspx");
+            string u = Uniq();
+            var ids = new List<string>();
+            foreach (string n in new[] { "One", "Two" })
+            {
+                string id = Site.Sql("insert into tbl_master_branch (branch_code, branch_description, branch_cmpid) values (@p0, @p1, @p2) returning branch_id::text", "B" + n + u, "Branch" + n + u, Company).ToString();
+                Site.Sql("insert into tbl_master_contact (cnt_internalid, cnt_contacttype, cnt_firstname, cnt_ucc, cnt_branchid, cnt_companyid, cnt_clienttype) values (@p0, 'CL', @p1, @p2, @p3, @p4, 'I')",
+                    "CLT" + n + u, "Client" + n + u, "U" + n + u, int.Parse(id), Company);
+                ids.Add(id);
+            }
+            string query = site.Callback("__Page", "CallAjax-Branch").TrimStart('|').Substring("AjaxQuery!".Length);
+            string picked = string.Join(",", new[] { "One", "Two" }.Select(n =>
+                site.PostTo("/KRA/GenericAjaxList.ashx", new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", query }, { "letter", "Branch" + n + u } }).Trim())
+                .Select(line => line.Split('\t')[1] + ";" + line.Split('\t')[0]));
+            string selection = site.Callback("__Page", "Branch~" + picked).TrimStart('|');
+            Assert.Equal("Branch!" + ids[0] + "," + ids[1], selection);
+
+            site.Fields["ComboCompany"] = Company;
+            site.Fields["ddlGroup"] = "Branch";
+            site.Fields["txtSelectionID_hidden"] = selection.Substring("Branch!".Length);
+            string grid = Cb(site, "GridEntryRecord", "C|FetchClientDetail");
+            Assert.Contains("ClientOne" + u, grid);
+            Assert.Contains("ClientTwo" + u, grid);
+        }
+
+        [Fact]
+        public void SelectionReplies_GroupAndClientForms()
+        {
+            var site = new Site();
+            site.Open("/KRA/RegistrationForm.aspx");
+            Assert.Contains("gpm_Type='Family'", site.Callback("__Page", "CallAjax-Group~Family"));
+            Assert.Equal("Group!3,1", site.Callback("__Page", "Group~3;Premium,1;Kolkata Retail").TrimStart('|'));
+            Assert.Equal("Client!'CLA0000001','CLA0000002'", site.Callback("__Page", "Client~CLA0000001-RM0001;Rahul [RM0001],CLA0000002-PB0001;Priya [PB0001]").TrimStart('|'));
+        }
+    }
+}
