@@ -386,7 +386,7 @@
                 var r = obj.getBoundingClientRect();
                 box.style.left = (r.left + window.pageXOffset) + 'px';
                 box.style.top = (r.bottom + window.pageYOffset) + 'px';
-                box.style.display = box.childNodes.length ? '' : 'none';
+                box.style.display = box.childNodes.length ? 'block' : 'none';
             };
             xhr.send('method=' + encodeURIComponent(method) + '&query=' + encodeURIComponent(query) + '&letter=' + encodeURIComponent(letter));
         }

@@ -117,10 +117,13 @@ namespace KRA.Tests
             Assert.DoesNotContain(a, empty);
         }
 
-        static string Unscript(string attr)
+        /// <summary>What the page's CallAjax posts for the typed letters: the lines of matches.</summary>
+        static string Ajax(Site site, string query, string letter)
         {
-            return WebUtility.HtmlDecode(attr).Replace("\\'", "'");
+            return site.PostTo("/KRA/GenericAjaxList.ashx", new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", query }, { "letter", letter } });
         }
+
+        static string Unscript(string attr) { return WebUtility.HtmlDecode(attr).Replace("\\'", "'"); }
 
         [Fact]
         public void TypeAhead_BranchAndIpvBy_OfferMatchesWithTheirIds()
@@ -129,15 +132,13 @@ namespace KRA.Tests
             string html = site.Open("/KRA/RegistrationForm.aspx");
             string branchQuery = Unscript(Regex.Match(html, @"id=""TxtBranch"" onkeyup=""CallAjax\(this,&#39;GenericAjaxList&#39;,event,&#39;([^""]*)&#39;\)""").Groups[1].Value);
             Assert.StartsWith("tbl_master_branch", branchQuery);
-            string lines = site.PostTo("/KRA/GenericAjaxList.ashx", new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", branchQuery }, { "letter", "owra" } });
-            Assert.Equal("Howrah Branch [HWH]\t2", lines.Trim());
+            Assert.Equal("Howrah Branch [HWH]\t2", Ajax(site, branchQuery, "owra").Trim());
 
             string first = "Ipv" + Uniq();
             Site.Sql("insert into tbl_master_contact (cnt_internalid, cnt_contacttype, cnt_firstname, cnt_lastname) values (@p0, 'SB', @p1, 'Rao')", "SBT" + first, first);
             string panel = Cb(site, "CbpIpvBy", "BindIPVBy~SB");
             string ipvQuery = Unscript(Regex.Match(panel, @"&#39;(tbl_master_contact[^""]*)&#39;\)""").Groups[1].Value);
-            lines = site.PostTo("/KRA/GenericAjaxList.ashx", new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", ipvQuery }, { "letter", first.Substring(1) } });
-            string[] cols = lines.Trim().Split('\t');
+            string[] cols = Ajax(site, ipvQuery, first.Substring(1)).Trim().Split('\t');
             Assert.Equal(first + "  Rao", cols[0]);
             Assert.Equal("Main~~SBT" + first, cols[1]);
         }
@@ -148,13 +149,9 @@ namespace KRA.Tests
             var site = new Site();
             site.Open("/KRA/RegistrationForm.aspx");
             string query = site.Callback("__Page", "CallAjax-Branch").TrimStart('|').Substring("AjaxQuery!".Length);
-            var post = new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", query }, { "letter", "x' or '1'='1" } };
-            Assert.Equal("", site.PostTo("/KRA/GenericAjaxList.ashx", post));
-            post["letter"] = "HWH";
-            Assert.Contains("\t2", site.PostTo("/KRA/GenericAjaxList.ashx", post));
-
-            var anonymous = new Site("nobody" + Uniq());
-            Assert.Equal("", anonymous.PostTo("/KRA/GenericAjaxList.ashx", post));
+            Assert.Equal("", Ajax(site, query, "x' or '1'='1"));
+            Assert.Contains("\t2", Ajax(site, query, "HWH"));
+            Assert.Equal("", Ajax(new Site("nobody" + Uniq()), query, "HWH"));
         }
 
         [Fact]
@@ -172,9 +169,7 @@ namespace KRA.Tests
                 ids.Add(id);
             }
             string query = site.Callback("__Page", "CallAjax-Branch").TrimStart('|').Substring("AjaxQuery!".Length);
-            string picked = string.Join(",", new[] { "One", "Two" }.Select(n =>
-                site.PostTo("/KRA/GenericAjaxList.ashx", new Dictionary<string, string> { { "method", "GenericAjaxList" }, { "query", query }, { "letter", "Branch" + n + u } }).Trim())
-                .Select(line => line.Split('\t')[1] + ";" + line.Split('\t')[0]));
+            string picked = string.Join(",", new[] { "One", "Two" }.Select(n => Ajax(site, query, "Branch" + n + u).Trim().Split('\t')).Select(c => c[1] + ";" + c[0]));
             string selection = site.Callback("__Page", "Branch~" + picked).TrimStart('|');
             Assert.Equal("Branch!" + ids[0] + "," + ids[1], selection);
 

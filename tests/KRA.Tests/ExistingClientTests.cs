@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Xunit;
+
+namespace KRA.Tests
+{
+    /// <summary>R7 (a client in the books copied into a new application) and R8 (saved applications and unsaved drafts).</summary>
+    public class ExistingClientTests : IDisposable
+    {
+        static readonly string Root = Path.GetFullPath(Path.Combine(Here(), "..", "..", "site")), Doc = Path.Combine(Root, "KRA", "KRADoc");
+        static string Here([CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
+        const string Co = "COR0000001";
+        readonly string tag = "T" + Guid.NewGuid().ToString("N").Substring(0, 7).ToUpper();
+        readonly List<string> branches = new List<string>();
+
+        // The files a test made: those named with its tag (drafts, documents, lists by client) and its branches' client lists.
+        public void Dispose()
+        {
+            foreach (string dir in new[] { Doc, Path.Combine(Root, "Documents") })
+                foreach (string f in Directory.GetFiles(dir, "*" + tag + "*", SearchOption.AllDirectories)) File.Delete(f);
+            Lists();
+        }
+
+        /// <summary>Deletes the client lists the page keeps for the test's branches (also any an earlier database left under the same id).</summary>
+        void Lists() { foreach (string b in branches) foreach (string f in Directory.GetFiles(Doc, "KRARecordExistingClient_*_" + b)) File.Delete(f); }
+
+        /// <summary>A branch with n individual clients CX&lt;tag&gt;01… (two addresses, three documents with their files); its id.</summary>
+        string Books(int n)
+        {
+            string b = Site.Sql("insert into tbl_master_branch (branch_code, branch_description) values (@p0, @p0) returning branch_id", tag).ToString();
+            branches.Add(b);
+            Lists();
+            Site.Sql(@"insert into tbl_master_contact (cnt_internalid, cnt_contacttype, cnt_firstname, cnt_lastname, cnt_branchid, cnt_companyid, cnt_clienttype,
+                cnt_dob, cnt_sex, cnt_pan, cnt_profession, createuser) select 'CX' || @p0 || lpad(i::text, 2, '0'), 'CL', 'Fn' || i, @p0, @p1, @p2, 'I',
+                '1980-01-01'::date + i, 'M', 'PAN' || i, 3, 1 from generate_series(1, @p3) i;
+                insert into tbl_master_address (add_cntid, add_addresstype, add_address1, add_city, add_state, add_country, add_pin) select cnt_internalid, t,
+                cnt_internalid || ' ' || t, 1, 1, 1, '700001' from tbl_master_contact, unnest(array['Correspondence', 'Registered']) t where cnt_branchid = @p1;
+                insert into tbl_master_document (doc_contactid, doc_documenttypeid, doc_documentname, doc_source) select cnt_internalid, t, 'Doc',
+                t || '~' || t || '/' || cnt_internalid || '.png' from tbl_master_contact, generate_series(1, 3) t where cnt_branchid = @p1", tag, int.Parse(b), Co, n);
+            for (int t = 1; t <= 3; t++)
+                for (int i = 1; i <= n; i++)
+                    File.WriteAllBytes(Directory.CreateDirectory(Path.Combine(Root, "Documents", t.ToString())).FullName + "/" + Client(i) + ".png", new byte[] { 137, 80, 78, 71 });
+            return b;
+        }
+
+        string Client(int i) { return "CX" + tag + i.ToString("00"); }
+
+        static Site Form(string login = "admin", string selection = "", string group = "Branch")
+        {
+            var s = new Site(login);
+            s.Open("/KRA/RegistrationForm.aspx");
+            Set(s, "ComboCompany", Co, "RecordFrmDt", "01-01-2000", "RecordToDt", "31-12-2099", "ddlGroup", group, "ddlGroup$T", group, "txtSelectionID_hidden", selection);
+            return s;
+        }
+
+        static void Set(Site s, params string[] nv) { for (int i = 0; i < nv.Length; i += 2) s.Fields[nv[i]] = nv[i + 1]; }
+        static string Attr(string tag, string name) { return WebUtility.HtmlDecode(Regex.Match(tag, name + "=\"([^\"]*)\"").Groups[1].Value); }
+
+        /// <summary>A callback as the page script sends it; the fields in the reply replace the form's, as the re-rendered HTML does.</summary>
+        static string Cb(Site s, string id, string param)
+        {
+            string r = s.Callback(id, param), g = Cp(r, "cpSetGlobalFields");
+            foreach (Match m in Regex.Matches(r, "<input\\b[^>]*name=[^>]*>"))
+                if (!Regex.IsMatch(m.Value, "type=\"(checkbox|radio)\"") || m.Value.Contains("checked")) s.Fields[Attr(m.Value, "name")] = Attr(m.Value, "value");
+            if (g != null) Set(s, "Hdn_PageSize", g.Split('~')[0], "Hdn_PageNumber", g.Split('~')[1]);
+            return r;
+        }
+
+        static string Grid(Site s, string param) { return Cb(s, "GridEntryRecord", "C|" + param); }
+        static string Cp(string reply, string name) { var m = Regex.Match(reply, "\"" + name + "\":\"([^\"]*)\""); return m.Success ? m.Groups[1].Value : null; }
+        static List<string> Rows(string reply) { return Regex.Matches(reply, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).ToList(); }
+        string[] Ids(string reply) { return Rows(reply).Select(x => Regex.Match(x, "CX" + tag + "\\d+").Value).ToArray(); }
+
+        /// <summary>Visible indexes of the grid's rows showing text, through the grid's pager.</summary>
+        static List<int> Find(Site s, string text)
+        {
+            var found = new List<int>();
+            for (int p = 0; ; p++)
+            {
+                string r = Cb(s, "GridEntryRecord", "P|" + p);
+                found.AddRange(Rows(r).Where(x => x.Contains(text)).Select(x => int.Parse(Attr(x, "data-vi"))));
+                if (!r.Contains("Next &gt;")) return found;
+            }
+        }
+
+        /// <summary>Opens the first client on page 2 of the branch and copies it into application no, the callbacks chained as the page script does.</summary>
+        void Copy(Site s, string branch, string no)
+        {
+            Grid(s, "FetchClientDetail");
+            Grid(s, "SearchByNavigation~2~PageNav");
+            string a = Cp(Cb(s, "GridEntryRecord", "E|0"), "cpExistClientBind");
+            Assert.Equal("I!!" + tag + "!" + branch, a);
+            Set(s, "TxtAppliNo", no, "TxtBranch", tag, "TxtBranch_hidden", branch, "rdExCl", "1", "rdNwCl", "0");
+            Assert.Equal("T", Cp(Cb(s, "CbpComon", "SaveCommon~" + no), "cpSaveCmn"));
+            Assert.Equal("T", Cp(Cb(s, "CbpIdntty", "ExistingClientBindIdntty~" + no), "cpFetchExistingIdntty"));
+            Assert.Equal("T", Cp(Cb(s, "CbpAdrs", "ExistingClientBindAdrs"), "cpFetchExistingAdrs"));
+            Assert.Equal("T", Cp(Cb(s, "CbpOthrDtls", "ExistingClientBindOthrDtls"), "cpFetchExistingOthrDtl"));
+        }
+
+        static void SaveAndSubmit(Site s)
+        {
+            Assert.Equal("T", Cp(Cb(s, "CbpIdntty", "SaveIdntty~" + s.Fields["ComboStatus"]), "cpSaveIdntty"));
+            Assert.Equal("T", Cp(Cb(s, "CbpAdrs", "SaveAdrs"), "cpSaveAdrs"));
+            Cb(s, "CbpOthrDtls", "SaveOthrDtls");
+            Cb(s, "CbpImage", "CheckImage");
+            Assert.Equal("T", Cp(Cb(s, "CbpOthrDtls", "SubmitOthrDtls"), "cpSaved"));
+        }
+
+        static string Kyc(string no, string columns) { return Convert.ToString(Site.Sql("select " + columns + " from master_kycmain where kycmain_applicationno = @p0", no)); }
+
+        [Fact]
+        public void R7_ExistingClientBecomesANewApplication()
+        {
+            string b = Books(12), no = "EX" + tag, cid = Client(11);
+            var s = Form(selection: b);
+            Copy(s, b, no);
+            Assert.Equal(new[] { "Fn11", tag, "PAN11", cid + " Correspondence", cid + " Registered", "3", cid },
+                new[] { "TxtApplicntName", "TxtApplicntLstName", "TxtPan", "TxtAddress1", "TxtAddress1P", "ComboOccupation", "TxtClientID" }.Select(f => s.Fields[f]));
+            Assert.Equal(3, XDocument.Load(Path.Combine(Doc, "KRADocRecords_" + no + "_" + Co + "_F")).Root.Elements("KRADocRecord").Count());
+            Assert.True(File.Exists(Path.Combine(Doc, "1", cid + ".png")));
+            SaveAndSubmit(s);
+            Assert.Equal(cid + "|Fn11|ADD", Kyc(no, "kycmain_clientid || '|' || kycmain_firstname || '|' || kycmain_entrytype"));
+        }
+
+        [Fact]
+        public void R8_SavedApplicationIsEditedAndUpdated()
+        {
+            string b = Books(11), no = "ED" + tag;
+            var s = Form(selection: b);
+            Copy(s, b, no);
+            SaveAndSubmit(s);
+            var e = Form();
+            Grid(e, "FetchClientDetailForEdit");
+            Grid(e, "BindFilter~1~s");
+            e.Fields["GridEntryRecord$DXF3"] = no;
+            Assert.Single(Rows(Cb(e, "GridEntryRecord", "F|")));
+            string r = Cb(e, "GridEntryRecord", "E|0");
+            Assert.Equal(new[] { "T", no }, new[] { Cp(r, "cpBindForEdit"), Cp(r, "cpAplicatnNo") });
+            Assert.Equal("T", Cp(Cb(e, "CbpComon", "BindForEditCmn~" + no), "cpBindForCmnEdit"));
+            foreach (var p in new[] { "CbpIdntty BindForEditIdntty", "CbpAdrs BindForEditAdrs", "CbpOthrDtls BindForEditOthrDtls" }) Cb(e, p.Split(' ')[0], p.Split(' ')[1]);
+            Assert.Equal(new[] { no, "Fn11", Client(11) + " Correspondence" }, new[] { "TxtAppliNo", "TxtApplicntName", "TxtAddress1" }.Select(f => e.Fields[f]));
+            e.Fields["TxtAddress1"] = "7 New Road " + tag;
+            Assert.Equal("T", Cp(Cb(e, "CbpAdrs", "SaveAdrs"), "cpSaveAdrs"));
+            Assert.Equal("T", Cp(Cb(e, "CbpOthrDtls", "SubmitOthrDtls"), "cpSaved"));
+            Assert.Equal("1|7 New Road " + tag + "|EDIT", Kyc(no, "count(*) over () || '|' || kycmain_caddress1 || '|' || kycmain_entrytype"));
+        }
+
+        [Fact]
+        public void R8_UnsavedDraftIsDeletedOnlyByItsCreator()
+        {
+            string no = "UD" + tag, draft = Path.Combine(Doc, "KRA_" + no + "_" + Co + "_F_Inserting");
+            var a = Form();
+            a.Fields["TxtAppliNo"] = no;
+            Assert.Equal("T", Cp(Cb(a, "CbpComon", "SaveCommon~" + no), "cpSaveCmn"));
+            var u = Form("user2");
+            Grid(u, "BindUnSavedEntries~" + Co);
+            int vi = Find(u, no).Single();
+            Assert.Equal("F", Cp(Cb(u, "GridEntryRecord", "E|" + vi), "cpUserMatching"));
+            Assert.Equal("T", Cp(Cb(u, "GridEntryRecord", "D|" + vi), "cpAnotherUser"));
+            Assert.True(File.Exists(draft));
+            Grid(a, "BindUnSavedEntries~" + Co);
+            Assert.Null(Cp(Cb(a, "GridEntryRecord", "D|" + Find(a, no).Single()), "cpAnotherUser"));
+            Assert.False(File.Exists(draft));
+            Assert.Empty(Find(a, no));
+        }
+
+        [Fact]
+        public void FetchPagesByTenWithinTheDatesAndTheChosenClients()
+        {
+            string b = Books(12);
+            var s = Form(selection: b);
+            s.Fields["RecordToDt"] = "01-01-2001";
+            Assert.Null(Cp(Grid(s, "FetchClientDetail"), "cpRefreshNavPanel"));
+            s.Fields["RecordToDt"] = "31-12-2099";
+            string r = Grid(s, "FetchClientDetail");
+            Assert.Equal(new object[] { "ShowBtnClick~1~2~12", 10 }, new object[] { Cp(r, "cpRefreshNavPanel"), Rows(r).Count });
+            r = Grid(s, "SearchByNavigation~2~PageNav");
+            Assert.Equal("PageNav~2~2~12", Cp(r, "cpRefreshNavPanel"));
+            Assert.Equal(new[] { Client(11), Client(12) }, Ids(r));
+            Assert.Equal(10, Rows(Grid(s, "SearchByNavigation~1~PageNav")).Count);
+            Assert.Contains("GridEntryRecord$DXF", Grid(s, "BindFilter~1~s"));
+            // By client: the selection as the lookup leaves it ('id','id' and five '~').
+            r = Grid(Form(selection: "'" + Client(2) + "','" + Client(5) + "'~~~~~", group: "Client"), "FetchClientDetail");
+            Assert.Equal("ShowBtnClick~1~1~2", Cp(r, "cpRefreshNavPanel"));
+            Assert.Equal(new[] { Client(2), Client(5) }, Ids(r));
+        }
+
+        [Fact]
+        public void EditListMergesDatabaseRowsWithSavedDraftsOnce()
+        {
+            string[] no = { "DB" + tag, "BO" + tag, "SD" + tag };   // in the database, in both, a saved draft only
+            foreach (string n in no.Take(2))
+                Site.Sql("insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_applicationno, kycmain_firstname, kycmain_createuser) values (@p0, 'I', @p1, 'Db', 1)", Co, n);
+            foreach (string n in no.Skip(1))
+                new XElement("NewDataSet", new XElement("KRA", new[] { "RowID", "ClientType", "FormNo", "ApplicatnNo", "ClntID", "ClntUCC", "FName", "MName", "LName", "DOB",
+                    "Adrs1", "Adrs2", "Adrs3", "PAdrs1", "PAdrs2", "PAdrs3", "Status", "CreatedBy", "CreateDateTime" }
+                    .Select(f => new XElement(f, f == "ClientType" ? "I" : f == "ApplicatnNo" ? n : f == "FName" ? "Draft" : f == "CreatedBy" ? "1" : ""))))
+                    .Save(Path.Combine(Doc, "KRA_" + n + "_" + Co + "_F_Saved"));
+            var e = Form();
+            Assert.NotNull(Cp(Grid(e, "FetchClientDetailForEdit"), "cpRefreshNavPanel"));
+            Grid(e, "BindFilter~1~s");
+            e.Fields["GridEntryRecord$DXF3"] = tag;
+            var rows = Rows(Cb(e, "GridEntryRecord", "F|"));
+            Assert.Equal(new[] { 1, 1, 1 }, no.Select(n => rows.Count(x => x.Contains(n))));
+            Assert.Contains("Draft", rows.Single(x => x.Contains(no[1])));
+            // The draft's row opens the draft; the database's row is written into a draft of its own.
+            string r = Cb(e, "GridEntryRecord", "E|" + rows.FindIndex(x => x.Contains(no[1])));
+            Assert.Equal(new[] { "I", no[1] }, new[] { Cp(r, "cpUnsavedClientBind"), Cp(r, "cpAplicatnNo") });
+            r = Cb(e, "GridEntryRecord", "E|" + rows.FindIndex(x => x.Contains(no[0])));
+            Assert.Equal(new[] { null, no[0] }, new[] { Cp(r, "cpUnsavedClientBind"), Cp(r, "cpAplicatnNo") });
+            Assert.True(File.Exists(Path.Combine(Doc, "KRA_" + no[0] + "_" + Co + "_F_Inserting")));
+        }
+    }
+}
