@@ -97,19 +97,20 @@ namespace KRA.Tests
             string a = Cp(Cb(s, "GridEntryRecord", "E|0"), "cpExistClientBind");
             Assert.Equal("I!!" + tag + "!" + branch, a);
             Set(s, "TxtAppliNo", no, "TxtBranch", tag, "TxtBranch_hidden", branch, "rdExCl", "1", "rdNwCl", "0");
-            Assert.Equal("T", Cp(Cb(s, "CbpComon", "SaveCommon~" + no), "cpSaveCmn"));
-            Assert.Equal("T", Cp(Cb(s, "CbpIdntty", "ExistingClientBindIdntty~" + no), "cpFetchExistingIdntty"));
-            Assert.Equal("T", Cp(Cb(s, "CbpAdrs", "ExistingClientBindAdrs"), "cpFetchExistingAdrs"));
-            Assert.Equal("T", Cp(Cb(s, "CbpOthrDtls", "ExistingClientBindOthrDtls"), "cpFetchExistingOthrDtl"));
+            Chain(s, "CbpComon SaveCommon~" + no + " cpSaveCmn", "CbpIdntty ExistingClientBindIdntty~" + no + " cpFetchExistingIdntty",
+                "CbpAdrs ExistingClientBindAdrs cpFetchExistingAdrs", "CbpOthrDtls ExistingClientBindOthrDtls cpFetchExistingOthrDtl");
+        }
+
+        /// <summary>Panel callbacks "panel param flag" in turn, each answering its flag with "T" (no flag: not checked).</summary>
+        static void Chain(Site s, params string[] steps)
+        {
+            foreach (var p in steps.Select(x => x.Split(' '))) { string r = Cb(s, p[0], p[1]); if (p.Length > 2) Assert.Equal("T", Cp(r, p[2])); }
         }
 
         static void SaveAndSubmit(Site s)
         {
-            Assert.Equal("T", Cp(Cb(s, "CbpIdntty", "SaveIdntty~" + s.Fields["ComboStatus"]), "cpSaveIdntty"));
-            Assert.Equal("T", Cp(Cb(s, "CbpAdrs", "SaveAdrs"), "cpSaveAdrs"));
-            Cb(s, "CbpOthrDtls", "SaveOthrDtls");
-            Cb(s, "CbpImage", "CheckImage");
-            Assert.Equal("T", Cp(Cb(s, "CbpOthrDtls", "SubmitOthrDtls"), "cpSaved"));
+            Chain(s, "CbpIdntty SaveIdntty~" + s.Fields["ComboStatus"] + " cpSaveIdntty", "CbpAdrs SaveAdrs cpSaveAdrs", "CbpOthrDtls SaveOthrDtls",
+                "CbpImage CheckImage", "CbpOthrDtls SubmitOthrDtls cpSaved");
         }
 
         static string Kyc(string no, string columns) { return Convert.ToString(Site.Sql("select " + columns + " from master_kycmain where kycmain_applicationno = @p0", no)); }
@@ -142,12 +143,10 @@ namespace KRA.Tests
             Assert.Single(Rows(Cb(e, "GridEntryRecord", "F|")));
             string r = Cb(e, "GridEntryRecord", "E|0");
             Assert.Equal(new[] { "T", no }, new[] { Cp(r, "cpBindForEdit"), Cp(r, "cpAplicatnNo") });
-            Assert.Equal("T", Cp(Cb(e, "CbpComon", "BindForEditCmn~" + no), "cpBindForCmnEdit"));
-            foreach (var p in new[] { "CbpIdntty BindForEditIdntty", "CbpAdrs BindForEditAdrs", "CbpOthrDtls BindForEditOthrDtls" }) Cb(e, p.Split(' ')[0], p.Split(' ')[1]);
+            Chain(e, "CbpComon BindForEditCmn~" + no + " cpBindForCmnEdit", "CbpIdntty BindForEditIdntty", "CbpAdrs BindForEditAdrs", "CbpOthrDtls BindForEditOthrDtls");
             Assert.Equal(new[] { no, "Fn11", Client(11) + " Correspondence" }, new[] { "TxtAppliNo", "TxtApplicntName", "TxtAddress1" }.Select(f => e.Fields[f]));
             e.Fields["TxtAddress1"] = "7 New Road " + tag;
-            Assert.Equal("T", Cp(Cb(e, "CbpAdrs", "SaveAdrs"), "cpSaveAdrs"));
-            Assert.Equal("T", Cp(Cb(e, "CbpOthrDtls", "SubmitOthrDtls"), "cpSaved"));
+            Chain(e, "CbpAdrs SaveAdrs cpSaveAdrs", "CbpOthrDtls SubmitOthrDtls cpSaved");
             Assert.Equal("1|7 New Road " + tag + "|EDIT", Kyc(no, "count(*) over () || '|' || kycmain_caddress1 || '|' || kycmain_entrytype"));
         }
 
