@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
@@ -12,9 +11,7 @@ namespace KRA.Tests
     /// <summary>I1, I2, D1, D2: the document viewer (verification) and the delete page of an application.</summary>
     public class DocumentTests : IDisposable
     {
-        // The site's KRA/KRADoc folder, found from this source file (the tests run where they were built).
-        static readonly string Folder = Path.GetFullPath(Path.Combine(Here(), "..", "..", "site", "KRA", "KRADoc"));
-        static string Here([CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
+        static readonly string Folder = Site.KraDoc;
         readonly List<string> made = new List<string>();   // the files a test made, deleted after it
 
         public void Dispose() { foreach (string f in made) File.Delete(f); }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
@@ -13,8 +12,7 @@ namespace KRA.Tests
     /// <summary>R7 (a client in the books copied into a new application) and R8 (saved applications and unsaved drafts).</summary>
     public class ExistingClientTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(Here(), "..", "..", "site")), Doc = Path.Combine(Root, "KRA", "KRADoc");
-        static string Here([CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
+        static readonly string Root = Site.SiteFolder, Doc = Site.KraDoc;
         const string Co = "COR0000001";
         readonly string tag = "T" + Guid.NewGuid().ToString("N").Substring(0, 7).ToUpper();
         readonly List<string> branches = new List<string>();

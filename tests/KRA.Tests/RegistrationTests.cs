@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
@@ -12,8 +11,7 @@ namespace KRA.Tests
     /// <summary>R1, R2, R3, R5, R6: a new application on the registration form, from its first section to the database.</summary>
     public class RegistrationTests : IDisposable
     {
-        static readonly string Folder = Path.GetFullPath(Path.Combine(Here(), "..", "..", "site", "KRA", "KRADoc"));
-        static string Here([CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
+        static readonly string Folder = Site.KraDoc;
         static readonly string Co = Site.Sql("select cmp_internalid from tbl_master_company order by cmp_id limit 1").ToString();
         static readonly string Admin = Site.Sql("select user_id::text from tbl_master_user where user_loginId = 'admin'").ToString();
         readonly List<string> nos = new List<string>();   // application numbers of this test: their files and rows go after it

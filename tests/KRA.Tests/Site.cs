@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -15,6 +17,10 @@ namespace KRA.Tests
     public class Site
     {
         public static readonly string Root = Environment.GetEnvironmentVariable("KRA_URL") ?? "http://127.0.0.1:8080";
+        /// <summary>The site's root folder, found from this source file (the tests run where they were built).</summary>
+        public static readonly string SiteFolder = Path.GetFullPath(Path.Combine(Here(), "..", "..", "site"));
+        public static readonly string KraDoc = Path.Combine(SiteFolder, "KRA", "KRADoc");
+        static string Here([CallerFilePath] string file = "") { return Path.GetDirectoryName(file); }
         public const string Db = "Host=127.0.0.1;Port=5432;Database=kra;Username=kra;Password=kra";
         readonly HttpClient http;
         public Dictionary<string, string> Fields = new Dictionary<string, string>();
