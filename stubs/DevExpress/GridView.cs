@@ -92,9 +92,6 @@ namespace DevExpress.Web.ASPxGridView
     {
         public bool AllowFocusedRow { get; set; }
         public bool ConfirmDelete { get; set; }
-        // Accepted from the markup; this grid neither sorts nor drags columns.
-        public bool AllowSort { get; set; }
-        public bool AllowDragDrop { get; set; }
     }
     public class ASPxGridViewDetailSettings
     {

@@ -51,12 +51,6 @@ var dx = (function () {
     function err(message) { alert(message.replace(/\d+\|[\s\S]*$/, '')); }
 
     var base = {
-        GetMainElement: function () { return this.el; },
-        SetVisible: function (b) { this.el.style.display = b ? '' : 'none'; },
-        GetVisible: function () { return this.el.style.display != 'none'; },
-        SetEnabled: function (b) { this.inp.disabled = !b; },
-        GetEnabled: function () { return !this.inp.disabled; },
-        Focus: function () { this.inp.focus(); },
         PerformCallback: function (p) { callback(this, p == null ? '' : '' + p); },
         GetValue: function () { return this.inp.value; },
         SetValue: function (v) { this.inp.value = v == null ? '' : v; },
@@ -101,16 +95,13 @@ var dx = (function () {
                 each(this.inp.options, function (op, i) { if (idx < 0 && f(op)) idx = i; });
                 this.SetSelectedIndex(idx);
             },
-            GetSelectedIndex: function () { return this.inp.selectedIndex; },
             SetSelectedIndex: function (i) { this.inp.selectedIndex = i; this.sync(); },
-            GetItemCount: function () { return this.inp.options.length; }
         },
         list: {
             radios: function () { return this.el.querySelectorAll('input[type=radio]'); },
             bind: function () { var o = this; o.el.addEventListener('click', function () { o.hid.value = o.GetValue() || ''; }); },
             GetValue: function () { var v = null; each(this.radios(), function (r) { if (r.checked) v = r.value; }); return v; },
             SetValue: function (v) { each(this.radios(), function (r) { r.checked = v != null && r.value == '' + v; }); this.hid.value = v == null ? '' : v; },
-            GetSelectedIndex: function () { var k = -1; each(this.radios(), function (r, i) { if (r.checked) k = i; }); return k; }
         },
         check: {
             bind: function () { var o = this; o.inp.addEventListener('click', function () { o.sync(); }); },
@@ -118,7 +109,6 @@ var dx = (function () {
                 var inp = this.inp, group = inp.type == 'radio' ? document.getElementsByName(inp.name) : [inp];
                 each(group, function (r) { var h = $(r.id.replace(/_I$/, '_V')); if (h) h.value = r.checked ? '1' : '0'; });
             },
-            GetChecked: function () { return this.inp.checked; },
             SetChecked: function (b) { this.inp.checked = !!b; this.sync(); },
             GetValue: function () { return this.inp.checked; },
             SetValue: function (b) { this.SetChecked(b); },
@@ -156,8 +146,6 @@ var dx = (function () {
                 if (this.cover) { this.cover.parentNode.removeChild(this.cover); this.cover = null; }
                 fire(this, 'CloseUp');
             },
-            IsVisible: function () { return this.el.style.display != 'none'; },
-            SetHeaderText: function (t) { this.el.firstChild.lastChild.nodeValue = t; }
         },
         grid: {
             bind: function () {
@@ -175,7 +163,6 @@ var dx = (function () {
                 each(o.el.querySelectorAll('tr[data-vi]'), function (tr) { if (tr.parentNode.closest('[data-dxgv]') == o.el) list.push(tr); });
                 return list;
             },
-            row: function (i) { var r = null; each(this.rows(), function (tr) { if (+tr.getAttribute('data-vi') == i) r = tr; }); return r; },
             cmd: function (a) { callback(this, a); },
             PerformCallback: function (p) { callback(this, 'C|' + (p == null ? '' : p)); },
             // Selection: the keys live in a hidden input that goes back with every callback and postback.
@@ -193,7 +180,6 @@ var dx = (function () {
                 i = [].concat(i);
                 return all.filter(function (tr) { return i.indexOf(+tr.getAttribute('data-vi')) >= 0; });
             },
-            SelectRows: function (i) { var o = this; each(o.pick(i), function (tr) { o.select(tr, true); }); fire(o, 'SelectionChanged'); },
             UnselectRows: function (i) {
                 var o = this;
                 if (i == null) o.keys = [];
@@ -201,15 +187,7 @@ var dx = (function () {
                 fire(o, 'SelectionChanged');
             },
             SelectAllRowsOnPage: function (b) { var o = this; each(o.selectable(), function (tr) { o.select(tr, b !== false); }); fire(o, 'SelectionChanged'); },
-            UnselectAllRowsOnPage: function () { this.SelectAllRowsOnPage(false); },
-            IsRowSelectedOnPage: function (i) { var tr = this.row(i); return !!tr && this.keys.indexOf(tr.getAttribute('data-key')) >= 0; },
             GetSelectedRowCount: function () { return this.keys.length; },
-            GetSelectedKeysOnPage: function () {
-                var o = this;
-                return o.rows().map(function (tr) { return tr.getAttribute('data-key'); }).filter(function (k) { return o.keys.indexOf(k) >= 0; });
-            },
-            GetVisibleRowsOnPage: function () { return this.rows().length; },
-            GetRowKey: function (i) { var tr = this.row(i); return tr ? tr.getAttribute('data-key') : null; },
             StartEditRow: function (i) { this.cmd('E|' + i); },
             CancelEdit: function () { this.cmd('X|'); },
             DeleteRow: function (i) { if (!this.x.cd || confirm('Confirm Delete?')) this.cmd('D|' + i); }
