@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Builds the site, sets up the database and serves the site on 127.0.0.1:${KRA_PORT:-8080}:
+# Builds the site, sets up the database afresh (emptying the draft folders) and serves the site
+# on 127.0.0.1:${KRA_PORT:-8080}:
 # PostgreSQL, fastcgi-mono-server4 (Mono's ASP.NET) and nginx in front of it.
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -12,6 +13,8 @@ dotnet build KRA.csproj -nologo -v q -clp:ErrorsOnly
 
 pg_ctlcluster 15 main start 2>/dev/null || true
 bash scripts/db.sh
+# The drafts, client lists and export files belong to the database just made afresh.
+find site/KRA/KRADoc site/KRA/ExportFiles/NEWKRA site/Documents -mindepth 1 ! -name .gitkeep -delete
 
 # Stop what an earlier start left running.
 [ -f "$run/nginx.pid" ] && kill "$(cat "$run/nginx.pid")" 2>/dev/null || true
