@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
-using System.Data.Common;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -18,26 +17,26 @@ public partial class SignIn_Login : Page
 
     protected void btnSignIn_Click(object sender, EventArgs e)
     {
-        DataTable user = UserByLoginId(txtLoginId.Text.Trim());
+        DBEngine oDBEngine = new DBEngine(ConfigurationManager.AppSettings["DBConnectionDefault"]);
+        DataTable user = oDBEngine.GetDataTable("select user_id, user_name, user_lastsegment, user_EntryProfileType from tbl_master_user where user_loginId = @login",
+            new[] { oDBEngine.NewParameter("@login", DbType.String, 0, txtLoginId.Text.Trim()) });
         if (user.Rows.Count == 0)
         {
             lblMessage.Text = "No user with this login id.";
             return;
         }
         DataRow row = user.Rows[0];
-        // user_id comes from the database as a number, so it goes into the where texts as it is.
         int userId = Convert.ToInt32(row["user_id"]);
-        DBEngine oDBEngine = new DBEngine(ConfigurationManager.AppSettings["DBConnectionDefault"]);
 
         // The pages put userCompanyHierarchy inside "cmp_internalid in (...)", so it is a list of
         // quoted company ids; userbranchHierarchy goes into "branch_id in (...)" as a list of numbers.
         List<string> companies = new List<string>();
-        foreach (DataRow r in oDBEngine.GetDataTable("tbl_trans_userCompany", "ucm_companyId", "ucm_userId=" + userId).Rows)
+        foreach (DataRow r in oDBEngine.GetDataTable("select ucm_companyId from tbl_trans_userCompany where ucm_userId = @user", new[] { oDBEngine.NewParameter("@user", DbType.Int32, 0, userId) }).Rows)
         {
             companies.Add("'" + r[0].ToString().Replace("'", "''") + "'");
         }
         List<string> branches = new List<string>();
-        foreach (DataRow r in oDBEngine.GetDataTable("tbl_trans_userBranch", "ubr_branchId", "ubr_userId=" + userId).Rows)
+        foreach (DataRow r in oDBEngine.GetDataTable("select ubr_branchId from tbl_trans_userBranch where ubr_userId = @user", new[] { oDBEngine.NewParameter("@user", DbType.Int32, 0, userId) }).Rows)
         {
             branches.Add(Convert.ToInt32(r[0]).ToString());
         }
@@ -52,28 +51,5 @@ public partial class SignIn_Login : Page
         lblMessage.Text = "Signed in as " + Server.HtmlEncode(row["user_name"].ToString()) + ".";
         pnlSignIn.Visible = false;
         pnlPages.Visible = true;
-    }
-
-    // The user's row, the login id passed as a parameter.
-    static DataTable UserByLoginId(string loginId)
-    {
-        DbProviderFactory factory = DbProviderFactories.GetFactory(ConfigurationManager.AppSettings["DBProviderName"]);
-        using (DbConnection con = factory.CreateConnection())
-        using (DbCommand cmd = factory.CreateCommand())
-        {
-            con.ConnectionString = ConfigurationManager.AppSettings["DBConnectionDefault"];
-            cmd.Connection = con;
-            cmd.CommandText = "select user_id, user_name, user_lastsegment, user_EntryProfileType from tbl_master_user where user_loginId = @login";
-            DbParameter p = factory.CreateParameter();
-            p.ParameterName = "@login";
-            p.DbType = DbType.String;
-            p.Value = loginId;
-            cmd.Parameters.Add(p);
-            DbDataAdapter da = factory.CreateDataAdapter();
-            da.SelectCommand = cmd;
-            DataTable dt = new DataTable();
-            da.Fill(dt);
-            return dt;
-        }
     }
 }
