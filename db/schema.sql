@@ -86,10 +86,14 @@ create table tbl_master_contact (
   cnt_branchid      int,
   cnt_companyId     varchar(20),
   cnt_clientType    varchar(2),
-  cnt_dob           timestamp,
+  cnt_dob           timestamp,   -- of a non-individual: its date of incorporation
   cnt_sex           varchar(2),
   cnt_maritalStatus varchar(2),
+  cnt_namePrefix    varchar(10),
   cnt_fatherName    varchar(100),
+  cnt_motherName    varchar(100),
+  cnt_taxStatus     varchar(100),  -- the tax status's name and code, as the registration form lists them
+  cnt_taxStatusId   varchar(5),
   cnt_pan           varchar(20),
   cnt_profession    int,
   cnt_annualIncome  int,

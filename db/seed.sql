@@ -38,7 +38,7 @@ select setval('tbl_master_country_cou_id_seq', 4), setval('tbl_master_state_id_s
        setval('tbl_master_city_city_id_seq', 7);
 
 insert into tbl_master_contactType (cnttpy_contactType, cnt_prefix) values
-  ('Employee', 'EM'), ('Sub Broker', 'SB'), ('Business Owner', 'BO'), ('Relationship Associate', 'RA'),
+  ('Sub Broker', 'SB'), ('Employee', 'EM'), ('Business Owner', 'BO'), ('Relationship Associate', 'RA'),
   ('Client', 'CL');
 insert into tbl_master_designation (deg_designation) values
   ('Manager'), ('Executive'), ('Partner'), ('Director');
@@ -49,13 +49,13 @@ insert into tbl_master_profession (pro_professionName) values
 -- Employees and sub brokers who do in-person verification (IPV), and two existing clients.
 insert into tbl_master_contact (cnt_internalId, cnt_contactType, cnt_firstName, cnt_middleName, cnt_lastName,
     cnt_designation, cnt_ucc, cnt_branchid, cnt_companyId, cnt_clientType, cnt_dob, cnt_sex, cnt_maritalStatus,
-    cnt_fatherName, cnt_pan, cnt_profession, cnt_annualIncome, CreateUser) values
-  ('EMA0000001', 'EM', 'Amit',   '', 'Sen',     1, null, 1, 'COR0000001', null, null, 'M', null, null, null, null, null, 1),
-  ('EMA0000002', 'EM', 'Rina',   '', 'Ghosh',   2, null, 1, 'COR0000001', null, null, 'F', null, null, null, null, null, 1),
-  ('SBA0000001', 'SB', 'Suresh', 'K', 'Das',    3, null, 2, 'COR0000001', null, null, 'M', null, null, null, null, null, 1),
-  ('SBA0000002', 'SB', 'Sunita', '', 'Roy',     3, null, 2, 'COR0000001', null, null, 'F', null, null, null, null, null, 1),
-  ('CLA0000001', 'CL', 'Rahul',  '', 'Mehta',   null, 'RM0001', 1, 'COR0000001', 'I', '1985-04-12', 'M', 'M', 'Vinod Mehta', 'ABCPM1234K', 1, 14, 1),
-  ('CLA0000002', 'CL', 'Priya',  '', 'Banerjee', null, 'PB0001', 2, 'COR0000001', 'I', '1990-09-30', 'F', 'S', 'Ashok Banerjee', 'BCDPB2345L', 4, 16, 1);
+    cnt_fatherName, cnt_pan, cnt_profession, cnt_annualIncome, CreateUser, cnt_namePrefix, cnt_motherName, cnt_taxStatus, cnt_taxStatusId) values
+  ('EMA0000001', 'EM', 'Amit',   '', 'Sen',     1, null, 1, 'COR0000001', null, null, 'M', null, null, null, null, null, 1, null, null, null, null),
+  ('EMA0000002', 'EM', 'Rina',   '', 'Ghosh',   2, null, 1, 'COR0000001', null, null, 'F', null, null, null, null, null, 1, null, null, null, null),
+  ('SBA0000001', 'SB', 'Suresh', 'K', 'Das',    3, null, 2, 'COR0000001', null, null, 'M', null, null, null, null, null, 1, null, null, null, null),
+  ('SBA0000002', 'SB', 'Sunita', '', 'Roy',     3, null, 2, 'COR0000001', null, null, 'F', null, null, null, null, null, 1, null, null, null, null),
+  ('CLA0000001', 'CL', 'Rahul',  '', 'Mehta',   null, 'RM0001', 1, 'COR0000001', 'I', '1985-04-12', 'M', 'M', 'Vinod Mehta', 'ABCPM1234K', 1, 14, 1, 'Mr', 'Sita Mehta', 'Resident Individual', '1'),
+  ('CLA0000002', 'CL', 'Priya',  '', 'Banerjee', null, 'PB0001', 2, 'COR0000001', 'I', '1990-09-30', 'F', 'S', 'Ashok Banerjee', 'BCDPB2345L', 4, 16, 1, 'Ms', 'Rita Banerjee', 'Non Resident', '29');
 insert into tbl_master_contactExchange (crg_cntid, crg_tcode, crg_company, crg_exchange, crg_regisDate, CreateUser) values
   ('CLA0000001', 'RM0001', 'COR0000001', 'NSE-CM', '2020-01-10', 1),
   ('CLA0000002', 'PB0001', 'COR0000001', 'NSE-CM', '2021-06-15', 1);
@@ -81,8 +81,9 @@ insert into tbl_master_documentType (dty_documentType, dty_mandatory, dty_applic
   ('Partner PAN Card',    0, 'ContactPerson'),
   ('Partner Photograph',  0, 'ContactPerson');
 insert into tbl_master_document (doc_contactId, doc_documentTypeId, doc_documentName, doc_source, CreateUser, doc_receivedate) values
-  ('CLA0000001', 1, 'PAN Card', '1~1/CLA0000001_pan.jpg', 1, '2020-01-10'),
-  ('CLA0000001', 2, 'Address Proof', '2~2/CLA0000001_address.jpg', 1, '2020-01-10');
+  ('CLA0000001', 1, 'PAN Card', '1~1/CLA0000001_pan.png', 1, '2020-01-10'),
+  ('CLA0000001', 2, 'Address Proof', '2~2/CLA0000001_address.png', 1, '2020-01-10'),
+  ('CLA0000001', 3, 'Photograph', '3~3/CLA0000001_photo.png', 1, '2020-01-10');
 
 insert into Master_AccountHolderType (AccountTypeDescription, AccountTypeTypeOfRecord) values
   ('Not Applicable', 0),

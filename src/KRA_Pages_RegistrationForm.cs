@@ -358,9 +358,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             }
             // JDAddressFlag chooses the source of the JD address: "1" copies the correspondence
             // address, "2" the permanent-address controls and "3" the separate JD controls. Any
-            // other value leaves all JD fields empty. cmbJDAddressType must hold a value whenever
-            // this block runs.
-            JDAddressFlag = cmbJDAddressType.Value.ToString();
+            // other value, none included, leaves all JD fields empty.
+            JDAddressFlag = Convert.ToString(cmbJDAddressType.Value);
             if (JDAddressFlag == "3")
             {
                 JD_AddressType = cmbJDCrpndsAdrs.Value.ToString();

@@ -174,8 +174,8 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
 
             if (oDs.Tables[0].Columns.Contains("Gender"))
             {
-                // Either "F" or "1" checks the female button. No value here checks the male
-                // button, so it keeps whatever state it already had.
+                // Either "F" or "1" checks the female button, "M" the male one.
+                if (Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["Gender"]) == "M") { rdMale.Checked = true; }
                 if (Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["Gender"]) == "F") { rdFemale.Checked = true; }
                 if (Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["Gender"]) == "1") { rdFemale.Checked = true; }
             }
@@ -221,9 +221,10 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
 			
 			if (oDs.Tables[0].Columns.Contains("MrgStatusID"))
 			{
-				// Only "1" changes the marital buttons, and it checks the married option; other
-				// values leave both buttons as they were.
+				// "1" checks the married option and "2" the single one; other values leave both
+				// buttons as they were.
 				if (Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["MrgStatusID"]) == "1") { rdMrd.Checked = true; }
+				if (Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["MrgStatusID"]) == "2") { rdSingl.Checked = true; }
 			}
 			
 			if (oDs.Tables[0].Columns.Contains("PanCardNumber")) { TxtPan.Text = Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["PanCardNumber"]); }
@@ -238,7 +239,8 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
             string[] Fields = { "ClientSource", "ClientType", "CompanyID", "FormNo", "ClntID", "ApplicatnNo", "ApplicatnDt", "ClntUCC", "Identitys", "FName", "MName", "LName", "FatherName", "Gender", "MrgStatus", "DOB", "DateOfInCorp", "PlaceOfInCorp", "Nationality", "Status", "NRIStatusPrf", "SatusOthr", "PanExmpt", "PanNo", "UID", "CompnyRegNO", "CommencemntDt", "PanExmptPrf", "IdPrf", "IdPrfOthr", "Addresses", "Adrs1", "Adrs2", "Adrs3", "Pin", "Country", "State", "City", "OfcPhn", "ResPhn", "Mobile", "Fax", "EmailID", "AddressPrf", "OthrAddressPrf", "AddressPrfValidDt", "AdrsSame","PAdrs1", "PAdrs2", "PAdrs3", "PPin", "PCountry", "PState", "PCity", "PAddressPrf", "POthrAddressPrf", "PAddressPrfValidDt", "OtherDetails", "GrsAnlIncm", "NetWrth", "NetWrthDt", "Occupation", "OccupationOthr", "OccupationDetails", "PEP", "OtherInfo", "ForexServces", "Gaming", "MoneyLending", "IPVDone", "IPVDoneby", "IPVDt", "RelatnWthBrokr","ExistingClient","EntryProfileStatus","EntryType","IsDocVerified", "IsDocVerifiedContactPerson", "CreatedBy", "CreateDateTime", "VerifyUser", "StateOther", "PStateOther", "IPVContactType", "BranchName", "BranchID" };
             // Every column is passed with the type code "S".
             string[] DataTypes = { "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S" };
-            // Unlike the guarded reads above, this line indexes the row directly. A missing column
+            // Gender and MrgStatus are written as the identity save writes them, from the buttons
+            // set above. Unlike the guarded reads above, this line indexes the row directly. A missing column
             // such as ClntUCC, Address1 or BranchID makes the DataRow indexer throw
             // ArgumentException. Fixed values include ClientSource "2", ExistingClient "Y",
             // EntryType "ADD" and "-1" for both verification flags. Identitys is left empty, so a
@@ -246,7 +248,7 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
             // but DOB and CreateDateTime use "dd-MMM-yyyy", whose month name depends on the
             // current culture. Dates taken from page editors are turned to text and parsed back
             // with Convert.ToDateTime before formatting.
-            string[] FieldValues = { "2", oDs.Tables[0].Rows[ExistingClientRowID]["ClientType"].ToString(),CompanyID, oDs.Tables[0].Rows[ExistingClientRowID]["FormNo"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["ClntID"].ToString(), AppliNo, Convert.ToDateTime(AppliDt.Date.ToString()).ToString("MM-dd-yyyy"), oDs.Tables[0].Rows[ExistingClientRowID]["ClntUCC"].ToString().Trim(), "", oDs.Tables[0].Rows[ExistingClientRowID]["FName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["MName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["LName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["FatherName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["Gender"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["MrgStatusID"].ToString(), Convert.ToDateTime(oDs.Tables[0].Rows[ExistingClientRowID]["DOB"].ToString()).ToString("dd-MMM-yyyy"), Convert.ToDateTime(IncorpDt.Date.ToString()).ToString("MM-dd-yyyy"), "", "",  oDs.Tables[0].Rows[ExistingClientRowID]["StatusID"].ToString(), "", "", "", oDs.Tables[0].Rows[ExistingClientRowID]["PanCardNumber"].ToString(), "", "", Convert.ToDateTime(ComncmntDt.Date.ToString()).ToString("MM-dd-yyyy"), "", "", "", "", oDs.Tables[0].Rows[ExistingClientRowID]["Address1"].ToString() ,  oDs.Tables[0].Rows[ExistingClientRowID]["Address2"].ToString() ,  oDs.Tables[0].Rows[ExistingClientRowID]["Address3"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["CrpdsPin"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["CrpdsCountry"].ToString() ,  oDs.Tables[0].Rows[ExistingClientRowID]["CrpdsState"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["CrpdsCity"].ToString() , "" , oDs.Tables[0].Rows[ExistingClientRowID]["PhoneMobile_Numbers"].ToString() , "" , "" , oDs.Tables[0].Rows[ExistingClientRowID]["Email_Ids"].ToString() , "", "", Convert.ToDateTime(ValidDt.Date.ToString()).ToString("MM-dd-yyyy") , "" , oDs.Tables[0].Rows[ExistingClientRowID]["PAddress1"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["PAddress2"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["PAddress3"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["RegPin"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["RegCountry"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["RegState"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["RegCity"].ToString() , "" , "" , Convert.ToDateTime(ValidDtP.Date.ToString()).ToString("MM-dd-yyyy") , "" , "" , "", Convert.ToDateTime(IncmDt.Date.ToString()).ToString("MM-dd-yyyy"), oDs.Tables[0].Rows[ExistingClientRowID]["ProffessionID"].ToString() , "" , "", "", "", "", "", "", "", "", Convert.ToDateTime(IpvDt.Date.ToString()).ToString("MM-dd-yyyy") , "", "Y", _EntryProfileType, "ADD", "-1", "-1", _UserID, Convert.ToDateTime(oDs.Tables[0].Rows[ExistingClientRowID]["CreateDateTime"].ToString()).ToString("dd-MMM-yyyy"), "", "", "", "", oDs.Tables[0].Rows[ExistingClientRowID]["BranchName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["BranchID"].ToString() };
+            string[] FieldValues = { "2", oDs.Tables[0].Rows[ExistingClientRowID]["ClientType"].ToString(),CompanyID, oDs.Tables[0].Rows[ExistingClientRowID]["FormNo"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["ClntID"].ToString(), AppliNo, Convert.ToDateTime(AppliDt.Date.ToString()).ToString("MM-dd-yyyy"), oDs.Tables[0].Rows[ExistingClientRowID]["ClntUCC"].ToString().Trim(), "", oDs.Tables[0].Rows[ExistingClientRowID]["FName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["MName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["LName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["FatherName"].ToString(), rdMale.Checked ? "M" : rdFemale.Checked ? "F" : "", rdMrd.Checked ? "M" : rdSingl.Checked ? "S" : "", Convert.ToDateTime(oDs.Tables[0].Rows[ExistingClientRowID]["DOB"].ToString()).ToString("dd-MMM-yyyy"), Convert.ToDateTime(IncorpDt.Date.ToString()).ToString("MM-dd-yyyy"), "", "",  oDs.Tables[0].Rows[ExistingClientRowID]["StatusID"].ToString(), "", "", "", oDs.Tables[0].Rows[ExistingClientRowID]["PanCardNumber"].ToString(), "", "", Convert.ToDateTime(ComncmntDt.Date.ToString()).ToString("MM-dd-yyyy"), "", "", "", "", oDs.Tables[0].Rows[ExistingClientRowID]["Address1"].ToString() ,  oDs.Tables[0].Rows[ExistingClientRowID]["Address2"].ToString() ,  oDs.Tables[0].Rows[ExistingClientRowID]["Address3"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["CrpdsPin"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["CrpdsCountry"].ToString() ,  oDs.Tables[0].Rows[ExistingClientRowID]["CrpdsState"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["CrpdsCity"].ToString() , "" , "" , oDs.Tables[0].Rows[ExistingClientRowID]["PhoneMobile_Numbers"].ToString() , "" , oDs.Tables[0].Rows[ExistingClientRowID]["Email_Ids"].ToString() , "", "", Convert.ToDateTime(ValidDt.Date.ToString()).ToString("MM-dd-yyyy") , "" , oDs.Tables[0].Rows[ExistingClientRowID]["PAddress1"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["PAddress2"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["PAddress3"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["RegPin"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["RegCountry"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["RegState"].ToString() , oDs.Tables[0].Rows[ExistingClientRowID]["RegCity"].ToString() , "" , "" , Convert.ToDateTime(ValidDtP.Date.ToString()).ToString("MM-dd-yyyy") , "" , "" , "", Convert.ToDateTime(IncmDt.Date.ToString()).ToString("MM-dd-yyyy"), oDs.Tables[0].Rows[ExistingClientRowID]["ProffessionID"].ToString() , "" , "", "", "", "", "", "", "", "", Convert.ToDateTime(IpvDt.Date.ToString()).ToString("MM-dd-yyyy") , "", "Y", _EntryProfileType, "ADD", "-1", "-1", _UserID, Convert.ToDateTime(oDs.Tables[0].Rows[ExistingClientRowID]["CreateDateTime"].ToString()).ToString("dd-MMM-yyyy"), "", "", "", "", oDs.Tables[0].Rows[ExistingClientRowID]["BranchName"].ToString(), oDs.Tables[0].Rows[ExistingClientRowID]["BranchID"].ToString() };
             string Command = "KRA";
             // The draft is written with command "KRA". cpFetchExistingIdntty is set only after the
             // write returns, so the browser sees "T" only when both the read and the write got
@@ -333,8 +335,10 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
             {
                 ComboNRIStatusPrf.Text = "Select";
             }
-            // These KYCMain columns are assigned without guards, so an empty string clears a
-            // combo's value, and a missing column throws and stops the bind.
+            // These KYCMain columns come with the identity save, and an empty string clears a
+            // combo's value; a draft built from a database row has none of them.
+            if (oDs.Tables[0].Columns.Contains("Master_KYCMain_AccountHolderType"))
+            {
             cmbAccHolderType.Value = oDs.Tables[0].Rows[0]["Master_KYCMain_AccountHolderType"].ToString();
             cmbAccHolderTypeFlag.Value = oDs.Tables[0].Rows[0]["Master_KYCMain_AccountHolderTypeFlag"].ToString();
             AccType.Value = oDs.Tables[0].Rows[0]["KYCMain_AccountType"].ToString();
@@ -364,6 +368,7 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
             // As in the existing-client branch, the state combo is filled from KYCMain_JDDistrict.
             cmbJDState.Value = oDs.Tables[0].Rows[0]["KYCMain_JDDistrict"].ToString();
             dateJDValidDt.Value = Convert.ToString(oDs.Tables[0].Rows[0]["KYCMain_JDAddressProofValidDate"].ToString());
+            }
             TxtOthrStatus.Text = oDs.Tables[0].Rows[0]["SatusOthr"].ToString();
             TxtPan.Text = oDs.Tables[0].Rows[0]["PanNo"].ToString();
             TxtUIN.Text = oDs.Tables[0].Rows[0]["UID"].ToString();
@@ -432,9 +437,8 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
             {
                 CbpIdntty.JSProperties["cpIdnttySavedOrNot"] = "T";                
             }
-            // Read directly from the draft row, so the draft must contain kycmain_IdentityNumber;
-            // this is the last control filled in this branch.
-            txtIdentityNo.Text = oDs.Tables[0].Rows[0]["kycmain_IdentityNumber"].ToString();
+            // The last control filled in this branch, when the draft has the column.
+            if (oDs.Tables[0].Columns.Contains("kycmain_IdentityNumber")) { txtIdentityNo.Text = oDs.Tables[0].Rows[0]["kycmain_IdentityNumber"].ToString(); }
         }
     }
 

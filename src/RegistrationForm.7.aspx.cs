@@ -105,8 +105,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 oGenericXML.Discard_XML(PartnerPath);
             }
-            // This document-record name carries no profile type or status suffix.
-            string DocPath = "../KRA/KRADoc/KRADocRecords_" + AppliNo + "_" + CompanyID;
+            // The document records carry the profile type, as every writer names them.
+            string DocPath = "../KRA/KRADoc/KRADocRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType;
             if (File.Exists(Server.MapPath(DocPath)))
             {
                 DataSet dstDocxml = new DataSet();
@@ -117,16 +117,15 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                     // doc_source holds "folder~file"; the first segment picks the folder, so
                     // "Photo~a.jpg" gives ../KRA/KRADoc/Photo.
                     string DocumentPath = "../KRA/KRADoc/" + @dstDocxml.Tables[0].Rows[f]["doc_source"].ToString().Split('~')[0];
-                    // Directory.GetFiles throws DirectoryNotFoundException when the
-                    // AppliNo_CompanyID subfolder is absent, which stops the loop before the
-                    // record file is discarded.
+                    // A row whose AppliNo_CompanyID subfolder is absent has nothing to empty.
+                    if (!Directory.Exists(Server.MapPath(DocumentPath + "/" + AppliNo + "_" + CompanyID))) continue;
                     string[] files = System.IO.Directory.GetFiles(Server.MapPath(DocumentPath + "/" + AppliNo + "_" + CompanyID));
                     // Files are deleted first because Directory.Delete without the recursive flag
                     // only removes an empty folder.
                     Array.ForEach(files, path => { System.IO.File.Delete(path); });
                     System.IO.Directory.Delete(Server.MapPath(DocumentPath + "/" + AppliNo + "_" + CompanyID));
                 }
-                // The record file is discarded only after every listed folder was removed.
+                // The record file is discarded once every listed folder was removed.
                 oGenericXML.Discard_XML(DocPath);
             }
             // Cleared so later calls cannot write to or read from the discarded draft.
@@ -292,12 +291,12 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             //Occupation
             if (oDataSet.Tables[0].Rows[0]["Occupation"].ToString() != "")
             {
-                // An empty stored value falls back to the "Select" entry in both combos.
+                // An empty stored value shows the "Select" entry in both combos.
                 ComboOccupation.Value = oDataSet.Tables[0].Rows[0]["Occupation"].ToString();
             }
             else
             {
-                ComboOccupation.Value = "Select";
+                ComboOccupation.Text = "Select";
             }
 
             if (oDataSet.Tables[0].Rows[0]["GrsAnlIncm"].ToString() != "")
@@ -306,7 +305,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             }
             else
             {
-                ComboAnnualIncm.Value = "Select";
+                ComboAnnualIncm.Text = "Select";
             }
             // Read here and assigned to the radio list further down, after the text and date
             // fields.
@@ -381,8 +380,9 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 DTDocument = oDBEngine.GetDataTable("tbl_master_document", "doc_contactId,doc_documentTypeId,doc_documentName, doc_source, doc_buildingId, doc_Floor, doc_RoomNo, doc_CellNo, doc_FileNo, CreateDate, CreateUser, doc_receivedate, doc_Note1, doc_Note2,(select dty_applicableFor from tbl_master_documentType where dty_id=doc_documentTypeId)", " doc_contactId='" + FormNo.Replace("'", "''") + "'");
             }
             // Same copy as in the existing-client branch, except that doc_source is split without
-            // first checking it is non-empty, so every row needs a "~" in doc_source.
-            if (DTDocument.Rows.Count > 0)
+            // first checking it is non-empty, so every row needs a "~" in doc_source. The documents
+            // are read in once: a draft that has its document records keeps them as they are.
+            if (DTDocument.Rows.Count > 0 && !File.Exists(Server.MapPath("../KRA/KRADoc/KRADocRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType)))
             {
                 for (int i = 0; i < DTDocument.Rows.Count; i++)
                 {

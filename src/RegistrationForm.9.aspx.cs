@@ -197,6 +197,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 KraXMLPath = "../KRA/KRADoc/KRARecordExistingClient_" + PageNumber.ToString() + "_" + txtSelectionID_hidden.Text.ToString().Replace("\\", "-");
             }
+            // A fetch lists what the procedure returns now: the pages kept from an earlier fetch of this selection go.
+            foreach (string KeptPage in Directory.GetFiles(Server.MapPath("../KRA/KRADoc"), KraXMLPath.Replace("../KRA/KRADoc/KRARecordExistingClient_1_", "KRARecordExistingClient_*_"))) File.Delete(KeptPage);
             if (File.Exists(Server.MapPath(KraXMLPath)))
             {
                 oGenericXML.BindXmlWithGridView(GridEntryRecord, KraXMLPath);
@@ -277,6 +279,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 GridEntryRecord.FilterExpression = string.Empty;
                 PageNumber = 1;
+                // Page 1 is bound again, so the rows read on Edit come from page 1's list.
+                if (EntryType == "ADD") KraXMLPath = "../KRA/KRADoc/KRARecordExistingClient_1_" + txtSelectionID_hidden.Text.ToString().Replace("/", "-").Replace("\\", "-");
             }
 
             DataSet ds = new DataSet();

@@ -6,6 +6,8 @@
 --     GrpType when given; Client "~~~~'CLA0000001','CLA0000002'~": client ids); no id, no selection filter.
 --     ClntType (I/N) when given; FromDate..ToDate (whole days) on the client's CreateDate. Paged by
 --     PageSize / PageNumber (both > 0), RowID 1.. on the page, TotalRecord the count of all pages.
+--   Both types name the correspondence address (the form's Adrs1) RegisteredAddress and the permanent one
+--     (PAdrs1) CorrespondenceAddress, as the page's own lists of drafts do.
 --   FetchType EDIT: the company's submitted applications (Master_KYCMain) of the client type, all of them
 --     (the page merges them with the saved drafts and counts the merged rows itself), with the columns
 --     MergedClientDetailForedit and GridEntryRecord_HtmlEditFormCreated read; dates as the drafts hold
@@ -162,12 +164,12 @@ begin
              p.cnt_middlename as "MName",
              p.cnt_lastname as "LName",
              p.cnt_id::text as "cnt_id",
-             ''::text as "NamePrefix",
+             p.cnt_nameprefix as "NamePrefix",
              b.branch_description as "BranchName",
              p.cnt_branchid::text as "BranchID",
              p.cnt_sex as "Gender",
              coalesce(to_char(p.cnt_dob, 'DD-Mon-YYYY'), '') as "DOB",
-             concat_ws(' ', nullif(ca.add_address1, ''), nullif(ca.add_address2, ''), nullif(ca.add_address3, '')) as "CorrespondenceAddress",
+             concat_ws(' ', nullif(ca.add_address1, ''), nullif(ca.add_address2, ''), nullif(ca.add_address3, '')) as "RegisteredAddress",
              ca.add_address1 as "Address1",
              ca.add_address2 as "Address2",
              ca.add_address3 as "Address3",
@@ -175,7 +177,7 @@ begin
              ca.add_state::text as "CrpdsState",
              ca.add_country::text as "CrpdsCountry",
              ca.add_pin as "CrpdsPin",
-             concat_ws(' ', nullif(ra.add_address1, ''), nullif(ra.add_address2, ''), nullif(ra.add_address3, '')) as "RegisteredAddress",
+             concat_ws(' ', nullif(ra.add_address1, ''), nullif(ra.add_address2, ''), nullif(ra.add_address3, '')) as "CorrespondenceAddress",
              ra.add_address1 as "PAddress1",
              ra.add_address2 as "PAddress2",
              ra.add_address3 as "PAddress3",
@@ -183,8 +185,8 @@ begin
              ra.add_state::text as "RegState",
              ra.add_country::text as "RegCountry",
              ra.add_pin as "RegPin",
-             case when p.cnt_clienttype = 'I' then 'Resident Individual' else '' end as "Status",
-             case when p.cnt_clienttype = 'I' then '1' else '' end as "StatusID",
+             p.cnt_taxstatus as "Status",
+             p.cnt_taxstatusid as "StatusID",
              case p.cnt_maritalstatus when 'M' then 'Married' when 'S' then 'Single' else '' end as "MrgStatus",
              case p.cnt_maritalstatus when 'M' then '1' when 'S' then '2' else '' end as "MrgStatusID",
              pr.pro_professionname as "Proffession",
@@ -194,7 +196,7 @@ begin
                where f.phf_cntid = p.cnt_internalid and f.phf_type = 'Mobile') as "PhoneMobile_Numbers",
              p.cnt_fathername as "FatherName",
              p.cnt_pan as "PanCardNumber",
-             ''::text as "MotherName",
+             p.cnt_mothername as "MotherName",
              p.createuser::text as "CreatedBy",
              to_char(p.createdate, 'DD-Mon-YYYY') as "CreateDateTime",
              p.total::text as "TotalRecord"

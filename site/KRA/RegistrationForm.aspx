@@ -24,7 +24,7 @@
         var appNo = '';
         var bindMode = '';
         var submitAfterCheck = false;
-        var pendingIncome = null;
+        var pendingIncome = null, pendingStatus = null;
         var curPage = 1, pageCount = 1;
         var selKind = '', selQuery = '', selItems = [];
 
@@ -60,7 +60,8 @@
 
         // ---- functions the code-behind registers --------------------------------------------
         function PageLoad() {
-            var init = function () { setTimeout(function () { ClTypeChanged(); }, 0); };
+            // The incomes stay as Page_Load listed them (with NetWorth) until the client type is changed.
+            var init = function () { setTimeout(function () { ClTypeChanged(); pendingIncome = null; }, 0); };
             if (document.readyState == 'complete') init(); else window.addEventListener('load', init);
         }
         // The larger program shows this page in a frame: fit the frame to the page.
@@ -108,6 +109,12 @@
             if (s.cpSetText) Status('Tax status list for ' + s.cpSetText);
             if (s.cpStopAfteOneBind == 'Yes') SetHidden('HiddenField_I_NI_BindIndicator', '1');
             if (pendingIncome != null) { var p = pendingIncome; pendingIncome = null; ComboAnnualIncm.PerformCallback(p); }
+            if (pendingStatus != null) { ComboStatus.SetValue(pendingStatus); pendingStatus = null; }
+        }
+        // After a bind the combo holds the bare status: list the client type's statuses again, that one chosen.
+        function StatusList() {
+            pendingStatus = Val(ComboStatus) || null;
+            ComboStatus.PerformCallback(Val(ComboClType) == 'N' ? 'E_NonIndividualBind' : 'IndividualBind~' + ComboClType.GetText());
         }
         function HolderFlagChanged() { cmbAccHolderType.PerformCallback(Val(cmbAccHolderTypeFlag)); }
         function IpvTypeChanged() { CbpIpvBy.PerformCallback('BindIPVBy~' + Val(ComboIPVConType)); }
@@ -151,12 +158,13 @@
         function CbpIdntty_End(s) {
             s = Flags(s);
             if (bindMode == 'exist') {
-                if (s.cpFetchExistingIdntty == 'T') CbpAdrs.PerformCallback('ExistingClientBindAdrs');
+                if (s.cpFetchExistingIdntty == 'T') { StatusList(); CbpAdrs.PerformCallback('ExistingClientBindAdrs'); }
                 else { bindMode = ''; alert('The client\'s identity could not be copied.'); }
                 return;
             }
             if (bindMode == 'edit') {
                 if (s.cpIdnttySavedOrNot == 'T') Status('Identity of this application was not saved yet.');
+                StatusList();
                 CbpAdrs.PerformCallback('BindForEditAdrs');
                 return;
             }
@@ -210,7 +218,11 @@
                 alert('Application ' + appNo + ' is loaded. Change it, save the sections and submit.');
                 return;
             }
-            if (s.cpShowSubmit == 'T') { Show('btnSubmit', true); alert('Other details saved. You can now submit.'); }
+            if (s.cpShowSubmit == 'T') {
+                // A save asks for a rebind of other details, which reads the application's documents in.
+                if (s.cpBindForEditOthrDtls == 'T') CbpOthrDtls.PerformCallback('BindForEditOthrDtls');
+                Show('btnSubmit', true); alert('Other details saved. You can now submit.');
+            }
             if (s.cpSaved == 'T') { alert('Application ' + appNo + ' submitted.'); window.location.href = window.location.pathname; }
             else if (s.cpSaved == 'F') alert('The application was saved but the database did not accept it.');
             if (s.cpReset == 'T') { alert('The draft was discarded.'); window.location.href = window.location.pathname; }
@@ -296,7 +308,7 @@
             if (s.cpNoFileFound == 'T') alert('There are no unsaved drafts for this company.');
             if (s.cpAnotherUser == 'T') alert('This entry was made by another user; only its creator can delete it.');
             if (s.cpDBData == 'T') alert('This application is in the database and cannot be deleted here.');
-            if (s.cpUserMatching == 'F') alert('This draft was made by another user.');
+            if (s.cpUserMatching == 'F') { GridEntryRecord.CancelEdit(); alert('This draft was made by another user.'); }
             if (s.cpBindEditClient == 'T') FetchForEdit();
             if (s.cpExistClientBind) {
                 // ClientType!FormNo!BranchName!BranchID of the chosen client
@@ -991,7 +1003,7 @@
                     <td>IPV by (type / person) / date</td>
                     <td colspan="3">
                         <dxe:ASPxComboBox ID="ComboCHIPVConTypeE" runat="server" ClientInstanceName="ComboCHIPVConTypeE" ValueType="System.String" Width="150px" />
-                        <asp:TextBox ID="TxtCHIPVbyE" runat="server" Width="200px" Text='<%# Eval("IPVDoneBy") %>' />
+                        <asp:TextBox ID="TxtCHIPVbyE" runat="server" Width="200px" Text='<%# Eval("IPVDoneByText") %>' />
                         <dxe:ASPxDateEdit ID="CHIpvDtE" runat="server" ClientInstanceName="CHIpvDtE" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" />
                     </td>
                 </tr>
@@ -1078,8 +1090,9 @@
         <dxwgv:GridViewDataTextColumn FieldName="ClntUCC" Caption="UCC" VisibleIndex="5" />
         <dxwgv:GridViewDataTextColumn FieldName="Name" Caption="Name" VisibleIndex="6" />
         <dxwgv:GridViewDataTextColumn FieldName="DOB" Caption="Date of birth" VisibleIndex="7" />
-        <dxwgv:GridViewDataTextColumn FieldName="CorrespondenceAddress" Caption="Correspondence address" VisibleIndex="8" />
-        <dxwgv:GridViewDataTextColumn FieldName="RegisteredAddress" Caption="Registered address" VisibleIndex="9" />
+        <%-- The code lists the form's correspondence address (Adrs1) as RegisteredAddress, the permanent one (PAdrs1) as CorrespondenceAddress. --%>
+        <dxwgv:GridViewDataTextColumn FieldName="RegisteredAddress" Caption="Correspondence address" VisibleIndex="8" />
+        <dxwgv:GridViewDataTextColumn FieldName="CorrespondenceAddress" Caption="Permanent address" VisibleIndex="9" />
         <dxwgv:GridViewDataTextColumn FieldName="Status" Caption="Status" VisibleIndex="10" />
         <dxwgv:GridViewDataTextColumn FieldName="CreatedBy" Caption="Created by" VisibleIndex="11" />
         <dxwgv:GridViewDataTextColumn FieldName="CreateDateTime" Caption="Created on" VisibleIndex="12" />
