@@ -85,6 +85,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
         }
         GvAuthRecord.JSProperties["cpEmpty"] = "";
         GvAuthRecord.JSProperties["cpEmptyoth"] = "";
+        BatchCancelGrid.JSProperties["cpEmpty"] = "";
         GvAuthRecord.JSProperties["cpopenpopup"] = "";
         GvAuthRecord.JSProperties["cptotaldoc"] = null;
         GvAuthRecord.JSProperties["cpexportdoc"] = null;
@@ -214,6 +215,8 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
                     else
                     {
                         oAspxHelper.BindGrid(GvAuthRecord);
+                        oAspxHelper.BindGrid(BatchCancelGrid);
+                        BatchCancelGrid.JSProperties["cpEmpty"] = "nullvalue";
                         if (((object)CmbRecordChoser.SelectedItem.Value).ToString() == "L")
                         {
 
@@ -516,6 +519,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
     {
         CbpSuggestdocument.JSProperties["cpcancelbatch"] = null;
         CbpSuggestdocument.JSProperties["cpbatchexist"] = null;
+        CbpSuggestdocument.JSProperties["cpmessage"] = null;
         string[] callbackcancel = e.Parameter.ToString().Split('~');
         if (callbackcancel[0] == "Cancelbatch")
         {

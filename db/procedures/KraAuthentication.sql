@@ -107,7 +107,8 @@ begin
 
   elsif p_mode = 'childgrid' then
     open c1 for
-      select d.KYCDetail_Name                                        as "Name",
+      select concat_ws(' ', nullif(d.KYCDetail_Name, ''), nullif(d.KYCDetail_RPersonMiddleName, ''),
+                       nullif(d.KYCDetail_RPersonLastName, ''))      as "Name",
              d.KYCDetail_PAN                                         as "PAN",
              d.KYCDetail_DinUid                                      as "DIN/UID",
              p.pro_professionName                                    as "Relationship",

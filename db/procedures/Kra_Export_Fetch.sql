@@ -26,7 +26,9 @@ declare
 begin
   if p_mode = 'childgrid' then
     open c0 for
-      select d.kycdetail_name as "Name", d.kycdetail_pan as "PAN", d.kycdetail_dinuid as "DIN/UID",
+      select concat_ws(' ', nullif(d.kycdetail_name, ''), nullif(d.kycdetail_rpersonmiddlename, ''),
+                       nullif(d.kycdetail_rpersonlastname, '')) as "Name",
+             d.kycdetail_pan as "PAN", d.kycdetail_dinuid as "DIN/UID",
              p.pro_professionname as "Relationship",
              concat_ws(', ', nullif(d.kycdetail_address1, ''), nullif(d.kycdetail_address2, ''),
                        nullif(d.kycdetail_address3, ''), ci.city_name, d.kycdetail_pin) as "Address",
@@ -110,7 +112,7 @@ begin
                m.kycmain_applicationno, to_char(m.kycmain_applicationdate, 'DD/MM/YYYY'), m.kycmain_clienttype,
                m.kycmain_pan, m.kycmain_applicantprefix, m.kycmain_firstname, m.kycmain_middlename, m.kycmain_lastname,
                m.kycmain_fatherspousename, m.kycmain_gender, m.kycmain_maritalstatus,
-               to_char(coalesce(m.kycmain_dob, m.kycmain_dateofincorp), 'DD/MM/YYYY'),
+               to_char(case m.kycmain_clienttype when 'I' then m.kycmain_dob else m.kycmain_dateofincorp end, 'DD/MM/YYYY'),
                coalesce(nullif(m.kycmain_nationalityother, ''), m.kycmain_nationality), m.kycmain_taxstatus,
                case v_kra when 1 then ip.identityproof_cvlid when 2 then ip.identityproof_ndmlid
                           when 3 then ip.identityproof_dotexid else m.kycmain_identityproof end,

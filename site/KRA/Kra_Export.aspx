@@ -172,6 +172,7 @@
             <%-- Cell 0 is the detail row button, cell 1 the batch number (Batchcancelgrid_HtmlRowCreated). --%>
             <dxwgv:ASPxGridView ID="BatchCancelGrid" runat="server" ClientInstanceName="BatchCancelGrid" KeyFieldName="batchnumber" AutoGenerateColumns="False" Width="100%"
                 OnCustomCallback="BatchCancelGrid_CustomCallback" OnHtmlRowCreated="Batchcancelgrid_HtmlRowCreated">
+                <ClientSideEvents EndCallback="function(s,e){GvAuthRecord_EndCallback(s,e);}" />
                 <Columns>
                     <dxwgv:GridViewDataTextColumn FieldName="batchnumber" Caption="Batch Number" VisibleIndex="0" />
                     <dxwgv:GridViewDataTextColumn FieldName="Counting" Caption="Records" VisibleIndex="1" />

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SignIn_Login" %>
-<%-- Stands in for the larger program's sign-in: a user of tbl_master_user signs in by login id, the
-     page sets the session keys the KRA pages read and links to them. --%>
+<%-- Stands in for the larger program's sign-in and menu: a user of tbl_master_user signs in by login id,
+     the page sets the session keys the KRA pages read and lists the menu (tbl_trans_menu) that opens them. --%>
 <!DOCTYPE html>
 <html>
 <head>
@@ -15,10 +15,9 @@
         <p><asp:Label ID="lblMessage" runat="server" /></p>
         <asp:Panel ID="pnlPages" runat="server" Visible="false">
             <ul>
-                <li><a href="../KRA/RegistrationForm.aspx">Registration form</a></li>
-                <li><a href="../KRA/KraAuthentication.aspx">Authorization</a></li>
-                <li><a href="../KRA/Kra_Export.aspx">Export to a KRA</a></li>
-                <li><a href="../KRA/KraCreateTradinAcc.aspx">Create trading accounts</a></li>
+                <asp:Repeater ID="rptMenu" runat="server">
+                    <ItemTemplate><li><a href="Login.aspx?menu=<%# Eval("mnu_id") %>"><%# Eval("mnu_menuName") %></a></li></ItemTemplate>
+                </asp:Repeater>
             </ul>
         </asp:Panel>
     </form>

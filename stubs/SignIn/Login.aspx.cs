@@ -1,5 +1,7 @@
 // Stands in for the larger program's sign-in page: a user of tbl_master_user signs in by login id
 // (no password check), and the session keys that the KRA pages read are set from that user's rows.
+// Its menu, the rows of tbl_trans_menu, records the menu a user opens (user_activity, on which the
+// export page locks) and opens its page.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -14,6 +16,16 @@ public partial class SignIn_Login : Page
     protected Label lblMessage;
     protected Panel pnlSignIn;
     protected Panel pnlPages;
+    protected Repeater rptMenu;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (Request.QueryString["menu"] == null || Session["userid"] == null) return;
+        DBEngine oDBEngine = new DBEngine(ConfigurationManager.AppSettings["DBConnectionDefault"]);
+        DataTable menu = oDBEngine.GetDataTable("update tbl_master_user set user_activity = @menu where user_id = @user; select mnu_menuLink from tbl_trans_menu where mnu_id = @menu",
+            new[] { oDBEngine.NewParameter("@menu", DbType.Int32, 0, Convert.ToInt32(Request.QueryString["menu"])), oDBEngine.NewParameter("@user", DbType.Int32, 0, Convert.ToInt32(Session["userid"])) });
+        Response.Redirect("~" + menu.Rows[0][0]);
+    }
 
     protected void btnSignIn_Click(object sender, EventArgs e)
     {
@@ -51,5 +63,7 @@ public partial class SignIn_Login : Page
         lblMessage.Text = "Signed in as " + Server.HtmlEncode(row["user_name"].ToString()) + ".";
         pnlSignIn.Visible = false;
         pnlPages.Visible = true;
+        rptMenu.DataSource = oDBEngine.GetDataTable("select mnu_id, mnu_menuName from tbl_trans_menu order by mnu_id");
+        rptMenu.DataBind();
     }
 }

@@ -118,15 +118,15 @@ namespace KRA.Tests
             string tag = Tag();
             int n = Add(tag + "-N", "N"), i = Add(tag + "-I", "I");
             foreach (var name in new[] { tag + " Ravi", tag + " Mina" })
-                Site.Sql("insert into Master_KYCDetail(KYCDetail_MainID, KYCDetail_Name, KYCDetail_PAN) values (@p0, @p1, 'PRTNR1234P')", n, name);
+                Site.Sql("insert into Master_KYCDetail(KYCDetail_MainID, KYCDetail_Name, KYCDetail_RPersonMiddleName, KYCDetail_RPersonLastName, KYCDetail_PAN) values (@p0, @p1, 'K', 'Das', 'PRTNR1234P')", n, name);
             var site = Open("admin", tag);
             string html = Show(site);
             Assert.Contains("openpopupgrid('" + n + "')", Row(html, n));
             Assert.DoesNotContain("openpopupgrid", Row(html, i));
 
             string popup = site.Callback("gridpartner", "C|" + n);
-            Assert.Contains(tag + " Ravi", popup);
-            Assert.Contains(tag + " Mina", popup);
+            Assert.Contains(tag + " Ravi K Das", popup);
+            Assert.Contains(tag + " Mina K Das", popup);
             Assert.Contains("\"cpopencontrol\":\"open\"", popup);
         }
 

@@ -35,7 +35,7 @@ namespace KRA.Tests
                 " values (@p0, @p3, @p1, @p1, localtimestamp, 'Exp', @p1, @p2, 1, now(), 2, now(), 3, now()) returning KYCMain_ID",
                 type, appliNo, appliNo.Substring(2, 10), company));
             for (int i = 0; i < persons; i++)
-                Site.Sql("insert into Master_KYCDetail (KYCDetail_MainID, KYCDetail_Name) values (@p0, @p1)", id, appliNo + "P" + i);
+                Site.Sql("insert into Master_KYCDetail (KYCDetail_MainID, KYCDetail_Name, KYCDetail_RPersonLastName) values (@p0, @p1, 'Sen')", id, appliNo + "P" + i);
             return id;
         }
 
@@ -183,8 +183,8 @@ namespace KRA.Tests
             Assert.Contains("openpopupgridc(&#39;" + id + "&#39;)", Cb(site, "GvAuthRecord", "C|Show"));
             string reply = Cb(site, "gridpartner", "C|" + id);
             Assert.Equal("open", Cp(reply, "cpopencontrol"));
-            Assert.Contains(a + "P0", reply);
-            Assert.Contains(a + "P1", reply);
+            Assert.Contains(a + "P0 Sen", reply);
+            Assert.Contains(a + "P1 Sen", reply);
         }
 
         [Fact]
@@ -224,20 +224,62 @@ namespace KRA.Tests
         [Fact]
         public void AnotherUserWorkingInTheExportMenuLocksThePage()
         {
-            string login = "lk" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var site = new Site();
-            int other = Convert.ToInt32(Site.Sql("insert into tbl_master_user (user_name, user_loginId, user_status, user_activity) values ('Lock Tester', @p0, 1," +
-                " (select mnu_id from tbl_trans_menu where mnu_menuName = 'Export KYC Data For KRAs')) returning user_id", login));
+            var admin = new Site();
+            var user2 = new Site("user2");
+            string menu = admin.Html;
+            Func<Site, string, string> click = (site, name) => site.Open("/SignIn/" + Regex.Match(menu, "href=\"([^\"]+)\">" + name + "<").Groups[1].Value);
             try
             {
-                Assert.Contains("message('Lock Tester [ " + login + " ] ');", site.Open(Page));
-                Site.Sql("update tbl_master_user set user_status = 0 where user_id = @p0", other);
-                Assert.DoesNotContain("message('", site.Open(Page));
+                click(admin, "Export KYC Data For KRAs");
+                Assert.Contains("message('Administrator [ admin ] ');", click(user2, "Export KYC Data For KRAs"));
+                click(admin, "KYC Authorization");
+                Assert.DoesNotContain("message('", click(user2, "Export KYC Data For KRAs"));
             }
             finally
             {
-                Site.Sql("delete from tbl_master_user where user_id = @p0", other);
+                Site.Sql("update tbl_master_user set user_activity = null");
             }
+        }
+
+        [Fact]
+        public void AnEmptyExportsMessageDoesNotComeBackWithTheNextExport()
+        {
+            string a;
+            int id = Approved("I", out a);
+            var site = Open();
+            Cb(site, "GvAuthRecord", "C|Show");
+            string batch = Cp(Cb(site, "GvAuthRecord", "C|Next"), "cpbatchnumber");
+            string reply = Cb(site, "CbpSuggestdocument", "Export~" + batch, "hdnbatch", batch, "hdnbatchnumber", batch);
+            Assert.Equal("message", Cp(reply, "cpmessage"));
+            Cb(site, "GvAuthRecord", "C|Next", Tick(id));
+            // The client keeps the cp values that a reply leaves out.
+            reply += Cb(site, "CbpSuggestdocument", "Export~" + batch);
+            Assert.Equal("downloadcomplete", Cp(reply, "cpdownload"));
+            Assert.Null(Cp(reply, "cpmessage"));
+        }
+
+        [Fact]
+        public void ANonIndividualsLineCarriesItsIncorporationDate()
+        {
+            string a;
+            int id = Approved("N", out a);
+            Site.Sql("update Master_KYCMain set KYCMain_DOB = localtimestamp, KYCMain_DateOfInCorp = '2001-08-15' where KYCMain_ID = @p0", id);
+            var site = Open("N");
+            Export(site, id);
+            Assert.Contains("|15/08/2001|", site.Post(null, null, new System.Collections.Generic.Dictionary<string, string> { { "BtnForExportEvent", "Download" } }));
+        }
+
+        [Fact]
+        public void AnEmptyBatchRangeEmptiesTheListAndSaysSo()
+        {
+            string a;
+            var site = Open();
+            string batch = Export(site, Approved("I", out a));
+            site.Fields["CmbRecordChoser"] = "L";
+            Assert.Contains("data-key=\"" + batch + "\"", Cb(site, "BatchCancelGrid", "C|Show"));
+            string reply = Cb(site, "BatchCancelGrid", "C|Show", "dtDate", "01-01-1990", "dtToDate", "02-01-1990");
+            Assert.DoesNotContain("data-key=\"" + batch + "\"", reply);
+            Assert.Equal("nullvalue", Cp(reply, "cpEmpty"));
         }
 
         [Fact]
