@@ -22,6 +22,9 @@ namespace KRA.Tests
         {
             foreach (string dir in new[] { Doc, Path.Combine(Root, "Documents") })
                 foreach (string f in Directory.GetFiles(dir, "*" + tag + "*", SearchOption.AllDirectories)) File.Delete(f);
+            // The seeded client's images go back where a copy moved them from.
+            foreach (string f in Directory.GetFiles(Doc, "CLA0000001_*", SearchOption.AllDirectories))
+                File.Move(f, Path.Combine(Root, "Documents", Path.GetFileName(Path.GetDirectoryName(f)), Path.GetFileName(f)));
             Lists();
         }
 
@@ -87,17 +90,28 @@ namespace KRA.Tests
             }
         }
 
-        /// <summary>Opens the first client on page 2 of the branch and copies it into application no, the callbacks chained as the page script does.</summary>
+        /// <summary>Opens the first client on page 2 of the branch and copies it into application no.</summary>
         void Copy(Site s, string branch, string no)
         {
             Grid(s, "FetchClientDetail");
             Grid(s, "SearchByNavigation~2~PageNav");
-            string a = Cp(Cb(s, "GridEntryRecord", "E|0"), "cpExistClientBind");
-            Assert.Equal("I!!" + tag + "!" + branch, a);
-            Set(s, "TxtAppliNo", no, "TxtBranch", tag, "TxtBranch_hidden", branch, "rdExCl", "1", "rdNwCl", "0");
+            Assert.Equal("I!!" + tag + "!" + branch, CopyRow(s, 0, no));
+        }
+
+        /// <summary>Edit on row vi of the client list copies that client into application no, the callbacks chained as the page script does.</summary>
+        static string CopyRow(Site s, int vi, string no)
+        {
+            string a = Cp(Cb(s, "GridEntryRecord", "E|" + vi), "cpExistClientBind");
+            string[] c = a.Split('!');   // ClientType!FormNo!BranchName!BranchID
+            Set(s, "ComboClType", c[0], "TxtAppliNo", no, "TxtBranch", c[2], "TxtBranch_hidden", c[3], "rdExCl", "1", "rdNwCl", "0");
             Chain(s, "CbpComon SaveCommon~" + no + " cpSaveCmn", "CbpIdntty ExistingClientBindIdntty~" + no + " cpFetchExistingIdntty",
                 "CbpAdrs ExistingClientBindAdrs cpFetchExistingAdrs", "CbpOthrDtls ExistingClientBindOthrDtls cpFetchExistingOthrDtl");
+            return a;
         }
+
+        static string Draft(string no) { return Path.Combine(Doc, "KRA_" + no + "_" + Co + "_F_Inserting"); }
+        static string[] Nodes(string no, params string[] names) { return names.Select(n => RegistrationTests.Node(Draft(no), n)).ToArray(); }
+        static int DocRecords(string no) { return XDocument.Load(Path.Combine(Doc, "KRADocRecords_" + no + "_" + Co + "_F")).Root.Elements("KRADocRecord").Count(); }
 
         /// <summary>Panel callbacks "panel param flag" in turn, each answering its flag with "T" (no flag: not checked).</summary>
         static void Chain(Site s, params string[] steps)
@@ -121,31 +135,101 @@ namespace KRA.Tests
             Copy(s, b, no);
             Assert.Equal(new[] { "Fn11", tag, "PAN11", cid + " Correspondence", cid + " Registered", "3", cid },
                 new[] { "TxtApplicntName", "TxtApplicntLstName", "TxtPan", "TxtAddress1", "TxtAddress1P", "ComboOccupation", "TxtClientID" }.Select(f => s.Fields[f]));
-            Assert.Equal(3, XDocument.Load(Path.Combine(Doc, "KRADocRecords_" + no + "_" + Co + "_F")).Root.Elements("KRADocRecord").Count());
+            Assert.Equal(3, DocRecords(no));
             Assert.True(File.Exists(Path.Combine(Doc, "1", cid + ".png")));
             SaveAndSubmit(s);
             Assert.Equal(cid + "|Fn11|ADD", Kyc(no, "kycmain_clientid || '|' || kycmain_firstname || '|' || kycmain_entrytype"));
         }
 
         [Fact]
-        public void R8_SavedApplicationIsEditedAndUpdated()
+        public void R7_SeededClientIsCopiedWithItsDocuments_EachValueInItsColumn()
         {
-            string b = Books(11), no = "ED" + tag;
+            string no = "SC" + tag;
+            var s = Form(selection: "1");
+            CopyRow(s, int.Parse(Attr(Rows(Grid(s, "FetchClientDetail")).Single(x => x.Contains("CLA0000001")), "data-vi")), no);
+            Assert.Equal(new[] { "M", "M", "9830000001", "", "1" }, Nodes(no, "Gender", "MrgStatus", "Mobile", "ResPhn", "Status"));
+            Assert.Equal("1", s.Fields["rdMale"]);
+            Chain(s, "CbpIdntty SaveIdntty~1 cpSaveIdntty", "CbpAdrs SaveAdrs cpSaveAdrs", "CbpOthrDtls SaveOthrDtls", "CbpOthrDtls BindForEditOthrDtls",
+                "CbpImage CheckImage cpImageChecked");
+            Assert.Equal(new[] { "M", "9830000001" }, Nodes(no, "Gender", "Mobile"));
+        }
+
+        [Fact]
+        public void R7_NonIndividualClientIsCopiedWithItsOwnTaxStatusAndIncorporationDate()
+        {
+            string b = Books(0), no = "NI" + tag;
+            Site.Sql(@"insert into tbl_master_contact (cnt_internalid, cnt_contacttype, cnt_firstname, cnt_branchid, cnt_companyid, cnt_clienttype, cnt_dob,
+                cnt_nameprefix, cnt_taxstatus, cnt_taxstatusid) values ('CN' || @p0, 'CL', 'Acme', @p1, @p2, 'N', '2001-08-15', 'M/s', 'Private Limited Co', '47')", tag, int.Parse(b), Co);
+            var s = Form(selection: b);
+            s.Fields["ComboClType"] = "N";
+            Assert.Contains(">Private Limited Co<", Rows(Grid(s, "FetchClientDetail")).Single());
+            CopyRow(s, 0, no);
+            Assert.Equal(new[] { "N", "47", "15-Aug-2001" }, Nodes(no, "ClientType", "Status", "DOB"));
+            Assert.Equal("M/s", s.Fields["txtApplicantPrefix"]);
+            // The page lists the client type's tax statuses again after the bind (StatusList).
+            Assert.Matches(@"cpFetchExistingIdntty == 'T'\) \{ StatusList\(\);", s.Html);
+        }
+
+        [Fact]
+        public void R7_ClearFilterOnPage2_ThenEditCopiesAPage1Client()
+        {
+            string b = Books(12), no = "CF" + tag;
+            var s = Form(selection: b);
+            foreach (string p in new[] { "FetchClientDetail", "SearchByNavigation~2~PageNav", "BindFilter~2~s", "BindFilter~1~All" }) Grid(s, p);
+            CopyRow(s, 4, no);   // page 2 holds two rows
+            Assert.Equal(Client(5), s.Fields["TxtClientID"]);
+        }
+
+        [Fact]
+        public void R8_ReopeningADraftReadsItsDocumentsInOnce_AndResetDiscardsThem()
+        {
+            string b = Books(11), no = "RO" + tag;
             var s = Form(selection: b);
             Copy(s, b, no);
-            SaveAndSubmit(s);
+            Chain(s, "CbpOthrDtls BindForEditOthrDtls", "CbpOthrDtls BindForEditOthrDtls");
+            Assert.Equal(3, DocRecords(no));
+            Assert.Equal("T", Cp(Cb(s, "CbpOthrDtls", "Reset"), "cpReset"));
+            Assert.Empty(Directory.GetFiles(Doc, "*_" + no + "_*"));
+        }
+
+        [Fact]
+        public void R8_SavedApplicationIsEditedAndUpdated()
+        {
+            string no = "ED" + tag;   // submitted earlier; only its database row is left
+            Site.Sql(@"insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_applicationno, kycmain_firstname, kycmain_caddress1,
+                kycmain_paddress1, kycmain_createuser, kycmain_entrytype, kycmain_applicationdate, kycmain_dob, kycmain_dateofincorp, kycmain_businesscomdate,
+                kycmain_caddressproofvalidity, kycmain_paddressproofvalidity, kycmain_networthdate, kycmain_ipvdate)
+                select @p0, 'I', @p1, 'Fn', 'C ' || @p1, 'P ' || @p1, 1, 'ADD', d, d, d, d, d, d, d, d from (select date '2020-02-03' d) x", Co, no);
             var e = Form();
             Grid(e, "FetchClientDetailForEdit");
             Grid(e, "BindFilter~1~s");
             e.Fields["GridEntryRecord$DXF3"] = no;
-            Assert.Single(Rows(Cb(e, "GridEntryRecord", "F|")));
+            string row = Rows(Cb(e, "GridEntryRecord", "F|")).Single();
+            Assert.InRange(row.IndexOf("C " + no), 0, row.IndexOf("P " + no));   // correspondence address first, under its caption
             string r = Cb(e, "GridEntryRecord", "E|0");
             Assert.Equal(new[] { "T", no }, new[] { Cp(r, "cpBindForEdit"), Cp(r, "cpAplicatnNo") });
             Chain(e, "CbpComon BindForEditCmn~" + no + " cpBindForCmnEdit", "CbpIdntty BindForEditIdntty", "CbpAdrs BindForEditAdrs", "CbpOthrDtls BindForEditOthrDtls");
-            Assert.Equal(new[] { no, "Fn11", Client(11) + " Correspondence" }, new[] { "TxtAppliNo", "TxtApplicntName", "TxtAddress1" }.Select(f => e.Fields[f]));
+            Assert.Equal(new[] { no, "Fn", "C " + no }, new[] { "TxtAppliNo", "TxtApplicntName", "TxtAddress1" }.Select(f => e.Fields[f]));
             e.Fields["TxtAddress1"] = "7 New Road " + tag;
             Chain(e, "CbpAdrs SaveAdrs cpSaveAdrs", "CbpOthrDtls SubmitOthrDtls cpSaved");
             Assert.Equal("1|7 New Road " + tag + "|EDIT", Kyc(no, "count(*) over () || '|' || kycmain_caddress1 || '|' || kycmain_entrytype"));
+        }
+
+        [Fact]
+        public void R8_DraftWithOnlyItsCommonPartIsOpenedSavedAndSubmitted()
+        {
+            string no = "CO" + tag;
+            var a = Form();
+            a.Fields["TxtAppliNo"] = no;
+            Assert.Equal("T", Cp(Cb(a, "CbpComon", "SaveCommon~" + no), "cpSaveCmn"));
+            var e = Form();
+            Grid(e, "BindUnSavedEntries~" + Co);
+            Assert.Equal(no, Cp(Cb(e, "GridEntryRecord", "E|" + Find(e, no).Single()), "cpAplicatnNo"));
+            Chain(e, "CbpComon BindForEditCmn~" + no + " cpBindForCmnEdit", "CbpIdntty BindForEditIdntty", "CbpAdrs BindForEditAdrs", "CbpOthrDtls BindForEditOthrDtls");
+            Assert.Equal(new[] { "0", "0" }, new[] { "ComboOccupation", "ComboAnnualIncm" }.Select(f => e.Fields[f]));   // their Select entries
+            e.Fields["TxtAddress1"] = "9 Hill Road";
+            Chain(e, "CbpAdrs SaveAdrs cpSaveAdrs", "CbpOthrDtls SubmitOthrDtls cpSaved");
+            Assert.Equal("9 Hill Road|0", Kyc(no, "kycmain_caddress1 || '|' || kycmain_occupation"));
         }
 
         [Fact]
@@ -159,6 +243,7 @@ namespace KRA.Tests
             Grid(u, "BindUnSavedEntries~" + Co);
             int vi = Find(u, no).Single();
             Assert.Equal("F", Cp(Cb(u, "GridEntryRecord", "E|" + vi), "cpUserMatching"));
+            Assert.Matches(@"cpUserMatching == 'F'\) \{ GridEntryRecord\.CancelEdit\(\)", u.Html);   // the refused row closes
             Assert.Equal("T", Cp(Cb(u, "GridEntryRecord", "D|" + vi), "cpAnotherUser"));
             Assert.True(File.Exists(draft));
             Grid(a, "BindUnSavedEntries~" + Co);
@@ -172,9 +257,6 @@ namespace KRA.Tests
         {
             string b = Books(12);
             var s = Form(selection: b);
-            s.Fields["RecordToDt"] = "01-01-2001";
-            Assert.Null(Cp(Grid(s, "FetchClientDetail"), "cpRefreshNavPanel"));
-            s.Fields["RecordToDt"] = "31-12-2099";
             string r = Grid(s, "FetchClientDetail");
             Assert.Equal(new object[] { "ShowBtnClick~1~2~12", 10 }, new object[] { Cp(r, "cpRefreshNavPanel"), Rows(r).Count });
             r = Grid(s, "SearchByNavigation~2~PageNav");
@@ -182,6 +264,8 @@ namespace KRA.Tests
             Assert.Equal(new[] { Client(11), Client(12) }, Ids(r));
             Assert.Equal(10, Rows(Grid(s, "SearchByNavigation~1~PageNav")).Count);
             Assert.Contains("GridEntryRecord$DXF", Grid(s, "BindFilter~1~s"));
+            s.Fields["RecordToDt"] = "01-01-2001";   // a new fetch lists what the database holds for the dates chosen now
+            Assert.Null(Cp(Grid(s, "FetchClientDetail"), "cpRefreshNavPanel"));
             // By client: the selection as the lookup leaves it ('id','id' and five '~').
             r = Grid(Form(selection: "'" + Client(2) + "','" + Client(5) + "'~~~~~", group: "Client"), "FetchClientDetail");
             Assert.Equal("ShowBtnClick~1~1~2", Cp(r, "cpRefreshNavPanel"));

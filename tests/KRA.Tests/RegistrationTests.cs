@@ -29,7 +29,7 @@ namespace KRA.Tests
         static string F(string name) { return Path.Combine(Folder, name); }
         static string Draft(string no, string status = "Inserting", string profile = "F") { return F("KRA_" + no + "_" + Co + "_" + profile + "_" + status); }
         static string Partners(string no) { return F("KRAPartnerRecords_" + no + "_" + Co + "_F_Inserting"); }
-        static string Node(string file, string element) { return XElement.Load(file).Descendants(element).First().Value; }
+        internal static string Node(string file, string element) { return XElement.Load(file).Descendants(element).First().Value; }
 
         static string Cp(string reply, string name)
         {
@@ -75,6 +75,10 @@ namespace KRA.Tests
                 "IdentityProof_Description from Master_IdentityProof", "dty_documentType from tbl_master_documentType where dty_mandatory = 1" })
                 Assert.Contains(">" + Site.Sql("select " + sql + " limit 1") + "</option>", html);
             Assert.Matches("name=\"AppliDt\"[^>]*value=\"" + ((DateTime)Site.Sql("select now()::timestamp")).ToString("dd-MM-yyyy") + "\"", html);
+            // The IPV type shows Sub Broker, whose list the IPV-by box offers; the load-time list of tax statuses keeps the incomes' NetWorth.
+            Assert.Contains("<option value=\"SB\" selected=\"selected\">Sub Broker</option>", html);
+            Assert.Contains(">NetWorth</option>", html);
+            Assert.Matches(@"ClTypeChanged\(\); pendingIncome = null;", html);
         }
 
         [Fact]
@@ -117,34 +121,24 @@ namespace KRA.Tests
         {
             var site = Form();
             string no = No();
+            string[] flags = { "Identitys", "Gender", "OtherDetails", "IPVDone" };   // a section's flag and codes reach the draft when it is saved
             Assert.Equal(no + "!../KRA/KRADoc/KRA_" + no + "_" + Co + "_F_Inserting", Cp(Common(site, no), "cpSetAplinoXML"));
+            Assert.Equal(new[] { "", "", "", "" }, flags.Select(e => Node(Draft(no), e)));
             site.Fields["TxtApplicntName"] = "Meera";
             site.Fields["TxtPan"] = "ABCPM1234K";
+            site.Fields["rdMale"] = "0";
+            site.Fields["rdFemale"] = "1";
             Assert.Equal("T", Cp(site.Callback("CbpIdntty", "SaveIdntty~1"), "cpSaveIdntty"));
+            Assert.Equal(new[] { "Y", "F", "", "" }, flags.Select(e => Node(Draft(no), e)));
             site.Fields["TxtAddress1"] = "4 Lake Road";
             Assert.Equal("T", Cp(site.Callback("CbpAdrs", "SaveAdrs"), "cpSaveAdrs"));
             site.Fields["ComboOccupation"] = "2";
             Assert.Equal("T", Cp(site.Callback("CbpOthrDtls", "SaveOthrDtls"), "cpShowSubmit"));
+            Assert.Equal(new[] { "Y", "F", "Y", "N" }, flags.Select(e => Node(Draft(no), e)));
             Assert.Equal(new[] { no, "Meera", "ABCPM1234K", "1", "4 Lake Road", "2", Admin },
                 new[] { "ApplicatnNo", "FName", "PanNo", "Status", "Adrs1", "Occupation", "CreatedBy" }.Select(e => Node(Draft(no), e)));
             Assert.Equal("T", Cp(site.Callback("CbpOthrDtls", "Reset"), "cpReset"));
             Assert.False(File.Exists(Draft(no)));
-        }
-
-        [Fact]
-        public void R3_ASectionsFlagAndCodesReachTheDraftOnlyWhenItIsSaved()
-        {
-            var site = Form();
-            string no = No();
-            site.Fields["rdMale"] = "0";
-            site.Fields["rdFemale"] = "1";
-            string[] read = { "Identitys", "Gender", "OtherDetails", "IPVDone" };
-            Common(site, no);
-            Assert.Equal(new[] { "", "", "", "" }, read.Select(e => Node(Draft(no), e)));
-            site.Callback("CbpIdntty", "SaveIdntty~1");
-            Assert.Equal(new[] { "Y", "F", "", "" }, read.Select(e => Node(Draft(no), e)));
-            site.Callback("CbpOthrDtls", "SaveOthrDtls");
-            Assert.Equal(new[] { "Y", "F", "Y", "N" }, read.Select(e => Node(Draft(no), e)));
         }
 
         [Fact]
@@ -159,6 +153,22 @@ namespace KRA.Tests
             Assert.Empty(Directory.GetFiles(Folder, "*_" + a + "_*"));
             Assert.Equal(b, Node(Draft(b), "ApplicatnNo"));
             Assert.True(File.Exists(Partners(b)) && File.Exists(F("KRADocRecords_" + b + "_" + Co + "_F")));
+        }
+
+        [Fact]
+        public void R5_SavingOtherDetailsReadsInTheDocumentsOfTheFormNumber()
+        {
+            var site = Form();
+            string reply = site.Callback("CbpFormNo", "FormNoGenerate~" + Co);
+            string formNo = site.Fields["TxtFormNo"] = Regex.Match(Regex.Match(reply, "<input[^>]*name=\"TxtFormNo\"[^>]*>").Value, "value=\"(\\d+)\"").Groups[1].Value;
+            foreach (int t in new[] { 1, 2, 3 })   // as the larger program's document upload leaves them
+                Site.Sql("insert into tbl_master_document (doc_contactid, doc_documenttypeid, doc_documentname, doc_source) values (@p0, @p1, 'Doc', @p1 || '~x.png')", formNo, t);
+            Common(site, No());
+            Assert.Equal("T", Cp(site.Callback("CbpOthrDtls", "SaveOthrDtls"), "cpBindForEditOthrDtls"));
+            // The page answers the flag with the rebind, which reads the documents in.
+            Assert.Matches(@"if \(s\.cpBindForEditOthrDtls == 'T'\) CbpOthrDtls\.PerformCallback\('BindForEditOthrDtls'\)", site.Html);
+            site.Callback("CbpOthrDtls", "BindForEditOthrDtls");
+            Assert.Equal("T", Cp(site.Callback("CbpImage", "CheckImage"), "cpImageChecked"));
         }
 
         [Fact]
