@@ -66,9 +66,9 @@
         <table>
             <tr>
                 <td>From Date</td>
-                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>To Date</td>
-                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>Records</td>
                 <td>
                     <dxe:ASPxComboBox ID="CmbRecordChoser" runat="server" ClientInstanceName="CmbRecordChoser" ValueType="System.String" SelectedIndex="0" Width="150px">
@@ -112,7 +112,7 @@
             <ClientSideEvents EndCallback="function(s,e){GvAuthRecord_EndCallback(s,e);}" RowClick="function(s,e){OpenDocuments(e);}" />
         </dxwgv:ASPxGridView>
         <dxpc:ASPxPopupControl ID="PopUp_ScripAlert" runat="server" ClientInstanceName="PopUp_ScripAlert" HeaderText="Related Persons" Width="700px" Height="300px"
-            Modal="True" PopupHorizontalAlign="WindowCenter" PopupVerticalAlign="WindowCenter" CloseAction="CloseButton">
+            Modal="True" CloseAction="CloseButton">
             <ContentCollection>
                 <dxpc:PopupControlContentControl ID="PopupControlContentControl1" runat="server">
                     <dxwgv:ASPxGridView ID="gridpartner" runat="server" ClientInstanceName="gridpartner" AutoGenerateColumns="True" Width="100%"

@@ -70,9 +70,9 @@
         <table>
             <tr>
                 <td>From Date</td>
-                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>To Date</td>
-                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>Records</td>
                 <td>
                     <dxe:ASPxComboBox ID="CmbRecordChoser" runat="server" ClientInstanceName="CmbRecordChoser" ValueType="System.String" SelectedIndex="0" Width="150px">

@@ -98,9 +98,9 @@
         <table>
             <tr>
                 <td>From Date</td>
-                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>To Date</td>
-                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>Company</td>
                 <td><dxe:ASPxComboBox ID="ddlcompanytype" runat="server" ClientInstanceName="ddlcompanytype" ValueType="System.String" Width="200px" /></td>
             </tr>
@@ -198,7 +198,7 @@
         </dxcp:ASPxCallbackPanel>
         </div>
         <dxpc:ASPxPopupControl ID="popup_export" runat="server" ClientInstanceName="popup_export" HeaderText="Export" Width="400px" Height="200px"
-            Modal="True" PopupHorizontalAlign="WindowCenter" PopupVerticalAlign="WindowCenter" CloseAction="CloseButton">
+            Modal="True" CloseAction="CloseButton">
             <ContentCollection>
                 <dxpc:PopupControlContentControl ID="PopupControlContentControl" runat="server">
                     <p>Records listed: <b id="B_cptotaldoc" runat="server"></b></p>
@@ -216,7 +216,7 @@
             </ContentCollection>
         </dxpc:ASPxPopupControl>
         <dxpc:ASPxPopupControl ID="PopUp_ScripAlert" runat="server" ClientInstanceName="PopUp_ScripAlert" HeaderText="Related Persons" Width="700px" Height="300px"
-            Modal="True" PopupHorizontalAlign="WindowCenter" PopupVerticalAlign="WindowCenter" CloseAction="CloseButton">
+            Modal="True" CloseAction="CloseButton">
             <ContentCollection>
                 <dxpc:PopupControlContentControl ID="PopupControlContentControl1" runat="server">
                     <dxwgv:ASPxGridView ID="gridpartner" runat="server" ClientInstanceName="gridpartner" AutoGenerateColumns="True" Width="100%"

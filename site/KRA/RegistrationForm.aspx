@@ -455,7 +455,7 @@
                     <ClientSideEvents TextChanged="function(s,e){AppliNoChanged();}" />
                 </dxe:ASPxTextBox></td>
             <td>Application date</td>
-            <td><dxe:ASPxDateEdit ID="AppliDt" runat="server" ClientInstanceName="AppliDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+            <td><dxe:ASPxDateEdit ID="AppliDt" runat="server" ClientInstanceName="AppliDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td>Branch</td>
@@ -524,17 +524,17 @@
             <td><dxe:ASPxRadioButton ID="rdSingl" runat="server" ClientInstanceName="rdSingl" Text="Single" GroupName="Marital" />
                 <dxe:ASPxRadioButton ID="rdMrd" runat="server" ClientInstanceName="rdMrd" Text="Married" GroupName="Marital" OnCheckedChanged="rdMrd_ChkChange" /></td>
             <td>Date of birth</td>
-            <td><dxe:ASPxDateEdit ID="dobDt" runat="server" ClientInstanceName="dobDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+            <td><dxe:ASPxDateEdit ID="dobDt" runat="server" ClientInstanceName="dobDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td>Date of incorporation</td>
-            <td><dxe:ASPxDateEdit ID="IncorpDt" runat="server" ClientInstanceName="IncorpDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+            <td><dxe:ASPxDateEdit ID="IncorpDt" runat="server" ClientInstanceName="IncorpDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
             <td>Place of incorporation</td>
             <td><dxe:ASPxComboBox ID="ComboIncorpPlc" runat="server" ClientInstanceName="ComboIncorpPlc" ValueType="System.String" SelectedIndex="0" Width="150px">
                     <Items><dxe:ListEditItem Text="Kolkata" Value="Kolkata" /></Items>
                 </dxe:ASPxComboBox></td>
             <td>Business commencement</td>
-            <td><dxe:ASPxDateEdit ID="ComncmntDt" runat="server" ClientInstanceName="ComncmntDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+            <td><dxe:ASPxDateEdit ID="ComncmntDt" runat="server" ClientInstanceName="ComncmntDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td>Nationality</td>
@@ -650,7 +650,7 @@
             <td>Jurisdiction address proof</td>
             <td><dxe:ASPxComboBox ID="cmbJDCrpndsAdrs" runat="server" ClientInstanceName="cmbJDCrpndsAdrs" ValueType="System.String" Width="200px" /></td>
             <td>Proof valid till</td>
-            <td><dxe:ASPxDateEdit ID="dateJDValidDt" runat="server" ClientInstanceName="dateJDValidDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+            <td><dxe:ASPxDateEdit ID="dateJDValidDt" runat="server" ClientInstanceName="dateJDValidDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
     </table>
     <ClientSideEvents EndCallback="function(s,e){CbpIdntty_End(s);}" />
@@ -697,7 +697,7 @@
             <td>Other proof</td>
             <td><dxe:ASPxTextBox ID="TxtOthrAdrsPrf" runat="server" ClientInstanceName="TxtOthrAdrsPrf" Width="150px" /></td>
             <td>Valid till</td>
-            <td><dxe:ASPxDateEdit ID="ValidDt" runat="server" ClientInstanceName="ValidDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+            <td><dxe:ASPxDateEdit ID="ValidDt" runat="server" ClientInstanceName="ValidDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td colspan="6"><dxe:ASPxCheckBox ID="CbSame" runat="server" ClientInstanceName="CbSame" Text="Permanent address same as correspondence address" /></td>
@@ -728,7 +728,7 @@
             <td><dxe:ASPxComboBox ID="ComboRegAdrs" runat="server" ClientInstanceName="ComboRegAdrs" ValueType="System.String" Width="200px" />
                 <dxe:ASPxTextBox ID="TxtOthrAdrsPrfP" runat="server" ClientInstanceName="TxtOthrAdrsPrfP" Width="150px" /></td>
             <td>Valid till</td>
-            <td><dxe:ASPxDateEdit ID="ValidDtP" runat="server" ClientInstanceName="ValidDtP" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+            <td><dxe:ASPxDateEdit ID="ValidDtP" runat="server" ClientInstanceName="ValidDtP" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
     </table>
     <ClientSideEvents EndCallback="function(s,e){CbpAdrs_End(s);}" />
@@ -745,7 +745,7 @@
             <td><dxe:ASPxComboBox ID="ComboAnnualIncm" runat="server" ClientInstanceName="ComboAnnualIncm" ValueType="System.String" Width="200px" OnCallback="ComboAnnualIncm_Callback" /></td>
             <td>Net worth / as on</td>
             <td><dxe:ASPxTextBox ID="TxtAmnt" runat="server" ClientInstanceName="TxtAmnt" Width="100px" />
-                <dxe:ASPxDateEdit ID="IncmDt" runat="server" ClientInstanceName="IncmDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+                <dxe:ASPxDateEdit ID="IncmDt" runat="server" ClientInstanceName="IncmDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
             <td>Client id</td>
             <td><dxe:ASPxTextBox ID="TxtClientID" runat="server" ClientInstanceName="TxtClientID" Width="120px" /></td>
         </tr>
@@ -788,7 +788,7 @@
                     <asp:HiddenField ID="TxtIPVby_hidden" runat="server" />
                 </dxcp:ASPxCallbackPanel></td>
             <td>IPV date</td>
-            <td><dxe:ASPxDateEdit ID="IpvDt" runat="server" ClientInstanceName="IpvDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+            <td><dxe:ASPxDateEdit ID="IpvDt" runat="server" ClientInstanceName="IpvDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td>Relation with broker</td>
@@ -883,7 +883,7 @@
                 <asp:HiddenField ID="TxtCHIPVby_hidden" runat="server" />
             </dxcp:ASPxCallbackPanel></td>
         <td>IPV date</td>
-        <td><dxe:ASPxDateEdit ID="CHIpvDt" runat="server" ClientInstanceName="CHIpvDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+        <td><dxe:ASPxDateEdit ID="CHIpvDt" runat="server" ClientInstanceName="CHIpvDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
     </tr>
     <tr>
         <td>Relation with broker</td>
@@ -992,7 +992,7 @@
                     <td colspan="3">
                         <dxe:ASPxComboBox ID="ComboCHIPVConTypeE" runat="server" ClientInstanceName="ComboCHIPVConTypeE" ValueType="System.String" Width="150px" />
                         <asp:TextBox ID="TxtCHIPVbyE" runat="server" Width="200px" Text='<%# Eval("IPVDoneBy") %>' />
-                        <dxe:ASPxDateEdit ID="CHIpvDtE" runat="server" ClientInstanceName="CHIpvDtE" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" />
+                        <dxe:ASPxDateEdit ID="CHIpvDtE" runat="server" ClientInstanceName="CHIpvDtE" EditFormat="Custom" EditFormatString="dd-MM-yyyy" />
                     </td>
                 </tr>
                 <tr>
@@ -1029,9 +1029,9 @@
 <table>
     <tr>
         <td>From</td>
-        <td><dxe:ASPxDateEdit ID="RecordFrmDt" runat="server" ClientInstanceName="RecordFrmDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+        <td><dxe:ASPxDateEdit ID="RecordFrmDt" runat="server" ClientInstanceName="RecordFrmDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         <td>To</td>
-        <td><dxe:ASPxDateEdit ID="RecordToDt" runat="server" ClientInstanceName="RecordToDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" UseMaskBehavior="True" /></td>
+        <td><dxe:ASPxDateEdit ID="RecordToDt" runat="server" ClientInstanceName="RecordToDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         <td>By</td>
         <td><dxe:ASPxComboBox ID="ddlGroup" runat="server" ClientInstanceName="ddlGroup" ValueType="System.String" SelectedIndex="0" Width="100px">
                 <Items>

@@ -32,23 +32,11 @@ namespace DevExpress.Web.ASPxClasses
     /// <summary>Client handlers named in the markup (&lt;ClientSideEvents X="function(s,e){..}"/&gt;).</summary>
     public class ClientSideEvents
     {
-        public string Init { get; set; }
         public string Click { get; set; }
         public string TextChanged { get; set; }
-        public string ValueChanged { get; set; }
         public string SelectedIndexChanged { get; set; }
-        public string CheckedChanged { get; set; }
-        public string KeyUp { get; set; }
-        public string KeyDown { get; set; }
-        public string KeyPress { get; set; }
-        public string GotFocus { get; set; }
-        public string LostFocus { get; set; }
-        public string BeginCallback { get; set; }
         public string EndCallback { get; set; }
         public string RowClick { get; set; }
-        public string SelectionChanged { get; set; }
-        public string Shown { get; set; }
-        public string CloseUp { get; set; }
     }
 
     /// <summary>Client script and client object of a control.</summary>

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Web;
@@ -59,7 +58,7 @@ namespace DevExpress.Web.ASPxEditors
         }
     }
 
-    /// <summary>Base of the list editors: items (from markup, code or DataSource), the selected value kept in
+    /// <summary>Base of the list editors: items (from markup or code), the selected value kept in
     /// view state and posted back through a hidden input named by the control's UniqueID.</summary>
     public abstract class ASPxListEdit : ASPxWebControl, IPostBackDataHandler
     {
@@ -71,9 +70,6 @@ namespace DevExpress.Web.ASPxEditors
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ListEditItemCollection Items { get; } = new ListEditItemCollection();
-        public object DataSource { get; set; }
-        public string TextField { get; set; }
-        public string ValueField { get; set; }
         /// <summary>Type name of the values (e.g. System.String or System.Int32).</summary>
         public string ValueType { get; set; }
 
@@ -121,20 +117,6 @@ namespace DevExpress.Web.ASPxEditors
         {
             get { var item = SelectedItem; return item == null ? "" : item.Text ?? ""; }
             set { var item = Items.FindByText(value); Value = item == null ? null : item.Value; }
-        }
-
-        public override void DataBind()
-        {
-            OnDataBinding(EventArgs.Empty);
-            var table = DxClient.ToTable(DataSource);
-            if (table == null) return;
-            Items.Clear();
-            foreach (DataRow r in table.Rows)
-            {
-                object v = r[string.IsNullOrEmpty(ValueField) ? table.Columns[0].ColumnName : ValueField];
-                object t = r[string.IsNullOrEmpty(TextField) ? table.Columns[0].ColumnName : TextField];
-                Items.Add(Convert.ToString(t), v is DBNull ? null : v);
-            }
         }
 
         protected override object SaveViewState()
@@ -241,7 +223,6 @@ namespace DevExpress.Web.ASPxEditors
 
         public EditFormat EditFormat { get; set; }
         public string EditFormatString { get; set; }
-        public bool UseMaskBehavior { get; set; }
         string Format { get { return EditFormat == EditFormat.Custom && !string.IsNullOrEmpty(EditFormatString) ? EditFormatString : "dd-MM-yyyy"; } }
 
         /// <summary>The date, DateTime.MinValue when empty.</summary>
@@ -272,7 +253,7 @@ namespace DevExpress.Web.ASPxEditors
             AddAttributesToRender(w);
             w.RenderBeginTag(HtmlTextWriterTag.Input);
             w.RenderEndTag();
-            WriteInit(w, new { f = Format });
+            WriteInit(w, null);
         }
     }
 

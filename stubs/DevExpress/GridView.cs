@@ -26,7 +26,6 @@ namespace DevExpress.Web.Data
     public class ASPxDataDeletingEventArgs : CancelEventArgs
     {
         public OrderedDictionary Keys { get; } = new OrderedDictionary();
-        public OrderedDictionary Values { get; } = new OrderedDictionary();
     }
 
     public delegate void ASPxDataDeletingEventHandler(object sender, ASPxDataDeletingEventArgs e);
@@ -35,15 +34,12 @@ namespace DevExpress.Web.Data
 namespace DevExpress.Web.ASPxGridView
 {
     public enum GridViewRowType { Data }
-    public enum ColumnCommandButtonType { Edit, Delete }
-    public enum GridViewPagerMode { ShowPager, ShowAllRecords }
 
     [ParseChildren(true), PersistChildren(false)]
     public class GridViewColumn
     {
         bool visible = true;
         int visibleIndex = -1;
-        public string Name { get; set; }
         public string Caption { get; set; }
         public Unit Width { get; set; }
         public bool Visible { get { return visible; } set { visible = value; } }
@@ -71,33 +67,20 @@ namespace DevExpress.Web.ASPxGridView
 
     public class GridViewColumnCollection : Collection<GridViewColumn>
     {
-        /// <summary>The column with this field name, name or caption (case-insensitive).</summary>
+        /// <summary>The column with this field name or caption (case-insensitive).</summary>
         public GridViewColumn this[string name]
         {
             get
             {
                 Func<string, bool> same = s => s != null && string.Equals(s, name, StringComparison.OrdinalIgnoreCase);
-                return this.FirstOrDefault(c => same(c.Name) || same((c as GridViewDataColumn)?.FieldName)) ?? this.FirstOrDefault(c => same(c.Caption));
+                return this.FirstOrDefault(c => same((c as GridViewDataColumn)?.FieldName)) ?? this.FirstOrDefault(c => same(c.Caption));
             }
         }
     }
 
     public class ASPxGridViewSettings { public bool ShowFilterRow { get; set; } }
-    public class ASPxGridViewPagerSettings
-    {
-        public int PageSize { get; set; } = 10;
-        public GridViewPagerMode Mode { get; set; }
-    }
-    public class ASPxGridViewBehaviorSettings
-    {
-        public bool AllowFocusedRow { get; set; }
-        public bool ConfirmDelete { get; set; }
-    }
-    public class ASPxGridViewDetailSettings
-    {
-        public bool ShowDetailRow { get; set; }
-        public bool AllowOnlyOneMasterRowExpanded { get; set; }
-    }
+    public class ASPxGridViewPagerSettings { public int PageSize { get; set; } = 10; }
+    public class ASPxGridViewDetailSettings { public bool ShowDetailRow { get; set; } }
 
     public class GridViewBaseTemplateContainer : Control, INamingContainer, IDataItemContainer
     {
@@ -141,14 +124,13 @@ namespace DevExpress.Web.ASPxGridView
     public class ASPxGridViewTableRowEventArgs : EventArgs
     {
         readonly DataRow row;
-        internal ASPxGridViewTableRowEventArgs(TableRow tableRow, int visibleIndex, DataRow row, string key)
+        internal ASPxGridViewTableRowEventArgs(TableRow tableRow, int visibleIndex, DataRow row)
         {
-            Row = tableRow; VisibleIndex = visibleIndex; this.row = row; KeyValue = key;
+            Row = tableRow; VisibleIndex = visibleIndex; this.row = row;
         }
         public TableRow Row { get; private set; }
         public GridViewRowType RowType { get { return GridViewRowType.Data; } }
         public int VisibleIndex { get; private set; }
-        public object KeyValue { get; private set; }
         public object GetValue(string fieldName) { return row.Table.Columns.Contains(fieldName) ? row[fieldName] : null; }
     }
 
@@ -160,14 +142,8 @@ namespace DevExpress.Web.ASPxGridView
 
     public class ASPxGridViewCommandButtonEventArgs : EventArgs
     {
-        internal ASPxGridViewCommandButtonEventArgs(GridViewCommandColumn column, GridViewCommandColumnButton button, ColumnCommandButtonType type, int visibleIndex)
-        {
-            Column = column; Button = button; ButtonType = type; VisibleIndex = visibleIndex; Visible = button.Visible;
-        }
-        public GridViewCommandColumn Column { get; private set; }
+        internal ASPxGridViewCommandButtonEventArgs(GridViewCommandColumnButton button) { Button = button; Visible = button.Visible; }
         public GridViewCommandColumnButton Button { get; private set; }
-        public ColumnCommandButtonType ButtonType { get; private set; }
-        public int VisibleIndex { get; private set; }
         public bool Visible { get; set; }
     }
 
@@ -225,7 +201,6 @@ namespace DevExpress.Web.ASPxGridView
         [PersistenceMode(PersistenceMode.InnerProperty)] public GridViewColumnCollection Columns { get; } = new GridViewColumnCollection();
         [PersistenceMode(PersistenceMode.InnerProperty)] public ASPxGridViewSettings Settings { get; } = new ASPxGridViewSettings();
         [PersistenceMode(PersistenceMode.InnerProperty)] public ASPxGridViewPagerSettings SettingsPager { get; } = new ASPxGridViewPagerSettings();
-        [PersistenceMode(PersistenceMode.InnerProperty)] public ASPxGridViewBehaviorSettings SettingsBehavior { get; } = new ASPxGridViewBehaviorSettings();
         [PersistenceMode(PersistenceMode.InnerProperty)] public ASPxGridViewDetailSettings SettingsDetail { get; } = new ASPxGridViewDetailSettings();
         [PersistenceMode(PersistenceMode.InnerProperty)] public GridViewTemplates Templates { get; } = new GridViewTemplates();
         public GridViewSelection Selection { get; private set; }
@@ -238,7 +213,6 @@ namespace DevExpress.Web.ASPxGridView
         public event ASPxDataDeletingEventHandler RowDeleting;
         public event ASPxGridViewCommandButtonEventHandler CommandButtonInitialize;
         public event ASPxGridViewAutoFilterEventHandler ProcessColumnAutoFilter;
-        public event ASPxGridViewAutoFilterEventHandler AutoFilterCellEditorInitialize;
 
         /// <summary>Filter row conditions (text contained in the column, any case) and the code's expression.</summary>
         public string FilterExpression
@@ -264,11 +238,6 @@ namespace DevExpress.Web.ASPxGridView
                         .Cast<DataRowView>().Select(v => v.Row).ToList();
                 return rows;
             }
-        }
-
-        int PageSize
-        {
-            get { return SettingsPager.Mode == GridViewPagerMode.ShowAllRecords || SettingsPager.PageSize <= 0 ? Math.Max(1, Rows.Count) : SettingsPager.PageSize; }
         }
 
         public override void DataBind()
@@ -306,7 +275,7 @@ namespace DevExpress.Web.ASPxGridView
         {
             CancelEdit();
             EditingRowVisibleIndex = visibleIndex;
-            pageIndex = visibleIndex / PageSize;
+            pageIndex = visibleIndex / SettingsPager.PageSize;
             if (Templates.EditForm == null) return;
             // The template's Eval("Field") reads the row through a row view (a DataRow has no properties by column name).
             DataRow r = visibleIndex < Rows.Count ? Rows[visibleIndex] : null;
@@ -330,7 +299,6 @@ namespace DevExpress.Web.ASPxGridView
             DataRow r = Rows[visibleIndex];
             var e = new ASPxDataDeletingEventArgs();
             if (!string.IsNullOrEmpty(KeyFieldName) && r.Table.Columns.Contains(KeyFieldName)) e.Keys[KeyFieldName] = r[KeyFieldName];
-            foreach (DataColumn c in r.Table.Columns) e.Values[c.ColumnName] = r[c];
             if (RowDeleting != null) RowDeleting(this, e);
             if (e.Cancel) return;
             selected.Remove(KeyOf(r));
@@ -449,9 +417,7 @@ namespace DevExpress.Web.ASPxGridView
                 case "R":
                     if (i < 0 || i >= Rows.Count) break;
                     string key = KeyOf(Rows[i]);
-                    if (expanded.Remove(key)) break;
-                    if (SettingsDetail.AllowOnlyOneMasterRowExpanded) expanded.Clear();
-                    expanded.Add(key);
+                    if (!expanded.Remove(key)) expanded.Add(key);
                     break;
             }
         }
@@ -485,14 +451,13 @@ namespace DevExpress.Web.ASPxGridView
                     string v = null;
                     if (dc == null || string.IsNullOrEmpty(dc.FieldName)) { w.Write("<td></td>"); continue; }
                     filters.TryGetValue(dc.FieldName, out v);
-                    if (AutoFilterCellEditorInitialize != null) AutoFilterCellEditorInitialize(this, new ASPxGridViewAutoFilterEventArgs(c, v));
                     w.Write("<td><input type=\"text\" name=\"" + UniqueID + "$DXF" + all.IndexOf(c) + "\" value=\"" + HttpUtility.HtmlAttributeEncode(v ?? "") +
                         "\" style=\"width:95%\" onkeydown=\"if(event.keyCode==13){" + me + ".cmd('F|');return false;}\" onchange=\"" + me + ".cmd('F|')\" /></td>");
                 }
                 w.Write("</tr>");
             }
 
-            int size = PageSize, pages = Math.Max(1, (Rows.Count + size - 1) / size);
+            int size = SettingsPager.PageSize, pages = Math.Max(1, (Rows.Count + size - 1) / size);
             pageIndex = Math.Max(0, Math.Min(pageIndex, pages - 1));
             int last = Math.Min(Rows.Count, (pageIndex + 1) * size);
             for (int vi = pageIndex * size; vi < last; vi++)
@@ -520,8 +485,8 @@ namespace DevExpress.Web.ASPxGridView
                     {
                         if (cc.ShowSelectCheckbox)
                             cell.Controls.Add(new LiteralControl("<input type=\"checkbox\" onclick=\"dx.sel(this,'" + ClientID + "')\"" + (selected.Contains(key) ? " checked=\"checked\"" : "") + " />"));
-                        AddButton(cell, cc, cc.EditButton, ColumnCommandButtonType.Edit, vi, me + ".StartEditRow(" + vi + ")");
-                        AddButton(cell, cc, cc.DeleteButton, ColumnCommandButtonType.Delete, vi, me + ".DeleteRow(" + vi + ")");
+                        AddButton(cell, cc.EditButton, me + ".StartEditRow(" + vi + ")");
+                        AddButton(cell, cc.DeleteButton, me + ".DeleteRow(" + vi + ")");
                     }
                     else
                     {
@@ -532,7 +497,7 @@ namespace DevExpress.Web.ASPxGridView
                     if (!c.Width.IsEmpty) cell.Width = c.Width;
                     tr.Cells.Add(cell);
                 }
-                if (HtmlRowCreated != null) HtmlRowCreated(this, new ASPxGridViewTableRowEventArgs(tr, vi, r, key));
+                if (HtmlRowCreated != null) HtmlRowCreated(this, new ASPxGridViewTableRowEventArgs(tr, vi, r));
                 tr.RenderControl(w);
                 if (detail && expanded.Contains(key))
                 {
@@ -556,14 +521,14 @@ namespace DevExpress.Web.ASPxGridView
             }
             w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$DXS\" value=\"" + SaveState() + "\" />");
             w.Write("<input type=\"hidden\" name=\"" + UniqueID + "$DXK\" id=\"" + ClientID + "_K\" value=\"" + HttpUtility.HtmlAttributeEncode(DxClient.Json.Serialize(selected.ToArray())) + "\" />");
-            WriteInit(w, new { cd = SettingsBehavior.ConfirmDelete, fr = SettingsBehavior.AllowFocusedRow });
+            WriteInit(w, null);
             w.RenderEndTag();
         }
 
-        void AddButton(TableCell cell, GridViewCommandColumn column, GridViewCommandColumnButton button, ColumnCommandButtonType type, int vi, string script)
+        void AddButton(TableCell cell, GridViewCommandColumnButton button, string script)
         {
             if (!button.Visible) return;
-            var e = new ASPxGridViewCommandButtonEventArgs(column, button, type, vi);
+            var e = new ASPxGridViewCommandButtonEventArgs(button);
             if (CommandButtonInitialize != null) CommandButtonInitialize(this, e);
             if (e.Visible) cell.Controls.Add(new LiteralControl(" <a href=\"javascript:void(0)\" onclick=\"" + script + "\">" + Enc(button.Text) + "</a>"));
         }

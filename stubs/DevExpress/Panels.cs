@@ -66,7 +66,7 @@ namespace DevExpress.Web.ASPxPopupControl
     }
 
     /// <summary>A hidden fixed &lt;div&gt; (header with close button, content) that Show() centres on the window;
-    /// Modal adds an overlay, CloseAction OuterMouseClick closes it on a click on the overlay.</summary>
+    /// Modal adds an overlay.</summary>
     public class ASPxPopupControl : ASPxWebControl
     {
         public ASPxPopupControl() : base(HtmlTextWriterTag.Div) { ContentCollection = new ContentControlCollection(this); }
@@ -74,9 +74,6 @@ namespace DevExpress.Web.ASPxPopupControl
 
         public string HeaderText { get; set; }
         public bool Modal { get; set; }
-        public bool ShowOnPageLoad { get; set; }
-        public string PopupHorizontalAlign { get; set; }
-        public string PopupVerticalAlign { get; set; }
         public string CloseAction { get; set; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ContentControlCollection ContentCollection { get; private set; }
@@ -96,7 +93,7 @@ namespace DevExpress.Web.ASPxPopupControl
                 HttpUtility.HtmlEncode(HeaderText) + "</div><div class=\"dxpcContent\" style=\"padding:4px\">");
             RenderChildren(w);
             w.Write("</div>");
-            WriteInit(w, new { modal = Modal, outer = CloseAction == "OuterMouseClick", show = ShowOnPageLoad });
+            WriteInit(w, new { modal = Modal });
             w.RenderEndTag();
         }
     }

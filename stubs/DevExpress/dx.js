@@ -3,8 +3,7 @@
    selection, editing and paging on the client. */
 var dx = (function () {
     var reg = {};
-    var domEvents = { Click: 'click', TextChanged: 'change', ValueChanged: 'change', SelectedIndexChanged: 'change',
-        CheckedChanged: 'click', KeyUp: 'keyup', KeyDown: 'keydown', KeyPress: 'keypress', GotFocus: 'focus', LostFocus: 'blur' };
+    var domEvents = { Click: 'click', TextChanged: 'change', SelectedIndexChanged: 'change' };
 
     function $(id) { return document.getElementById(id); }
     function fire(o, name, e) { e = e || {}; if (o.ev[name]) o.ev[name](o, e); return e; }
@@ -30,7 +29,6 @@ var dx = (function () {
     // Started on the next tick: WebForm_DoCallback run from inside another callback's completion (an EndCallback
     // that performs a callback) would make ASP.NET's script complete that first callback again, without end.
     function callback(o, arg) {
-        fire(o, 'BeginCallback');
         setTimeout(function () { window.__theFormPostData = formData(); o.cb(arg, o.id); }, 0);
     }
 
@@ -58,23 +56,7 @@ var dx = (function () {
         SetText: function (t) { this.inp.value = t == null ? '' : t; }
     };
 
-    function pad(n) { return (n < 10 ? '0' : '') + n; }
     var types = {
-        date: {
-            GetDate: function () {
-                var n = this.inp.value.match(/\d+/g), k = this.x.f.match(/yyyy|MM|dd|HH|mm|ss/g), p = { MM: 1, dd: 1, HH: 0, mm: 0, ss: 0 };
-                if (!n || n.length < 3) return null;
-                each(k, function (t, i) { if (i < n.length) p[t] = parseInt(n[i], 10); });
-                return p.yyyy ? new Date(p.yyyy, p.MM - 1, p.dd, p.HH, p.mm, p.ss) : null;
-            },
-            SetDate: function (d) {
-                this.inp.value = !d ? '' : this.x.f.replace(/yyyy|MM|dd|HH|mm|ss/g, function (t) {
-                    return t == 'yyyy' ? d.getFullYear() : pad(t == 'MM' ? d.getMonth() + 1 : t == 'dd' ? d.getDate() : t == 'HH' ? d.getHours() : t == 'mm' ? d.getMinutes() : d.getSeconds());
-                });
-            },
-            GetValue: function () { return this.GetDate(); },
-            SetValue: function (d) { this.SetDate(d); }
-        },
         combo: {
             bind: function () {
                 var o = this;
@@ -127,24 +109,20 @@ var dx = (function () {
         },
         panel: {},
         popup: {
-            bind: function () { if (this.x.show && !this.shown) { this.shown = true; this.Show(); } },
             Show: function () {
                 var o = this, el = o.el;
                 if (o.x.modal && !o.cover) {
                     o.cover = document.createElement('div');
                     o.cover.style.cssText = 'position:fixed;left:0;top:0;right:0;bottom:0;z-index:10000;background:#000;opacity:0.3';
-                    if (o.x.outer) o.cover.onclick = function () { o.Hide(); };
                     document.body.appendChild(o.cover);
                 }
                 el.style.display = 'block';
                 el.style.left = Math.max(0, (window.innerWidth - el.offsetWidth) / 2) + 'px';
                 el.style.top = Math.max(0, (window.innerHeight - el.offsetHeight) / 2) + 'px';
-                fire(o, 'Shown');
             },
             Hide: function () {
                 this.el.style.display = 'none';
                 if (this.cover) { this.cover.parentNode.removeChild(this.cover); this.cover = null; }
-                fire(this, 'CloseUp');
             },
         },
         grid: {
@@ -152,10 +130,7 @@ var dx = (function () {
                 var o = this;
                 o.keys = JSON.parse($(o.id + '_K').value || '[]');
                 each(o.rows(), function (tr) {
-                    tr.addEventListener('click', function (h) {
-                        if (o.x.fr) { each(o.rows(), function (r) { r.style.backgroundColor = ''; }); tr.style.backgroundColor = '#cde'; }
-                        fire(o, 'RowClick', { visibleIndex: +tr.getAttribute('data-vi'), htmlEvent: h });
-                    });
+                    tr.addEventListener('click', function (h) { fire(o, 'RowClick', { visibleIndex: +tr.getAttribute('data-vi'), htmlEvent: h }); });
                 });
             },
             rows: function () {
@@ -184,13 +159,11 @@ var dx = (function () {
                 var o = this;
                 if (i == null) o.keys = [];
                 each(o.pick(i), function (tr) { o.select(tr, false); });
-                fire(o, 'SelectionChanged');
             },
-            SelectAllRowsOnPage: function (b) { var o = this; each(o.selectable(), function (tr) { o.select(tr, b !== false); }); fire(o, 'SelectionChanged'); },
             GetSelectedRowCount: function () { return this.keys.length; },
             StartEditRow: function (i) { this.cmd('E|' + i); },
             CancelEdit: function () { this.cmd('X|'); },
-            DeleteRow: function (i) { if (!this.x.cd || confirm('Confirm Delete?')) this.cmd('D|' + i); }
+            DeleteRow: function (i) { this.cmd('D|' + i); }
         }
     };
 
@@ -207,15 +180,12 @@ var dx = (function () {
             if (o.ev[k] && !(c.t == 'button' && k == 'Click')) (function (n) {
                 o.inp.addEventListener(domEvents[n], function (h) { fire(o, n, { htmlEvent: h }); });
             })(k);
-        if (!o.ready) { o.ready = true; fire(o, 'Init'); }
         return o;
     }
 
     // Grid selection check box clicked.
     function sel(box, id) {
-        var o = reg[id];
-        o.select(box.closest('tr'), box.checked);
-        fire(o, 'SelectionChanged');
+        reg[id].select(box.closest('tr'), box.checked);
     }
 
     return { init: init, done: done, err: err, sel: sel, get: function (id) { return reg[id]; } };
