@@ -3,8 +3,6 @@
  * DataFile given as a physical path, GetXmlDocument, Save): Mono's Save maps the already-mapped
  * path a second time and fails. In the global namespace, so the page code's name finds it first.
  */
-using System.IO;
-using System.Web;
 using System.Xml;
 
 public class XmlDataSource
@@ -19,7 +17,7 @@ public class XmlDataSource
         if (document == null)
         {
             document = new XmlDocument();
-            document.Load(FilePath());
+            document.Load(DataFile);
         }
         return document;
     }
@@ -27,11 +25,6 @@ public class XmlDataSource
     /// <summary>Writes the document back to the file.</summary>
     public void Save()
     {
-        GetXmlDocument().Save(FilePath());
-    }
-
-    string FilePath()
-    {
-        return Path.IsPathRooted(DataFile) ? DataFile : HttpContext.Current.Server.MapPath(DataFile);
+        GetXmlDocument().Save(DataFile);
     }
 }

@@ -48,25 +48,8 @@ namespace SqlServerStandIn
         public override void Cancel() { inner.Cancel(); }
         public override void Prepare() { }
 
-        public override int ExecuteNonQuery()
-        {
-            if (CommandType == CommandType.StoredProcedure)
-            {
-                RunProcedure();
-                return -1;
-            }
-            return PrepareText().ExecuteNonQuery();
-        }
-
-        public override object ExecuteScalar()
-        {
-            if (CommandType == CommandType.StoredProcedure)
-            {
-                DataTable[] tables = RunProcedure();
-                return tables.Length > 0 && tables[0].Rows.Count > 0 && tables[0].Columns.Count > 0 ? tables[0].Rows[0][0] : null;
-            }
-            return PrepareText().ExecuteScalar();
-        }
+        public override int ExecuteNonQuery() { return PrepareText().ExecuteNonQuery(); }
+        public override object ExecuteScalar() { return PrepareText().ExecuteScalar(); }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
@@ -103,7 +86,6 @@ namespace SqlServerStandIn
                     StringBuilder args = new StringBuilder();
                     foreach (NpgsqlParameter p in inner.Parameters)
                     {
-                        if (p.Direction == ParameterDirection.Output || p.Direction == ParameterDirection.ReturnValue) continue;
                         string name = "p" + call.Parameters.Count;
                         if (args.Length > 0) args.Append(", ");
                         args.Append("p_").Append(p.ParameterName.TrimStart('@').ToLowerInvariant()).Append(" => @").Append(name);

@@ -10,7 +10,6 @@ namespace SqlServerStandIn
         internal readonly NpgsqlConnection Inner;
 
         public StandInConnection() { Inner = new NpgsqlConnection(); }
-        public StandInConnection(string connectionString) { Inner = new NpgsqlConnection(connectionString); }
 
         public override string ConnectionString
         {
@@ -21,7 +20,6 @@ namespace SqlServerStandIn
         public override string DataSource { get { return Inner.DataSource; } }
         public override string ServerVersion { get { return Inner.ServerVersion; } }
         public override ConnectionState State { get { return Inner.State; } }
-        public override int ConnectionTimeout { get { return Inner.ConnectionTimeout; } }
 
         public override void Open() { Inner.Open(); }
         public override void Close() { Inner.Close(); }

@@ -13,10 +13,8 @@ namespace SqlServerStandIn
         private StandInFactory() { }
 
         public override DbConnection CreateConnection() { return new StandInConnection(); }
-        public override DbCommand CreateCommand() { return new StandInCommand(); }
         public override DbParameter CreateParameter() { return new StandInParameter(); }
         public override DbDataAdapter CreateDataAdapter() { return new StandInDataAdapter(); }
-        public override DbConnectionStringBuilder CreateConnectionStringBuilder() { return new NpgsqlConnectionStringBuilder(); }
     }
 
     /// <summary>A parameter: Npgsql's, so the command's parameter collection takes it as it is.</summary>
@@ -27,7 +25,5 @@ namespace SqlServerStandIn
     /// <summary>Fills DataSets/DataTables through StandInCommand (one table per result set).</summary>
     public sealed class StandInDataAdapter : DbDataAdapter
     {
-        public StandInDataAdapter() { }
-        public StandInDataAdapter(DbCommand selectCommand) { SelectCommand = selectCommand; }
     }
 }

@@ -20,7 +20,6 @@ namespace SqlServerStandIn
             @"select\s+(?<final>.+?)\s*;?\s*$", Opt);
 
         static readonly Regex Literal = new Regex(@"'(?:[^']|'')*'", Opt);
-        static readonly Regex Brackets = new Regex(@"\[(\w+)\]", Opt);
         static readonly Regex NumberKeyword = new Regex(@"(?<![\w.@])(\d+)(?=(?:and|or)\b)", Opt);
         static readonly Regex Convert = new Regex(@"\bconvert\s*\(\s*(?:n(?=varchar|char))?(\w+)\s*(?:\(\s*(?:\d+|max)\s*\))?\s*,", Opt);
         static readonly Regex Top = new Regex(@"\bselect(\s+distinct)?\s+top\s+(\d+)\b", Opt);
@@ -65,7 +64,6 @@ namespace SqlServerStandIn
 
         static string RewriteCode(string code, ref string limit)
         {
-            code = Brackets.Replace(code, "$1");                      // [name]        -> name
             code = NumberKeyword.Replace(code, "$1 ");                 // 5and          -> 5 and
             code = Convert.Replace(code, c => "convert_" + c.Groups[1].Value.ToLowerInvariant() + "(");  // convert(varchar, x[, style]) -> convert_varchar(x[, style])
             code = Like.Replace(code, "ilike");                        // SQL Server's default collation compares case-insensitively
