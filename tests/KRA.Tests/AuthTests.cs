@@ -72,7 +72,9 @@ namespace KRA.Tests
             string tag = Tag();
             int a = Add(tag + "-1", "I"), b = Add(tag + "-2", "I");
             var site = new Site();
-            site.Open(Page);
+            // S1: the page opens with its date range on the database date.
+            string today = ((DateTime)Site.Sql("select now()::timestamp")).ToString("dd-MM-yyyy");
+            Assert.Contains("name=\"dtDate\" value=\"" + today + "\"", site.Open(Page));
             string html = Grid(site, "s");
             Assert.Contains("dxgvFilterRow", html);
             site.Fields["GvAuthRecord$DXF3"] = tag;

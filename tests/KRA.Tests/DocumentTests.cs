@@ -112,13 +112,14 @@ namespace KRA.Tests
         [Fact]
         public void D2_ProceedDeletesTheRowsOfTheImagesMarkedInvalid()
         {
-            string name = Application(new[] { "1", "2", "3" });
+            // img1 and img3 are the first and third of the client's documents: records 2 and 5, not the contact persons' 1 and 3.
+            string name = Application(new[] { "c6", "1", "c7", "2", "3" });
             var site = DeletePage(name);
-            string reply = site.Callback("CbpSuggestdocument", "openpopup~1~img2");
-            Assert.Equal(new[] { "3", "1" }, new[] { Cp(reply, "cptotaldoc"), Cp(reply, "cpverifieddoc") });
-            Assert.Equal("close", Cp(site.Callback("CbpSuggestdocument", "proceed~KRADocRecords_" + name + "~img2"), "cpupdatedoc"));
+            string reply = site.Callback("CbpSuggestdocument", "openpopup~2~img1$img3");
+            Assert.Equal(new[] { "3", "2" }, new[] { Cp(reply, "cptotaldoc"), Cp(reply, "cpverifieddoc") });
+            Assert.Equal("close", Cp(site.Callback("CbpSuggestdocument", "proceed~KRADocRecords_" + name + "~img1$img3"), "cpupdatedoc"));
 
-            Assert.Equal(new[] { "1", "3" }, Node("KRADocRecords_" + name, "RowID"));
+            Assert.Equal(new[] { "1", "3", "4" }, Node("KRADocRecords_" + name, "RowID"));
         }
 
         [Fact]
@@ -135,18 +136,6 @@ namespace KRA.Tests
             Assert.Equal(new[] { "1" }, Node("KRA_" + name + "_Saved", "IsDocVerifiedContactPerson"));
             Assert.EndsWith("'1',''", Shown(Viewer(name, "ContactPerson")));
             Assert.EndsWith("'-1',''", Shown(Viewer(name)));
-        }
-
-        [Fact]
-        public void Delete_NumbersTheImagesWithinTheClientsOwn_LeavingContactPersonRows()
-        {
-            // img1 and img3 are the first and third of the client's documents: records 2 and 5, not the contact persons' 1 and 3.
-            string name = Application(new[] { "c6", "1", "c7", "2", "3" });
-            var site = DeletePage(name);
-            site.Callback("CbpSuggestdocument", "openpopup~2~img1$img3");
-            site.Callback("CbpSuggestdocument", "proceed~KRADocRecords_" + name + "~img1$img3");
-
-            Assert.Equal(new[] { "1", "3", "4" }, Node("KRADocRecords_" + name, "RowID"));
         }
 
         [Fact]

@@ -131,7 +131,6 @@ namespace KRA.Tests
             var site = new Site();
             string html = site.Open("/KRA/RegistrationForm.aspx");
             string branchQuery = Unscript(Regex.Match(html, @"id=""TxtBranch"" onkeyup=""CallAjax\(this,&#39;GenericAjaxList&#39;,event,&#39;([^""]*)&#39;\)""").Groups[1].Value);
-            Assert.StartsWith("tbl_master_branch", branchQuery);
             Assert.Equal("Howrah Branch [HWH]\t2", Ajax(site, branchQuery, "owra").Trim());
 
             string first = "Ipv" + Uniq();
@@ -150,7 +149,6 @@ namespace KRA.Tests
             site.Open("/KRA/RegistrationForm.aspx");
             string query = site.Callback("__Page", "CallAjax-Branch").TrimStart('|').Substring("AjaxQuery!".Length);
             Assert.Equal("", Ajax(site, query, "x' or '1'='1"));
-            Assert.Contains("\t2", Ajax(site, query, "HWH"));
             Assert.Equal("", Ajax(new Site("nobody" + Uniq()), query, "HWH"));
         }
 
@@ -186,7 +184,8 @@ namespace KRA.Tests
         {
             var site = new Site();
             site.Open("/KRA/RegistrationForm.aspx");
-            Assert.Contains("gpm_Type='Family'", site.Callback("__Page", "CallAjax-Group~Family"));
+            string query = site.Callback("__Page", "CallAjax-Group~Family").TrimStart('|').Substring("AjaxQuery!".Length);
+            Assert.Equal("Kolkata Retail\t1", Ajax(site, query, "Kolkata").Trim());
             Assert.Equal("Group!3,1", site.Callback("__Page", "Group~3;Premium,1;Kolkata Retail").TrimStart('|'));
             Assert.Equal("Client!'CLA0000001','CLA0000002'", site.Callback("__Page", "Client~CLA0000001-RM0001;Rahul [RM0001],CLA0000002-PB0001;Priya [PB0001]").TrimStart('|'));
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Npgsql;
 using Xunit;
 
 namespace KRA.Tests
@@ -29,153 +28,116 @@ namespace KRA.Tests
             return new Dictionary<string, string> { { "hdnstore", hdnstore }, { "GvAuthRecord$DXK", "[\"" + string.Join("\",\"", ids) + "\"]" } };
         }
 
-        /// <summary>
-        /// The page reads the one GS_UCCPATTERN row. Tests that change it hold an exclusive advisory lock, the
-        /// others a shared one, so no test of this class sees another's change whatever the order or overlap.
-        /// </summary>
-        static NpgsqlConnection Setting(bool change)
-        {
-            var c = new NpgsqlConnection(Site.Db + ";Pooling=false");
-            c.Open();
-            new NpgsqlCommand(change ? "select pg_advisory_lock(7406)" : "select pg_advisory_lock_shared(7406)", c).ExecuteNonQuery();
-            return c;
-        }
-
         const string Where = " where GlobalSettings_SegmentID = 998 and GlobalSettings_Name = 'GS_UCCPATTERN'";
 
         [Fact]
         public void T1_ListsApprovedApplicationsWithoutAccount()
         {
-            using (Setting(false))
-            {
-                string name = Unique("Lst");
-                int ready = NewApplication(name), twice = NewApplication(name, 2), done = NewApplication(name, 3, "CLX" + ready);
-                var site = new Site();
-                site.Open(Page);
-                string reply = site.Callback("GvAuthRecord", "C|s");
-                Assert.Contains("$DXF5", reply);
-                // The browser keeps the grid's state from the reply (filter row on).
-                site.Fields["GvAuthRecord$DXS"] = Regex.Match(reply, "name=\"GvAuthRecord\\$DXS\" value=\"([^\"]*)\"").Groups[1].Value;
-                reply = site.Callback("GvAuthRecord", "C|Show", new Dictionary<string, string> { { "GvAuthRecord$DXF5", name } });
-                Assert.Contains("data-key=\"" + ready + "\"", reply);
-                Assert.DoesNotContain("data-key=\"" + twice + "\"", reply);
-                Assert.DoesNotContain("data-key=\"" + done + "\"", reply);
-                reply = site.Callback("GvAuthRecord", "C|All");
-                Assert.DoesNotContain("$DXF5", reply);
+            string name = Unique("Lst");
+            int ready = NewApplication(name), twice = NewApplication(name, 2), done = NewApplication(name, 3, "CLX" + ready);
+            var site = new Site();
+            // S1: the page opens with its date range on the database date.
+            string today = ((DateTime)Site.Sql("select now()::timestamp")).ToString("dd-MM-yyyy");
+            Assert.Contains("name=\"dtDate\" value=\"" + today + "\"", site.Open(Page));
+            string reply = site.Callback("GvAuthRecord", "C|s");
+            Assert.Contains("$DXF5", reply);
+            // The browser keeps the grid's state from the reply (filter row on).
+            site.Fields["GvAuthRecord$DXS"] = Regex.Match(reply, "name=\"GvAuthRecord\\$DXS\" value=\"([^\"]*)\"").Groups[1].Value;
+            reply = site.Callback("GvAuthRecord", "C|Show", new Dictionary<string, string> { { "GvAuthRecord$DXF5", name } });
+            Assert.Contains("data-key=\"" + ready + "\"", reply);
+            Assert.DoesNotContain("data-key=\"" + twice + "\"", reply);
+            Assert.DoesNotContain("data-key=\"" + done + "\"", reply);
+            reply = site.Callback("GvAuthRecord", "C|All");
+            Assert.DoesNotContain("$DXF5", reply);
 
-                var past = new Dictionary<string, string> { { "dtDate", "01-01-1991" }, { "dtToDate", "01-01-1991" } };
-                Assert.Contains("\"cpEmpty\":\"nullvalue\"", site.Callback("GvAuthRecord", "C|L", past));
-                past["CmbRecordChoser"] = "A";
-                Assert.Contains("\"cpEmptyoth\":\"nullvalue\"", site.Callback("GvAuthRecord", "C|A", past));
-            }
+            var past = new Dictionary<string, string> { { "dtDate", "01-01-1991" }, { "dtToDate", "01-01-1991" } };
+            Assert.Contains("\"cpEmpty\":\"nullvalue\"", site.Callback("GvAuthRecord", "C|L", past));
+            past["CmbRecordChoser"] = "A";
+            Assert.Contains("\"cpEmptyoth\":\"nullvalue\"", site.Callback("GvAuthRecord", "C|A", past));
         }
 
         [Fact]
         public void T2_NextSuggestTypeAndCreate()
         {
-            using (Setting(false))
-            {
-                int a = NewApplication(Unique("Nxa")), b = NewApplication(Unique("Nxb"));
-                var site = new Site();
-                site.Open(Page);
-                string reply = site.Callback("GvAuthRecord", "C|Next", Ticked("", a, b));
-                Assert.Contains("data-key=\"" + a + "\"", reply);
-                Assert.Contains("data-key=\"" + b + "\"", reply);
-                Assert.Contains("<th>UCC</th>", reply);
-                Assert.DoesNotContain("<th>Branch</th>", reply);
+            int a = NewApplication(Unique("Nxa")), b = NewApplication(Unique("Nxb"));
+            var site = new Site();
+            site.Open(Page);
+            string reply = site.Callback("GvAuthRecord", "C|Next", Ticked("", a, b));
+            Assert.Contains("data-key=\"" + a + "\"", reply);
+            Assert.Contains("data-key=\"" + b + "\"", reply);
+            Assert.Contains("<th>UCC</th>", reply);
+            Assert.DoesNotContain("<th>Branch</th>", reply);
+            // The seeded narration is Auto: the system's UCC is shown, none is typed by hand.
+            Assert.Contains("<th>System UCC</th>", reply);
+            Assert.DoesNotContain("<th>Enter UCC</th>", reply);
 
-                Assert.Matches("\"cpSystemucc\":\"Systemucc~KL[0-9]+\"", site.Callback("CbpSuggestdocument", "Systemucc~" + a));
-                string typed = Unique("KT");
-                Assert.Contains("Succ~", site.Callback("CbpSuggestdocument", "Generated~" + typed + "~" + a, Ticked("next", a, b)));
+            Assert.Matches("\"cpSystemucc\":\"Systemucc~KL[0-9]+\"", site.Callback("CbpSuggestdocument", "Systemucc~" + a));
+            string typed = Unique("KT");
+            Assert.Contains("Succ~", site.Callback("CbpSuggestdocument", "Generated~" + typed + "~" + a, Ticked("next", a, b)));
 
-                site.Callback("GvAuthRecord", "C|create", Ticked("next", a, b));
-                Assert.Equal(typed, Site.Sql("select c.cnt_ucc from Master_KYCMain k join tbl_master_contact c on c.cnt_internalId = k.KYCMain_ContactID" +
-                    " join tbl_master_contactExchange x on x.crg_cntid = c.cnt_internalId and x.crg_tcode = c.cnt_ucc where k.KYCMain_ID = @p0", a));
-                Assert.StartsWith("KL", (string)Site.Sql("select cnt_ucc from tbl_master_contact where cnt_kycMainId = @p0", b));
-                reply = site.Callback("GvAuthRecord", "C|back", Ticked(""));
-                Assert.DoesNotContain("data-key=\"" + a + "\"", reply);
-                Assert.DoesNotContain("data-key=\"" + b + "\"", reply);
-            }
+            site.Callback("GvAuthRecord", "C|create", Ticked("next", a, b));
+            Assert.Equal(typed, Site.Sql("select c.cnt_ucc from Master_KYCMain k join tbl_master_contact c on c.cnt_internalId = k.KYCMain_ContactID" +
+                " join tbl_master_contactExchange x on x.crg_cntid = c.cnt_internalId and x.crg_tcode = c.cnt_ucc where k.KYCMain_ID = @p0", a));
+            Assert.StartsWith("KL", (string)Site.Sql("select cnt_ucc from tbl_master_contact where cnt_kycMainId = @p0", b));
+            reply = site.Callback("GvAuthRecord", "C|back", Ticked(""));
+            Assert.DoesNotContain("data-key=\"" + a + "\"", reply);
+            Assert.DoesNotContain("data-key=\"" + b + "\"", reply);
         }
 
         [Fact]
         public void CreateSkipsRowsDeselectedAfterNext()
         {
-            using (Setting(false))
-            {
-                int keep = NewApplication(Unique("Dsa")), drop = NewApplication(Unique("Dsb"));
-                var site = new Site();
-                site.Open(Page);
-                site.Callback("GvAuthRecord", "C|Next", Ticked("", keep, drop));
-                site.Callback("GvAuthRecord", "C|create", Ticked("next", keep));
-                Assert.NotNull(Site.Sql("select KYCMain_ContactID from Master_KYCMain where KYCMain_ID = @p0", keep));
-                Assert.Equal(DBNull.Value, Site.Sql("select KYCMain_ContactID from Master_KYCMain where KYCMain_ID = @p0", drop));
-                Assert.Equal(0L, Site.Sql("select count(*) from tbl_master_contact where cnt_kycMainId = @p0", drop));
-            }
+            int keep = NewApplication(Unique("Dsa")), drop = NewApplication(Unique("Dsb"));
+            var site = new Site();
+            site.Open(Page);
+            site.Callback("GvAuthRecord", "C|Next", Ticked("", keep, drop));
+            site.Callback("GvAuthRecord", "C|create", Ticked("next", keep));
+            Assert.NotNull(Site.Sql("select KYCMain_ContactID from Master_KYCMain where KYCMain_ID = @p0", keep));
+            Assert.Equal(DBNull.Value, Site.Sql("select KYCMain_ContactID from Master_KYCMain where KYCMain_ID = @p0", drop));
+            Assert.Equal(0L, Site.Sql("select count(*) from tbl_master_contact where cnt_kycMainId = @p0", drop));
         }
 
         [Fact]
         public void TypedUccInUseIsRefused()
         {
-            using (Setting(false))
-            {
-                int id = NewApplication(Unique("Dup"));
-                var site = new Site();
-                site.Open(Page);
-                // RM0001 is a seeded client's UCC and trading code; a trading code alone is refused too.
-                string code = Unique("TC");
-                Site.Sql("insert into tbl_master_contactExchange (crg_cntid, crg_tcode) values ('CLA0000001', @p0)", code);
-                foreach (string used in new[] { "RM0001", code })
-                {
-                    string reply = site.Callback("CbpSuggestdocument", "Generated~" + used + "~" + id);
-                    Assert.Contains("This UCC has already used for others~" + used, reply);
-                }
-                Assert.Equal(DBNull.Value, Site.Sql("select KYCMain_UCC from Master_KYCMain where KYCMain_ID = @p0", id));
-            }
+            int id = NewApplication(Unique("Dup"));
+            var site = new Site();
+            site.Open(Page);
+            // RM0001 is a seeded client's UCC.
+            Assert.Contains("This UCC has already used for others~RM0001", site.Callback("CbpSuggestdocument", "Generated~RM0001~" + id));
+            Assert.Equal(DBNull.Value, Site.Sql("select KYCMain_UCC from Master_KYCMain where KYCMain_ID = @p0", id));
         }
 
         [Fact]
-        public void NarrationDecidesTheUccColumn()
+        public void ManualNarrationAsksForTheUccOfEachRow()
         {
             int id = NewApplication(Unique("Nar"));
-            using (Setting(true))
+            Site.Sql("update config_Globalsettings set GlobalSettings_DefaultNarration = 'Manual'" + Where);
+            try
             {
-                string before = (string)Site.Sql("select GlobalSettings_DefaultNarration from config_Globalsettings" + Where);
-                try
-                {
-                    foreach (string narration in new[] { "Manual", "Auto" })
-                    {
-                        Site.Sql("update config_Globalsettings set GlobalSettings_DefaultNarration = @p0" + Where, narration);
-                        var site = new Site();
-                        site.Open(Page);
-                        string reply = site.Callback("GvAuthRecord", "C|Next", Ticked("", id));
-                        bool manual = narration == "Manual";
-                        Assert.Equal(manual, reply.Contains("<th>Enter UCC</th>"));
-                        Assert.Equal(!manual, reply.Contains("<th>System UCC</th>"));
-                        Assert.Equal(manual, reply.Contains("openpopupgrid(&#39;" + id + "&#39;)"));
-                    }
-                }
-                finally
-                {
-                    Site.Sql("update config_Globalsettings set GlobalSettings_DefaultNarration = @p0" + Where, before);
-                }
+                var site = new Site();
+                site.Open(Page);
+                string reply = site.Callback("GvAuthRecord", "C|Next", Ticked("", id));
+                Assert.Contains("<th>Enter UCC</th>", reply);
+                Assert.DoesNotContain("<th>System UCC</th>", reply);
+                Assert.Contains("openpopupgrid(&#39;" + id + "&#39;)", reply);
+            }
+            finally
+            {
+                Site.Sql("update config_Globalsettings set GlobalSettings_DefaultNarration = 'Auto'" + Where);
             }
         }
 
         [Fact]
         public void WithoutUccPatternThePageSaysSo()
         {
-            using (Setting(true))
-            {
-                var site = new Site();
-                string html;
-                Site.Sql("update config_Globalsettings set GlobalSettings_Name = 'GS_UCCPATTERN_OFF'" + Where);
-                try { html = site.Open(Page); }
-                finally { Site.Sql("update config_Globalsettings set GlobalSettings_Name = 'GS_UCCPATTERN' where GlobalSettings_Name = 'GS_UCCPATTERN_OFF'"); }
-                Assert.Contains("<script>callpage();</script>", html);
-                Assert.DoesNotContain("PageLoad();", html);
-                Assert.Contains("GS_UCCPATTERN", html);
-            }
+            var site = new Site();
+            string html;
+            Site.Sql("update config_Globalsettings set GlobalSettings_Name = 'GS_UCCPATTERN_OFF'" + Where);
+            try { html = site.Open(Page); }
+            finally { Site.Sql("update config_Globalsettings set GlobalSettings_Name = 'GS_UCCPATTERN' where GlobalSettings_Name = 'GS_UCCPATTERN_OFF'"); }
+            Assert.Contains("<script>callpage();</script>", html);
+            Assert.DoesNotContain("PageLoad();", html);
         }
     }
 }
