@@ -48,7 +48,8 @@ namespace KRA.Tests
             {
                 var f = new Dictionary<string, string> { { "TxtCHName", name }, { "TxtCHPan", "ABCDE1234F" }, { "TxtCHAddress1", "1 Park Street" },
                     { "TxtCHPin", "700001" }, { "TxtCHMobileNo", "9830000000" }, { "ComboCHCountry", "1" }, { "ComboCHState", "1" }, { "ComboCHCity", "1" },
-                    { "ComboRelWthapli", "1" }, { "ComboCHIPVConType", "SB" }, { "rdCHPep", "4" }, { "CHIpvDt", "01-02-2024" } };
+                    { "ComboRelWthapli", "1" }, { "ComboCHIPVConType", "SB" }, { "rdCHPep", "4" }, { "CHIpvDt", "01-02-2024" },
+                    { "TxtCHIPVby", "Suresh K Das" }, { "TxtCHIPVby_hidden", "Partner~Partner~SBA0000001" } };
                 foreach (var kv in f) site.Fields[kv.Key] = kv.Value;
                 Assert.Equal("T", Flag(Cb(site, "GvCHRecord", "C|SaveRecords~4~" + appNo), "cpRecordAdded"));
             }
@@ -69,6 +70,7 @@ namespace KRA.Tests
             string updated = Cb(site, "GvCHRecord", "C|Update~1~1~3~4~SB~1");
             Assert.Equal("U", Flag(updated, "cpUpdated"));
             Assert.Contains("<td>" + a2 + "</td><td>ABCDE1234F</td><td>1 Park Street</td><td>Mumbai</td>", updated);
+            Assert.Contains(">Suresh K Das</td>", Regex.Match(updated, "<tr[^>]*>(?:(?!</tr>).)*" + a2 + ".*?</tr>", RegexOptions.Singleline).Value);   // the IPV person by name, as the edit form showed it
 
             string deleted = Cb(site, "GvCHRecord", "D|1");
             Assert.Equal("D", Flag(deleted, "cpAfterRowDeleted"));
