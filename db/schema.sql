@@ -16,12 +16,10 @@ create table tbl_master_user (
   user_id               serial primary key,
   user_name             varchar(100) not null,
   user_loginId          varchar(50)  not null unique,
-  user_password         varchar(100),
   user_status           int default 1,
   user_activity         int,
   user_lastsegment      int default 1,
-  user_EntryProfileType varchar(2) default 'F',
-  user_branchId         int
+  user_EntryProfileType varchar(2) default 'F'
 );
 -- The companies (cmp_internalid) and branches (branch_id) a user may work with: the sign-in builds
 -- the session's userCompanyHierarchy and userbranchHierarchy from these.
@@ -61,17 +59,15 @@ create table tbl_master_country (
 create table tbl_master_state (
   id         serial primary key,
   state      varchar(100),
-  state_code varchar(5),
-  countryId  int
+  state_code varchar(5)
 );
 create table tbl_master_city (
   city_id   serial primary key,
-  city_name varchar(100),
-  state_id  int
+  city_name varchar(100)
 );
 
 ------------------------------------------------------------------ contacts (clients, employees, sub brokers ...)
--- cnt_contactType: the prefix of tbl_master_contactType (CL client, EM employee, SB sub broker, ...).
+-- cnt_contactType: CL client, or the prefix of tbl_master_contactType (EM employee, SB sub broker, ...).
 -- A client made from an approved application (KraCreateTradingAccAll) gets cnt_ucc and a
 -- tbl_master_contactExchange row (crg_tcode = trading code); cnt_kycMainId links it to the application.
 create table tbl_master_contact (
@@ -106,7 +102,6 @@ create table tbl_master_contactExchange (
   crg_cntid     varchar(20),
   crg_tcode     varchar(20),
   crg_company   varchar(20),
-  crg_exchange  varchar(20),
   crg_regisDate timestamp,
   CreateDate    timestamp default localtimestamp,
   CreateUser    int
@@ -134,7 +129,6 @@ create table tbl_master_phonefax (
 create table tbl_master_email (
   eml_id    serial primary key,
   eml_cntId varchar(20),
-  eml_type  varchar(20),
   eml_email varchar(100)
 );
 create table tbl_master_designation (
@@ -150,8 +144,7 @@ create table tbl_master_contactType (
 create table tbl_master_groupmaster (
   gpm_id          serial primary key,
   gpm_Description varchar(100),
-  gpm_Type        varchar(50),
-  gpm_code        varchar(20)
+  gpm_Type        varchar(50)
 );
 create table tbl_trans_group (
   grp_id          serial primary key,
@@ -243,8 +236,7 @@ create table Master_KRAIdentification (
 -- The KRAs (KYC registration agencies); KycRA_ID is Kycmain_kraID of an exported application.
 create table Master_KycRA (
   KycRA_ID        int primary key,
-  KycRA_ShortName varchar(20) collate ci,
-  KycRA_Name      varchar(100)
+  KycRA_ShortName varchar(20) collate ci
 );
 -- Per-agency settings; KRA_Agency = KycRA_ID. KRA_IntermediaryID (FI code) and BranchCode name CKYC files.
 create table Config_KRA (

@@ -16,11 +16,10 @@ insert into tbl_trans_menu (mnu_menuName, mnu_menuLink) values
   ('Export KYC Data For KRAs',     '/KRA/Kra_Export.aspx'),
   ('Create Trading Account',       '/KRA/KraCreateTradinAcc.aspx');
 
--- Passwords as the sign-in stand-in checks them (plain).
-insert into tbl_master_user (user_name, user_loginId, user_password, user_status, user_activity, user_lastsegment, user_EntryProfileType, user_branchId) values
-  ('Administrator',  'admin', 'admin', 1, null, 1, 'F', 1),
-  ('Second Checker', 'user2', 'user2', 1, null, 1, 'F', 1),
-  ('Third Checker',  'user3', 'user3', 1, null, 1, 'F', 2);
+insert into tbl_master_user (user_name, user_loginId, user_status, user_activity, user_lastsegment, user_EntryProfileType) values
+  ('Administrator',  'admin', 1, null, 1, 'F'),
+  ('Second Checker', 'user2', 1, null, 1, 'F'),
+  ('Third Checker',  'user3', 1, null, 1, 'F');
 insert into tbl_trans_userCompany (ucm_userId, ucm_companyId)
   select u.user_id, c.cmp_internalid from tbl_master_user u cross join tbl_master_company c;
 insert into tbl_trans_userBranch (ubr_userId, ubr_branchId)
@@ -28,18 +27,17 @@ insert into tbl_trans_userBranch (ubr_userId, ubr_branchId)
 
 insert into tbl_master_country (cou_id, cou_country, cou_code) values
   (1, 'India', 'IN'), (2, 'United States', 'US'), (3, 'United Kingdom', 'GB'), (4, 'Singapore', 'SG');
-insert into tbl_master_state (id, state, state_code, countryId) values
-  (1, 'West Bengal', 'WB', 1), (2, 'Maharashtra', 'MH', 1), (3, 'Delhi', 'DL', 1),
-  (4, 'Karnataka', 'KA', 1), (5, 'Tamil Nadu', 'TN', 1);
-insert into tbl_master_city (city_id, city_name, state_id) values
-  (1, 'Kolkata', 1), (2, 'Howrah', 1), (3, 'Mumbai', 2), (4, 'Pune', 2), (5, 'New Delhi', 3),
-  (6, 'Bengaluru', 4), (7, 'Chennai', 5);
+insert into tbl_master_state (id, state, state_code) values
+  (1, 'West Bengal', 'WB'), (2, 'Maharashtra', 'MH'), (3, 'Delhi', 'DL'),
+  (4, 'Karnataka', 'KA'), (5, 'Tamil Nadu', 'TN');
+insert into tbl_master_city (city_id, city_name) values
+  (1, 'Kolkata'), (2, 'Howrah'), (3, 'Mumbai'), (4, 'Pune'), (5, 'New Delhi'),
+  (6, 'Bengaluru'), (7, 'Chennai');
 select setval('tbl_master_country_cou_id_seq', 4), setval('tbl_master_state_id_seq', 5),
        setval('tbl_master_city_city_id_seq', 7);
 
 insert into tbl_master_contactType (cnttpy_contactType, cnt_prefix) values
-  ('Sub Broker', 'SB'), ('Employee', 'EM'), ('Business Owner', 'BO'), ('Relationship Associate', 'RA'),
-  ('Client', 'CL');
+  ('Sub Broker', 'SB'), ('Employee', 'EM'), ('Business Owner', 'BO'), ('Relationship Associate', 'RA');
 insert into tbl_master_designation (deg_designation) values
   ('Manager'), ('Executive'), ('Partner'), ('Director');
 insert into tbl_master_profession (pro_professionName) values
@@ -56,19 +54,19 @@ insert into tbl_master_contact (cnt_internalId, cnt_contactType, cnt_firstName, 
   ('SBA0000002', 'SB', 'Sunita', '', 'Roy',     3, null, 2, 'COR0000001', null, null, 'F', null, null, null, null, null, 1, null, null, null, null),
   ('CLA0000001', 'CL', 'Rahul',  '', 'Mehta',   null, 'RM0001', 1, 'COR0000001', 'I', '1985-04-12', 'M', 'M', 'Vinod Mehta', 'ABCPM1234K', 1, 14, 1, 'Mr', 'Sita Mehta', 'Resident Individual', '1'),
   ('CLA0000002', 'CL', 'Priya',  '', 'Banerjee', null, 'PB0001', 2, 'COR0000001', 'I', '1990-09-30', 'F', 'S', 'Ashok Banerjee', 'BCDPB2345L', 4, 16, 1, 'Ms', 'Rita Banerjee', 'Non Resident', '29');
-insert into tbl_master_contactExchange (crg_cntid, crg_tcode, crg_company, crg_exchange, crg_regisDate, CreateUser) values
-  ('CLA0000001', 'RM0001', 'COR0000001', 'NSE-CM', '2020-01-10', 1),
-  ('CLA0000002', 'PB0001', 'COR0000001', 'NSE-CM', '2021-06-15', 1);
+insert into tbl_master_contactExchange (crg_cntid, crg_tcode, crg_company, crg_regisDate, CreateUser) values
+  ('CLA0000001', 'RM0001', 'COR0000001', '2020-01-10', 1),
+  ('CLA0000002', 'PB0001', 'COR0000001', '2021-06-15', 1);
 insert into tbl_master_address (add_cntId, add_addressType, add_address1, add_address2, add_address3, add_city, add_state, add_country, add_pin) values
   ('CLA0000001', 'Residence', '12 Park Street', 'Flat 4B', '', 1, 1, 1, '700016'),
   ('CLA0000001', 'Correspondence', '12 Park Street', 'Flat 4B', '', 1, 1, 1, '700016'),
   ('CLA0000002', 'Residence', '8 GT Road', '', '', 2, 1, 1, '711101');
 insert into tbl_master_phonefax (phf_cntId, phf_type, phf_phoneNumber) values
   ('CLA0000001', 'Mobile', '9830000001'), ('CLA0000002', 'Mobile', '9830000002');
-insert into tbl_master_email (eml_cntId, eml_type, eml_email) values
-  ('CLA0000001', 'Personal', 'rahul.mehta@example.com'), ('CLA0000002', 'Personal', 'priya.b@example.com');
-insert into tbl_master_groupmaster (gpm_Description, gpm_Type, gpm_code) values
-  ('Kolkata Retail', 'Family', 'KR'), ('Howrah Retail', 'Family', 'HR'), ('Premium', 'Relationship', 'PR');
+insert into tbl_master_email (eml_cntId, eml_email) values
+  ('CLA0000001', 'rahul.mehta@example.com'), ('CLA0000002', 'priya.b@example.com');
+insert into tbl_master_groupmaster (gpm_Description, gpm_Type) values
+  ('Kolkata Retail', 'Family'), ('Howrah Retail', 'Family'), ('Premium', 'Relationship');
 insert into tbl_trans_group (grp_contactId, grp_groupMaster) values
   ('CLA0000001', 1), ('CLA0000002', 2);
 
@@ -118,11 +116,8 @@ insert into Master_KRAIdentification (IdentificationCode, IdentificationCategory
 
 -- The KRAs (ids as the export page expects: it first lists the roles of KRA 2, and KRA 4 names its
 -- files by FI code and branch code).
-insert into Master_KycRA (KycRA_ID, KycRA_ShortName, KycRA_Name) values
-  (1, 'CVL',   'CDSL Ventures Ltd'),
-  (2, 'NDML',  'NSDL Database Management Ltd'),
-  (3, 'DOTEX', 'DotEx International Ltd'),
-  (4, 'CKYC',  'Central KYC Registry');
+insert into Master_KycRA (KycRA_ID, KycRA_ShortName) values
+  (1, 'CVL'), (2, 'NDML'), (3, 'DOTEX'), (4, 'CKYC');
 insert into Config_KRA (KRA_Agency, KRA_IntermediaryID, BranchCode) values
   (1, 'CVL0001', 'HO'), (2, 'NDML0001', 'HO'), (3, 'DTX0001', 'HO'), (4, 'IN1234', 'KOL01');
 insert into Config_KRAStaticData (KRAStaticData_Type, KRAStaticData_Value, KRAStaticData_Code, KRAStaticData_KRAId) values

@@ -6,5 +6,4 @@ public partial class KRA_KraCreateTradinAcc
     protected global::DevExpress.Web.ASPxGridView.ASPxGridView GvAuthRecord;
     protected global::DevExpress.Web.ASPxCallbackPanel.ASPxCallbackPanel CbpSuggestdocument;
     protected global::System.Web.UI.WebControls.HiddenField hdnstore;
-    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
 }

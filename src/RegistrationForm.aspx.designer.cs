@@ -192,5 +192,4 @@ public partial class KRA_Pages_RegistrationForm
     protected global::DevExpress.Web.ASPxEditors.ASPxTextBox txtResidentTIN;
     protected global::DevExpress.Web.ASPxEditors.ASPxTextBox txtSelectionID_hidden;
     protected global::DevExpress.Web.ASPxEditors.ASPxTextBox txtTIN;
-    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
 }

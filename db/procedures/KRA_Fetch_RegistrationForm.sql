@@ -56,7 +56,6 @@ begin
              b.branch_description as "BranchName",
              m.kycmain_branchid::text as "BranchID",
              (count(*) over ())::text as "TotalRecord",
-             m.kycmain_id::text as "KYCMain_ID",
              m.kycmain_source as "KYCMain_Source",
              m.kycmain_companyid as "KYCMain_CompanyID",
              to_char(m.kycmain_applicationdate, 'MM-DD-YYYY') as "KYCMain_ApplicationDate",

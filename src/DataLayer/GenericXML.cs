@@ -153,10 +153,10 @@ public class GenericXML
 
     /// <summary>
     /// Works on the elements at nodePath (e.g. "NewDataSet/KRA") of folder + fileName, where a
-    /// column is the 0-based position of a child node (RowID is 0). OpenDocument returns every
-    /// node's values [node, column]. GetNode returns column getColumn of each node [node, 0].
-    /// SetNode first writes values[i, 0] into column setColumn of node i and saves the file, then
-    /// returns column getColumn as GetNode does. A missing column reads as "".
+    /// column is the 0-based position of a child node (RowID is 0). OpenDocument only loads the file.
+    /// GetNode returns column getColumn of each node [node, 0] (a missing column reads as "").
+    /// SetNode writes values[i, 0] into column setColumn of node i and saves the file.
+    /// OpenDocument and SetNode return null: their callers use no result.
     /// </summary>
     public string[,] XmlMethods(XWhichMethod method, string folder, string fileName, string nodePath, string[,] values = null, int setColumn = -1, int getColumn = -1)
     {
@@ -175,23 +175,15 @@ public class GenericXML
             }
             doc.Save(file);
         }
-        int columns = 1;
-        if (method == XWhichMethod.OpenDocument)
+        if (method != XWhichMethod.GetNode)
         {
-            foreach (XmlNode node in nodes)
-            {
-                columns = Math.Max(columns, node.ChildNodes.Count);
-            }
+            return null;
         }
-        string[,] result = new string[nodes.Count, columns];
+        string[,] result = new string[nodes.Count, 1];
         for (int i = 0; i < nodes.Count; i++)
         {
             XmlNodeList children = nodes[i].ChildNodes;
-            for (int c = 0; c < columns; c++)
-            {
-                int column = method == XWhichMethod.OpenDocument ? c : getColumn;
-                result[i, c] = column >= 0 && column < children.Count ? children[column].InnerText : "";
-            }
+            result[i, 0] = getColumn >= 0 && getColumn < children.Count ? children[getColumn].InnerText : "";
         }
         return result;
     }

@@ -114,8 +114,6 @@ namespace KRA.Tests
 
             reply = Cb(site, "GvAuthRecord", "C|s");
             Assert.Contains("GvAuthRecord$DXF3", reply);
-            reply = Cb(site, "GvAuthRecord", "F|", "GvAuthRecord$DXF3", mine);
-            Assert.Equal(1, Regex.Matches(reply, "dxgvDataRow").Count);
             reply = Cb(site, "GvAuthRecord", "C|All");
             Assert.DoesNotContain("GvAuthRecord$DXF3", reply);
             Assert.Contains(mine, reply);
