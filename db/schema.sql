@@ -46,8 +46,7 @@ create table tbl_master_company (
 create table tbl_master_branch (
   branch_id          serial primary key,
   branch_code        varchar(20),
-  branch_description varchar(200),
-  branch_cmpId       varchar(20)
+  branch_description varchar(200)
 );
 
 ------------------------------------------------------------------ places

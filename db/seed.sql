@@ -5,10 +5,10 @@ insert into tbl_master_company (cmp_internalid, cmp_Name, cmp_KRAIntermediaryID)
   ('COR0000002', 'Eastern Commodities Ltd', 'IN-DP-0002'),
   ('COR0000003', 'Eastern Advisory Pvt Ltd', null);          -- no intermediary id: export refuses it
 
-insert into tbl_master_branch (branch_code, branch_description, branch_cmpId) values
-  ('HO',  'Head Office Kolkata', 'COR0000001'),
-  ('HWH', 'Howrah Branch',       'COR0000001'),
-  ('MUM', 'Mumbai Branch',       'COR0000002');
+insert into tbl_master_branch (branch_code, branch_description) values
+  ('HO',  'Head Office Kolkata'),
+  ('HWH', 'Howrah Branch'),
+  ('MUM', 'Mumbai Branch');
 
 insert into tbl_trans_menu (mnu_menuName, mnu_menuLink) values
   ('KYC Registration Form',        '/KRA/RegistrationForm.aspx'),

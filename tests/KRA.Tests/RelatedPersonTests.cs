@@ -163,7 +163,7 @@ namespace KRA.Tests
             var ids = new List<string>();
             foreach (string n in new[] { "One", "Two" })
             {
-                string id = Site.Sql("insert into tbl_master_branch (branch_code, branch_description, branch_cmpid) values (@p0, @p1, @p2) returning branch_id::text", "B" + n + u, "Branch" + n + u, Company).ToString();
+                string id = Site.Sql("insert into tbl_master_branch (branch_code, branch_description) values (@p0, @p1) returning branch_id::text", "B" + n + u, "Branch" + n + u).ToString();
                 Site.Sql("insert into tbl_master_contact (cnt_internalid, cnt_contacttype, cnt_firstname, cnt_ucc, cnt_branchid, cnt_companyid, cnt_clienttype) values (@p0, 'CL', @p1, @p2, @p3, @p4, 'I')",
                     "CLT" + n + u, "Client" + n + u, "U" + n + u, int.Parse(id), Company);
                 ids.Add(id);
