@@ -283,6 +283,7 @@
             if (!CompanyOk()) return;
             if (Trim(txtSelectionID_hidden.GetText()) == '') { alert('Choose the ' + ddlGroup.GetText().toLowerCase() + ' selection first.'); return; }
             rdExCl.SetChecked(true);
+            document.getElementById('spnNav').innerHTML = '';   // an empty list sends no page count
             GridEntryRecord.PerformCallback('FetchClientDetail');
         }
         function FetchForEdit() { if (CompanyOk()) GridEntryRecord.PerformCallback('FetchClientDetailForEdit'); }
