@@ -382,8 +382,9 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             ASPxTextBox TxtCHMobileNoE = GvCHRecord.FindEditFormTemplateControl("TxtCHMobileNoE") as ASPxTextBox;
             ASPxTextBox TxtCHUINE = GvCHRecord.FindEditFormTemplateControl("TxtCHUINE") as ASPxTextBox;
             ASPxTextBox TxtStateCHOthr = GvCHRecord.FindEditFormTemplateControl("TxtStateCHOthrE") as ASPxTextBox;
-            // This is a plain TextBox, not an ASPx editor, and its Text is used directly as
-            // IPVDoneBy. The save path, by contrast, takes the third '~' piece of a hidden field.
+            // This is a plain TextBox, not an ASPx editor, showing the IPV person's name; IPVDoneBy
+            // keeps the row's id while that name is unchanged, and takes the Text otherwise. The save
+            // path, by contrast, takes the third '~' piece of a hidden field.
             TextBox TxtCHIPVby = GvCHRecord.FindEditFormTemplateControl("TxtCHIPVbyE") as TextBox;
             ASPxTextBox TxtRelWthBrokr = GvCHRecord.FindEditFormTemplateControl("TxtRelWthBrokrE") as ASPxTextBox;
 
@@ -520,7 +521,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                                 TxtCHNameE.Text, TxtCHUINE.Text,TxtCHPanE.Text, TxtCHAddress1E.Text,TxtCHAddress2E.Text,TxtCHAddress3E.Text,
                                           TxtCHPinE.Text,ComboCHCountry.Value.ToString(),ComboCHState.Value.ToString(),ComboCHCity.Value.ToString(),
                                           TxtCHTelOfcE.Text, TxtCHTelResE.Text,TxtCHMobileNoE.Text,TxtCHEmlIDE.Text, ComboRelWthapli.Value.ToString(),
-                                          ComboCHPEP.Value.ToString(),TxtCHIPVby.Text,Convert.ToDateTime(CHIpvDt.Date.ToString()).ToString("MM-dd-yyyy"),TxtRelWthBrokr.Text,entryTpe,
+                                          ComboCHPEP.Value.ToString(),TxtCHIPVby.Text == Convert.ToString(GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "IPVDoneByText")) ? Convert.ToString(GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "IPVDoneBy")) : TxtCHIPVby.Text,Convert.ToDateTime(CHIpvDt.Date.ToString()).ToString("MM-dd-yyyy"),TxtRelWthBrokr.Text,entryTpe,
                                           TxtStateCHOthr.Text.Trim(),ComboCHIPVConType.Value.ToString(),ComboCHCountry.Text.Trim(),ComboCHState.Text.Trim(),ComboCHCity.Text.Trim(),
                                           ComboCHPEP.Text.Trim(),ComboRelWthapli.Text.Trim(),ComboCHIPVConType.Text.Trim(),TxtCHIPVby.Text.Trim(),val,
                                             ((ASPxTextBox)txtRPPrefixE).Value.ToString(),

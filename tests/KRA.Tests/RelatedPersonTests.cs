@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Xml.Linq;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -71,6 +73,7 @@ namespace KRA.Tests
             Assert.Equal("U", Flag(updated, "cpUpdated"));
             Assert.Contains("<td>" + a2 + "</td><td>ABCDE1234F</td><td>1 Park Street</td><td>Mumbai</td>", updated);
             Assert.Contains(">Suresh K Das</td>", Regex.Match(updated, "<tr[^>]*>(?:(?!</tr>).)*" + a2 + ".*?</tr>", RegexOptions.Singleline).Value);   // the IPV person by name, as the edit form showed it
+            Assert.Equal("SBA0000001", XElement.Load(Path.Combine(Site.KraDoc, "KRAPartnerRecords_" + appNo + "_" + Company + "_F_Inserting")).Descendants("IPVDoneBy").First().Value);   // and by id
 
             string deleted = Cb(site, "GvCHRecord", "D|1");
             Assert.Equal("D", Flag(deleted, "cpAfterRowDeleted"));
