@@ -92,7 +92,7 @@
             <ClientSideEvents EndCallback="function(s,e){CbpSuggestdocument_EndCallback(s,e);}" />
         </dxcp:ASPxCallbackPanel>
         <dxpc:ASPxPopupControl ID="PopUp_ScripAlert" runat="server" ClientInstanceName="PopUp_ScripAlert" HeaderText="Delete Documents" Width="350px" Height="150px"
-            Modal="True" CloseAction="CloseButton">
+            Modal="True">
             <ContentCollection>
                 <dxpc:PopupControlContentControl runat="server">
                     <p>Documents: <b id="B_cptotaldoc" runat="server"></b></p>

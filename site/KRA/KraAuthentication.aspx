@@ -112,7 +112,7 @@
             <ClientSideEvents EndCallback="function(s,e){GvAuthRecord_EndCallback(s,e);}" RowClick="function(s,e){OpenDocuments(e);}" />
         </dxwgv:ASPxGridView>
         <dxpc:ASPxPopupControl ID="PopUp_ScripAlert" runat="server" ClientInstanceName="PopUp_ScripAlert" HeaderText="Related Persons" Width="700px" Height="300px"
-            Modal="True" CloseAction="CloseButton">
+            Modal="True">
             <ContentCollection>
                 <dxpc:PopupControlContentControl ID="PopupControlContentControl1" runat="server">
                     <dxwgv:ASPxGridView ID="gridpartner" runat="server" ClientInstanceName="gridpartner" AutoGenerateColumns="True" Width="100%"

@@ -199,7 +199,7 @@
         </dxcp:ASPxCallbackPanel>
         </div>
         <dxpc:ASPxPopupControl ID="popup_export" runat="server" ClientInstanceName="popup_export" HeaderText="Export" Width="400px" Height="200px"
-            Modal="True" CloseAction="CloseButton">
+            Modal="True">
             <ContentCollection>
                 <dxpc:PopupControlContentControl ID="PopupControlContentControl" runat="server">
                     <p>Records listed: <b id="B_cptotaldoc" runat="server"></b></p>
@@ -217,7 +217,7 @@
             </ContentCollection>
         </dxpc:ASPxPopupControl>
         <dxpc:ASPxPopupControl ID="PopUp_ScripAlert" runat="server" ClientInstanceName="PopUp_ScripAlert" HeaderText="Related Persons" Width="700px" Height="300px"
-            Modal="True" CloseAction="CloseButton">
+            Modal="True">
             <ContentCollection>
                 <dxpc:PopupControlContentControl ID="PopupControlContentControl1" runat="server">
                     <dxwgv:ASPxGridView ID="gridpartner" runat="server" ClientInstanceName="gridpartner" AutoGenerateColumns="True" Width="100%"

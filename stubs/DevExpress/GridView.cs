@@ -147,12 +147,7 @@ namespace DevExpress.Web.ASPxGridView
         public bool Visible { get; set; }
     }
 
-    public class ASPxGridViewAutoFilterEventArgs : EventArgs
-    {
-        internal ASPxGridViewAutoFilterEventArgs(GridViewColumn column, string value) { Column = column; Value = value; }
-        public GridViewColumn Column { get; private set; }
-        public string Value { get; private set; }
-    }
+    public class ASPxGridViewAutoFilterEventArgs : EventArgs { }
 
     public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
     public delegate void ASPxGridViewTableRowEventHandler(object sender, ASPxGridViewTableRowEventArgs e);
@@ -412,7 +407,7 @@ namespace DevExpress.Web.ASPxGridView
                 case "F":
                     pageIndex = 0;
                     foreach (var c in AllColumns().OfType<GridViewDataColumn>().Where(c => c.FieldName != null && filters.ContainsKey(c.FieldName)).ToList())
-                        if (ProcessColumnAutoFilter != null) ProcessColumnAutoFilter(this, new ASPxGridViewAutoFilterEventArgs(c, filters[c.FieldName]));
+                        if (ProcessColumnAutoFilter != null) ProcessColumnAutoFilter(this, new ASPxGridViewAutoFilterEventArgs());
                     break;
                 case "R":
                     if (i < 0 || i >= Rows.Count) break;

@@ -74,7 +74,6 @@ namespace DevExpress.Web.ASPxPopupControl
 
         public string HeaderText { get; set; }
         public bool Modal { get; set; }
-        public string CloseAction { get; set; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ContentControlCollection ContentCollection { get; private set; }
 
@@ -89,7 +88,7 @@ namespace DevExpress.Web.ASPxPopupControl
             AddAttributesToRender(w);
             w.RenderBeginTag(HtmlTextWriterTag.Div);
             w.Write("<div class=\"dxpcHeader\" style=\"padding:4px;background-color:#dde;font-weight:bold\">" +
-                (CloseAction == "None" ? "" : "<a href=\"javascript:void(0)\" style=\"float:right;text-decoration:none\" onclick=\"dx.get('" + ClientID + "').Hide()\">&#215;</a>") +
+                "<a href=\"javascript:void(0)\" style=\"float:right;text-decoration:none\" onclick=\"dx.get('" + ClientID + "').Hide()\">&#215;</a>" +
                 HttpUtility.HtmlEncode(HeaderText) + "</div><div class=\"dxpcContent\" style=\"padding:4px\">");
             RenderChildren(w);
             w.Write("</div>");
