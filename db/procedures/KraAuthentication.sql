@@ -24,20 +24,12 @@ declare
   v_to       date := nullif(trim(p_todate), '')::timestamp::date;
   v_user     int  := case when trim(p_userid) ~ '^[0-9]+$' then trim(p_userid)::int end;
   v_type     text := upper(coalesce(nullif(trim(p_authorizefor), ''), 'A'));
-  v_ids      int[];
-  v_company  text[];
+  v_ids      int[] := kra_ids(p_ids);
+  v_company  text[] := kra_companies(p_company);
   v_selected int;
   v_done     int;
   v_complete int;
 begin
-  -- 'COR0000001','COR0000002' -> {COR0000001,COR0000002}
-  select coalesce(array_agg(trim(x)), '{}') into v_company
-    from unnest(string_to_array(replace(coalesce(p_company, ''), '''', ''), ',')) x
-   where trim(x) <> '';
-  select coalesce(array_agg(distinct trim(x)::int), '{}') into v_ids
-    from unnest(string_to_array(coalesce(p_ids, ''), ',')) x
-   where trim(x) ~ '^[0-9]{1,9}$';
-
   if p_mode = 'S' then
     open c1 for
       select k.KYCMain_ID                                            as "kycmain_id",

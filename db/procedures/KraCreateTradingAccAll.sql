@@ -37,9 +37,9 @@ declare
   v_from    date := nullif(trim(p_fromdate), '')::timestamp::date;
   v_to      date := nullif(trim(p_todate), '')::timestamp::date;
   v_user    int  := case when trim(p_userid) ~ '^[0-9]+$' then trim(p_userid)::int end;
-  v_company text[];
-  v_ids     int[];
-  v_skip    int[];
+  v_company text[] := kra_companies(p_company);
+  v_ids     int[] := kra_ids(p_ids);
+  v_skip    int[] := kra_ids(p_output);
   v_pattern text;
   v_prefix  text;
   v_width   int;
@@ -49,16 +49,6 @@ declare
   v_ucc     text;
   v_cnt     text;
 begin
-  select coalesce(array_agg(trim(x)), '{}') into v_company
-    from unnest(string_to_array(replace(coalesce(p_company, ''), '''', ''), ',')) x
-   where trim(x) <> '';
-  select coalesce(array_agg(distinct trim(x)::int), '{}') into v_ids
-    from unnest(string_to_array(coalesce(p_ids, ''), ',')) x
-   where trim(x) ~ '^[0-9]{1,9}$';
-  select coalesce(array_agg(distinct trim(x)::int), '{}') into v_skip
-    from unnest(string_to_array(coalesce(p_output, ''), ',')) x
-   where trim(x) ~ '^[0-9]{1,9}$';
-
   select trim(coalesce(GlobalSettings_Value, '')) into v_pattern
     from config_Globalsettings
    where GlobalSettings_SegmentID = 998 and GlobalSettings_Name = 'GS_UCCPATTERN'
