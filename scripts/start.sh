@@ -14,9 +14,9 @@ dotnet build KRA.csproj -nologo -v q -clp:ErrorsOnly
 pg_ctlcluster 15 main start 2>/dev/null || true
 bash scripts/db.sh
 # The drafts, client lists and export files belong to the database just made afresh; the seeded
-# client's document images go back where a copy into an application moves them from.
+# client's document images (db/documents) are copied where a copy into an application moves them from.
 find site/KRA/KRADoc site/KRA/ExportFiles/NEWKRA site/Documents -mindepth 1 ! -name .gitkeep -delete
-git checkout -- site/Documents
+cp -r db/documents/. site/Documents/
 
 # Stop what an earlier start left running.
 [ -f "$run/nginx.pid" ] && kill "$(cat "$run/nginx.pid")" 2>/dev/null || true

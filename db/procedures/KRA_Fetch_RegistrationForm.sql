@@ -4,6 +4,7 @@
 --     GridEntryRecord_CustomCallback). GrpBy Branch / Group / Client with GrpByID the selection: the ids
 --     in it, separated by any of , ~ ! ; ' or blanks (Branch "1,2": branch ids; Group "1,2": group ids, of
 --     GrpType when given; Client "~~~~'CLA0000001','CLA0000002'~": client ids); no id, no selection filter.
+--     FormNo is the form number of the application the client's account was made from (cnt_kycMainId), if any.
 --     ClntType (I/N) when given; FromDate..ToDate (whole days) on the client's CreateDate. Paged by
 --     PageSize / PageNumber (both > 0), RowID 1.. on the page, TotalRecord the count of all pages.
 --   Both types name the correspondence address (the form's Adrs1) RegisteredAddress and the permanent one
@@ -154,7 +155,7 @@ begin
       )
       select (row_number() over (order by p.n))::text as "RowID",
              p.cnt_internalid as "ClntID",
-             ''::text as "FormNo",
+             coalesce(k.kycmain_docno, '') as "FormNo",
              p.cnt_clienttype as "ClientType",
              ''::text as "ApplicatnNo",
              concat_ws(' ', nullif(p.cnt_firstname, ''), nullif(p.cnt_middlename, ''), nullif(p.cnt_lastname, '')) as "Name",
@@ -202,6 +203,7 @@ begin
         from page p
         left join tbl_master_branch b on b.branch_id = p.cnt_branchid
         left join tbl_master_profession pr on pr.pro_id = p.cnt_profession
+        left join master_kycmain k on k.kycmain_id = p.cnt_kycmainid
         left join lateral (select a.* from tbl_master_address a where a.add_cntid = p.cnt_internalid
                             order by case a.add_addresstype when 'Correspondence' then 0 when 'Residence' then 1 else 2 end, a.add_id
                             limit 1) ca on true

@@ -149,9 +149,22 @@ namespace KRA.Tests
             CopyRow(s, int.Parse(Attr(Rows(Grid(s, "FetchClientDetail")).Single(x => x.Contains("CLA0000001")), "data-vi")), no);
             Assert.Equal(new[] { "M", "M", "9830000001", "", "1" }, Nodes(no, "Gender", "MrgStatus", "Mobile", "ResPhn", "Status"));
             Assert.Equal("1", s.Fields["rdMale"]);
+            foreach (string f in new[] { "1/CLA0000001_pan.png", "2/CLA0000001_address.png", "3/CLA0000001_photo.png" }) Assert.True(File.Exists(Path.Combine(Doc, f)), f);
             Chain(s, "CbpIdntty SaveIdntty~1 cpSaveIdntty", "CbpAdrs SaveAdrs cpSaveAdrs", "CbpOthrDtls SaveOthrDtls", "CbpOthrDtls BindForEditOthrDtls",
                 "CbpImage CheckImage cpImageChecked");
             Assert.Equal(new[] { "M", "9830000001" }, Nodes(no, "Gender", "Mobile"));
+        }
+
+        [Fact]
+        public void R7_ClientWhoseAccountWasMadeFromAnApplicationIsCopiedWithItsFormNumber()
+        {
+            string b = Books(1), no = "FN" + tag;
+            Site.Sql(@"with k as (insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_docno, kycmain_createuser) values (@p0, 'I', @p1, 1) returning kycmain_id)
+                update tbl_master_contact set cnt_kycmainid = (select kycmain_id from k) where cnt_internalid = @p2", Co, "F" + tag, Client(1));
+            var s = Form(selection: b);
+            Grid(s, "FetchClientDetail");
+            Assert.Equal("I!F" + tag + "!" + tag + "!" + b, CopyRow(s, 0, no));
+            Assert.Equal("F" + tag, Nodes(no, "FormNo").Single());
         }
 
         [Fact]
