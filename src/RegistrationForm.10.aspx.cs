@@ -316,9 +316,9 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 			DataSet dt = new DataSet();
 			dt = oGenericXML.ReadXml(KraXMLPath);
 			string RowID_Index = e.Keys["RowID"].ToString();
-			// The RowID key is used both as a string key for Delete_Row_XML and, minus one, as a
-			// table index; RowID 3 reads the row at index 2.
-			int RowID = Convert.ToInt32(e.Keys["RowID"])-1;
+			// The RowID key is used both as a string key for Delete_Row_XML and to find the row's
+			// position in the file, which the deletes before it may have moved.
+			int RowID = dt.Tables[0].Rows.IndexOf(dt.Tables[0].Select("RowID = '" + RowID_Index + "'")[0]);
 			string AppliNo = dt.Tables[0].Rows[RowID]["ApplicatnNo"].ToString();
 			string user = dt.Tables[0].Rows[RowID]["CreatedBy"].ToString();
 			// Only the creator may delete; the application number and creator are read before the

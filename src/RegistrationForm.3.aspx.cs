@@ -376,6 +376,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                     if (MergedFetchDS.Tables[0].Rows[R1]["BindWith"].ToString() == "P")
                     {
                         MergedFetchDS.Tables[0].Rows.RemoveAt(R1);
+                        R1--;
+                        break;
                     }
                     else if (MergedFetchDS.Tables[0].Rows[R2]["BindWith"].ToString() == "P")
                     {

@@ -221,6 +221,7 @@
             if (s.cpShowSubmit == 'T') {
                 // A save asks for a rebind of other details, which reads the application's documents in.
                 if (s.cpBindForEditOthrDtls == 'T') CbpOthrDtls.PerformCallback('BindForEditOthrDtls');
+                Status('');
                 Show('btnSubmit', true); alert('Other details saved. You can now submit.');
             }
             if (s.cpSaved == 'T') { alert('Application ' + appNo + ' submitted.'); window.location.href = window.location.pathname; }

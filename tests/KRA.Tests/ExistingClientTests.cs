@@ -266,6 +266,22 @@ namespace KRA.Tests
         }
 
         [Fact]
+        public void R8_UnsavedDraftsAreDeletedOneAfterAnotherFromOneList()
+        {
+            string[] no = Enumerable.Range(1, 4).Select(i => "U" + i + tag).ToArray();
+            var a = Form();
+            foreach (string n in no) { a.Fields["TxtAppliNo"] = n; Assert.Equal("T", Cp(Cb(a, "CbpComon", "SaveCommon~" + n), "cpSaveCmn")); }
+            Grid(a, "BindUnSavedEntries~" + Co);
+            foreach (int k in new[] { 0, 3, 1 })
+            {
+                Cb(a, "GridEntryRecord", "D|" + Find(a, no[k]).Single());
+                Assert.False(File.Exists(Draft(no[k])));
+            }
+            Assert.Equal(new[] { 0, 0, 1, 0 }, no.Select(n => Find(a, n).Count));
+            Assert.True(File.Exists(Draft(no[2])));
+        }
+
+        [Fact]
         public void FetchPagesByTenWithinTheDatesAndTheChosenClients()
         {
             string b = Books(12);
@@ -288,8 +304,8 @@ namespace KRA.Tests
         [Fact]
         public void EditListMergesDatabaseRowsWithSavedDraftsOnce()
         {
-            string[] no = { "DB" + tag, "BO" + tag, "SD" + tag };   // in the database, in both, a saved draft only
-            foreach (string n in no.Take(2))
+            string[] no = { "DB" + tag, "BO" + tag, "BT" + tag, "SD" + tag };   // in the database, in both (two in a row), a saved draft only
+            foreach (string n in no.Take(3))
                 Site.Sql("insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_applicationno, kycmain_firstname, kycmain_createuser) values (@p0, 'I', @p1, 'Db', 1)", Co, n);
             foreach (string n in no.Skip(1))
                 new XElement("NewDataSet", new XElement("KRA", new[] { "RowID", "ClientType", "FormNo", "ApplicatnNo", "ClntID", "ClntUCC", "FName", "MName", "LName", "DOB",
@@ -301,7 +317,7 @@ namespace KRA.Tests
             Grid(e, "BindFilter~1~s");
             e.Fields["GridEntryRecord$DXF3"] = tag;
             var rows = Rows(Cb(e, "GridEntryRecord", "F|"));
-            Assert.Equal(new[] { 1, 1, 1 }, no.Select(n => rows.Count(x => x.Contains(n))));
+            Assert.Equal(new[] { 1, 1, 1, 1 }, no.Select(n => rows.Count(x => x.Contains(n))));
             Assert.Contains("Draft", rows.Single(x => x.Contains(no[1])));
             // The draft's row opens the draft; the database's row is written into a draft of its own.
             string r = Cb(e, "GridEntryRecord", "E|" + rows.FindIndex(x => x.Contains(no[1])));
