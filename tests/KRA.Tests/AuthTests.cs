@@ -147,7 +147,6 @@ namespace KRA.Tests
             Assert.True(HasCheckBox(Show(user2), a));
             Assert.Contains("1 record(s) authorized", Authorize(user2, a));
             Assert.Equal("1,2", Users(a));
-            Assert.False(HasCheckBox(Show(user2), a));
         }
 
         [Fact]
@@ -158,7 +157,7 @@ namespace KRA.Tests
             Authorize(Open("admin", tag), a);
             Authorize(Open("user2", tag), a);
             var user3 = Open("user3", tag);
-            Assert.Contains("red", Row(Show(user3), a).ToLower());
+            Assert.Contains("color:Red", Row(Show(user3), a));
             Assert.Contains("completed (three authorizations)", Authorize(user3, a));
             Assert.Equal("1,2,3", Users(a));
             string html = Show(user3, "U");

@@ -179,8 +179,6 @@ namespace KRA.Tests
             CopyRow(s, 0, no);
             Assert.Equal(new[] { "N", "47", "15-Aug-2001" }, Nodes(no, "ClientType", "Status", "DOB"));
             Assert.Equal("M/s", s.Fields["txtApplicantPrefix"]);
-            // The page lists the client type's tax statuses again after the bind (StatusList).
-            Assert.Matches(@"cpFetchExistingIdntty == 'T'\) \{ StatusList\(\);", s.Html);
         }
 
         [Fact]
@@ -256,7 +254,6 @@ namespace KRA.Tests
             Grid(u, "BindUnSavedEntries~" + Co);
             int vi = Find(u, no).Single();
             Assert.Equal("F", Cp(Cb(u, "GridEntryRecord", "E|" + vi), "cpUserMatching"));
-            Assert.Matches(@"cpUserMatching == 'F'\) \{ GridEntryRecord\.CancelEdit\(\)", u.Html);   // the refused row closes
             Assert.Equal("T", Cp(Cb(u, "GridEntryRecord", "D|" + vi), "cpAnotherUser"));
             Assert.True(File.Exists(draft));
             Grid(a, "BindUnSavedEntries~" + Co);

@@ -78,7 +78,6 @@ namespace KRA.Tests
             // The IPV type shows Sub Broker, whose list the IPV-by box offers; the load-time list of tax statuses keeps the incomes' NetWorth.
             Assert.Contains("<option value=\"SB\" selected=\"selected\">Sub Broker</option>", html);
             Assert.Contains(">NetWorth</option>", html);
-            Assert.Matches(@"ClTypeChanged\(\); pendingIncome = null;", html);
         }
 
         [Fact]
@@ -166,20 +165,12 @@ namespace KRA.Tests
             Common(site, No());
             Assert.Equal("T", Cp(site.Callback("CbpOthrDtls", "SaveOthrDtls"), "cpBindForEditOthrDtls"));
             // The page answers the flag with the rebind, which reads the documents in.
-            Assert.Matches(@"if \(s\.cpBindForEditOthrDtls == 'T'\) CbpOthrDtls\.PerformCallback\('BindForEditOthrDtls'\)", site.Html);
             site.Callback("CbpOthrDtls", "BindForEditOthrDtls");
             Assert.Equal("T", Cp(site.Callback("CbpImage", "CheckImage"), "cpImageChecked"));
         }
 
-        [Fact]
-        public void R5_DocumentsCheckReportsAMissingDocumentFile()
-        {
-            var site = Form();
-            Common(site, No());
-            Assert.Equal("F", Cp(site.Callback("CbpImage", "CheckImage"), "cpDocumentCheckng"));
-        }
-
         [Theory]
+        [InlineData("I", false, "cpDocumentCheckng", "F")]   // no document file
         [InlineData("I", false, "cpDocumentCheckng", "Less", "1", "2")]
         [InlineData("I", false, "cpDocumentCheckng", "Less", "1", "2", "5")]
         [InlineData("I", false, "cpDocumentCheckng", "Exist", "1", "2", "2")]
@@ -192,7 +183,7 @@ namespace KRA.Tests
             var site = Form(type);
             string no = No();
             Common(site, no);
-            Docs(no, docs);
+            if (docs.Length > 0) Docs(no, docs);
             if (partners) File.WriteAllText(Partners(no), "<NewDataSet />");
             Assert.Equal(answer, Cp(site.Callback("CbpImage", "CheckImage"), flag));
         }

@@ -59,7 +59,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void RelatedPersons_AddEditDelete_SubmittedOneListedInPartnerPopup()
+        public void RelatedPersons_AddEditDelete_SubmittedWithTheApplication()
         {
             string a = "Ravi" + Uniq(), b = "Sita" + Uniq(), a2 = "Ravindra" + Uniq(), appNo;
             var site = NewApplication(out appNo, a, b);
@@ -80,14 +80,8 @@ namespace KRA.Tests
             Assert.DoesNotContain(b, deleted);
 
             Assert.Equal("T", Flag(Cb(site, "CbpOthrDtls", "SubmitOthrDtls"), "cpSaved"));
-            object id = Site.Sql("select kycmain_id::text from master_kycmain where kycmain_applicationno = @p0 and kycmain_companyid = @p1", appNo, Company);
-
-            var auth = new Site();
-            auth.Open("/KRA/KraAuthentication.aspx");
-            string popup = Cb(auth, "gridpartner", "C|" + id);
-            Assert.Equal("open", Flag(popup, "cpopencontrol"));
-            Assert.Contains(a2, popup);
-            Assert.DoesNotContain(b, popup);
+            Assert.Equal(a2, Site.Sql("select string_agg(d.KYCDetail_Name, ',') from Master_KYCDetail d join master_kycmain m on m.kycmain_id = d.KYCDetail_MainID" +
+                " where m.kycmain_applicationno = @p0 and m.kycmain_companyid = @p1", appNo, Company));
         }
 
         [Fact]

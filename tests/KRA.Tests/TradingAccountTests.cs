@@ -92,7 +92,7 @@ namespace KRA.Tests
             site.Open(Page);
             site.Callback("GvAuthRecord", "C|Next", Ticked("", keep, drop));
             site.Callback("GvAuthRecord", "C|create", Ticked("next", keep));
-            Assert.NotNull(Site.Sql("select KYCMain_ContactID from Master_KYCMain where KYCMain_ID = @p0", keep));
+            Assert.Equal(Site.Sql("select cnt_internalId from tbl_master_contact where cnt_kycMainId = @p0", keep), Site.Sql("select KYCMain_ContactID from Master_KYCMain where KYCMain_ID = @p0", keep));
             Assert.Equal(DBNull.Value, Site.Sql("select KYCMain_ContactID from Master_KYCMain where KYCMain_ID = @p0", drop));
             Assert.Equal(0L, Site.Sql("select count(*) from tbl_master_contact where cnt_kycMainId = @p0", drop));
         }
