@@ -198,7 +198,10 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 KraXMLPath = "../KRA/KRADoc/KRARecordExistingClient_" + PageNumber.ToString() + "_" + txtSelectionID_hidden.Text.ToString().Replace("\\", "-");
             }
             // A fetch lists what the procedure returns now: the pages kept from an earlier fetch of this selection go.
-            foreach (string KeptPage in Directory.GetFiles(Server.MapPath("../KRA/KRADoc"), KraXMLPath.Replace("../KRA/KRADoc/KRARecordExistingClient_1_", "KRARecordExistingClient_*_"))) File.Delete(KeptPage);
+            foreach (string KeptPage in Directory.GetFiles(Server.MapPath("../KRA/KRADoc"), KraXMLPath.Replace("../KRA/KRADoc/KRARecordExistingClient_1_", "KRARecordExistingClient_*_")))
+            {
+                File.Delete(KeptPage);
+            }
             if (File.Exists(Server.MapPath(KraXMLPath)))
             {
                 oGenericXML.BindXmlWithGridView(GridEntryRecord, KraXMLPath);

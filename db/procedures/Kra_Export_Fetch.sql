@@ -55,7 +55,7 @@ begin
       update master_kycmain
          set kycmain_batchnumber = v_batch::int, kycmain_exportdatetime = localtimestamp,
              kycmain_exportuser = p_userid::int, kycmain_kraid = v_kra
-       where kycmain_id = any (string_to_array(p_ids, ',')::int[])
+       where kycmain_id = any (kra_ids(p_ids))
          and kycmain_authuser1 is not null and kycmain_authuser2 is not null and kycmain_authuser3 is not null
          and kycmain_batchnumber is null
       returning kycmain_id)

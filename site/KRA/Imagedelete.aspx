@@ -82,10 +82,10 @@
 <body>
     <form id="form1" runat="server">
         <div id="divimages"></div>
-        <dxe:ASPxButton ID="btnok" runat="server" ClientInstanceName="btnok" Text="Delete Marked" AutoPostBack="False">
+        <dxe:ASPxButton ID="btnok" runat="server" Text="Delete Marked" AutoPostBack="False">
             <ClientSideEvents Click="function(s,e){DeleteMarked();}" />
         </dxe:ASPxButton>
-        <dxe:ASPxButton ID="btncancel" runat="server" ClientInstanceName="btncancel" Text="Clear Marks" AutoPostBack="False">
+        <dxe:ASPxButton ID="btncancel" runat="server" Text="Clear Marks" AutoPostBack="False">
             <ClientSideEvents Click="function(s,e){ClearMarks();}" />
         </dxe:ASPxButton>
         <dxcp:ASPxCallbackPanel ID="CbpSuggestdocument" runat="server" ClientInstanceName="CbpSuggestdocument" OnCallback="CbpSuggestdocument_Callback">
@@ -97,10 +97,10 @@
                 <dxpc:PopupControlContentControl runat="server">
                     <p>Documents: <b id="B_cptotaldoc" runat="server"></b></p>
                     <p>Marked invalid: <b id="B_cpverifieddoc" runat="server"></b></p>
-                    <dxe:ASPxButton ID="btnproceed" runat="server" ClientInstanceName="btnproceed" Text="Delete" AutoPostBack="False">
+                    <dxe:ASPxButton ID="btnproceed" runat="server" Text="Delete" AutoPostBack="False">
                         <ClientSideEvents Click="function(s,e){Proceed();}" />
                     </dxe:ASPxButton>
-                    <dxe:ASPxButton ID="btncancelpopup" runat="server" ClientInstanceName="btncancelpopup" Text="Cancel" AutoPostBack="False">
+                    <dxe:ASPxButton ID="btncancelpopup" runat="server" Text="Cancel" AutoPostBack="False">
                         <ClientSideEvents Click="function(s,e){PopUp_ScripAlert.Hide();}" />
                     </dxe:ASPxButton>
                 </dxpc:PopupControlContentControl>

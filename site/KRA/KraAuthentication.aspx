@@ -66,12 +66,12 @@
         <table>
             <tr>
                 <td>From Date</td>
-                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>To Date</td>
-                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>Records</td>
                 <td>
-                    <dxe:ASPxComboBox ID="CmbRecordChoser" runat="server" ClientInstanceName="CmbRecordChoser" ValueType="System.String" SelectedIndex="0" Width="150px">
+                    <dxe:ASPxComboBox ID="CmbRecordChoser" runat="server" ValueType="System.String" SelectedIndex="0" Width="150px">
                         <Items>
                             <dxe:ListEditItem Text="Pending" Value="L" />
                             <dxe:ListEditItem Text="Authorized" Value="U" />
@@ -80,10 +80,10 @@
                         <ClientSideEvents SelectedIndexChanged="function(s,e){RecordTypeChanged(s,e);}" />
                     </dxe:ASPxComboBox>
                 </td>
-                <td><dxe:ASPxButton ID="BtnShow" runat="server" ClientInstanceName="BtnShow" Text="Show" AutoPostBack="False">
+                <td><dxe:ASPxButton ID="BtnShow" runat="server" Text="Show" AutoPostBack="False">
                         <ClientSideEvents Click="function(s,e){ShowRecords();}" />
                     </dxe:ASPxButton></td>
-                <td><dxe:ASPxButton ID="Btnupdate" runat="server" ClientInstanceName="Btnupdate" Text="Authorize" AutoPostBack="False">
+                <td><dxe:ASPxButton ID="Btnupdate" runat="server" Text="Authorize" AutoPostBack="False">
                         <ClientSideEvents Click="function(s,e){UpdateRecords();}" />
                     </dxe:ASPxButton></td>
                 <td><a href="javascript:void(0);" onclick="GvAuthRecord.PerformCallback('s');">Filter</a>
@@ -94,7 +94,7 @@
         <dxwgv:ASPxGridView ID="GvAuthRecord" runat="server" ClientInstanceName="GvAuthRecord" KeyFieldName="kycmain_id" AutoGenerateColumns="False" Width="100%"
             OnCustomCallback="GvAuthRecord_CustomCallback" OnHtmlRowCreated="GvAuthRecord_HtmlRowCreated">
             <Columns>
-                <dxwgv:GridViewCommandColumn ShowSelectCheckbox="True" VisibleIndex="0" Width="30px" />
+                <dxwgv:GridViewCommandColumn ShowSelectCheckbox="True" VisibleIndex="0" />
                 <dxwgv:GridViewDataTextColumn FieldName="kycmain_id" Caption="ID" VisibleIndex="1" />
                 <dxwgv:GridViewDataTextColumn FieldName="FormNo" Caption="Form No" VisibleIndex="2" />
                 <dxwgv:GridViewDataTextColumn FieldName="AppliNo" Caption="Application No" VisibleIndex="3" />
@@ -107,7 +107,6 @@
                 <dxwgv:GridViewDataTextColumn FieldName="partner" Caption="Partner" VisibleIndex="10" />
                 <dxwgv:GridViewDataTextColumn FieldName="DocFile" Caption="Documents (click)" VisibleIndex="11" />
             </Columns>
-            <Settings ShowFilterRow="False" />
             <SettingsPager PageSize="20" />
             <ClientSideEvents EndCallback="function(s,e){GvAuthRecord_EndCallback(s,e);}" RowClick="function(s,e){OpenDocuments(e);}" />
         </dxwgv:ASPxGridView>
@@ -115,7 +114,7 @@
             Modal="True">
             <ContentCollection>
                 <dxpc:PopupControlContentControl ID="PopupControlContentControl1" runat="server">
-                    <dxwgv:ASPxGridView ID="gridpartner" runat="server" ClientInstanceName="gridpartner" AutoGenerateColumns="True" Width="100%"
+                    <dxwgv:ASPxGridView ID="gridpartner" runat="server" ClientInstanceName="gridpartner" Width="100%"
                         OnCustomCallback="gridpartner_CustomCallback">
                         <ClientSideEvents EndCallback="function(s,e){gridpartner_EndCallback(s,e);}" />
                     </dxwgv:ASPxGridView>

@@ -70,12 +70,12 @@
         <table>
             <tr>
                 <td>From Date</td>
-                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>To Date</td>
-                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>Records</td>
                 <td>
-                    <dxe:ASPxComboBox ID="CmbRecordChoser" runat="server" ClientInstanceName="CmbRecordChoser" ValueType="System.String" SelectedIndex="0" Width="150px">
+                    <dxe:ASPxComboBox ID="CmbRecordChoser" runat="server" ValueType="System.String" SelectedIndex="0" Width="150px">
                         <Items>
                             <dxe:ListEditItem Text="Pending" Value="L" />
                             <dxe:ListEditItem Text="Authorized" Value="U" />
@@ -113,7 +113,6 @@
                 <dxwgv:GridViewDataTextColumn FieldName="AuthDate" Caption="Authorized On" VisibleIndex="11" />
                 <dxwgv:GridViewDataTextColumn FieldName="partner" Caption="Partner" VisibleIndex="12" />
             </Columns>
-            <Settings ShowFilterRow="False" />
             <SettingsPager PageSize="20" />
             <ClientSideEvents EndCallback="function(s,e){GvAuthRecord_EndCallback(s,e);}" />
         </dxwgv:ASPxGridView>

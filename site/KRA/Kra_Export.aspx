@@ -98,16 +98,16 @@
         <table>
             <tr>
                 <td>From Date</td>
-                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" ClientInstanceName="dtDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtDate" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>To Date</td>
-                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" ClientInstanceName="dtToDate" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
+                <td><dxe:ASPxDateEdit ID="dtToDate" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" Width="110px" /></td>
                 <td>Company</td>
-                <td><dxe:ASPxComboBox ID="ddlcompanytype" runat="server" ClientInstanceName="ddlcompanytype" ValueType="System.String" Width="200px" /></td>
+                <td><dxe:ASPxComboBox ID="ddlcompanytype" runat="server" ValueType="System.String" Width="200px" /></td>
             </tr>
             <tr>
                 <td>Client Type</td>
                 <td>
-                    <dxe:ASPxComboBox ID="ddlClientType" runat="server" ClientInstanceName="ddlClientType" ValueType="System.String" SelectedIndex="0" Width="110px">
+                    <dxe:ASPxComboBox ID="ddlClientType" runat="server" ValueType="System.String" SelectedIndex="0" Width="110px">
                         <Items>
                             <dxe:ListEditItem Text="Individual" Value="I" />
                             <dxe:ListEditItem Text="Non Individual" Value="N" />
@@ -116,7 +116,7 @@
                 </td>
                 <td>KRA</td>
                 <td>
-                    <dxe:ASPxComboBox ID="ddlExportType" runat="server" ClientInstanceName="ddlExportType" ValueType="System.String" Width="110px">
+                    <dxe:ASPxComboBox ID="ddlExportType" runat="server" ValueType="System.String" Width="110px">
                         <ClientSideEvents SelectedIndexChanged="function(s,e){ExportTypeChanged(s,e);}" />
                     </dxe:ASPxComboBox>
                 </td>
@@ -135,10 +135,10 @@
                         <ClientSideEvents SelectedIndexChanged="function(s,e){ShowRecords();}" />
                     </dxe:ASPxComboBox>
                 </td>
-                <td><dxe:ASPxButton ID="BtnShow" runat="server" ClientInstanceName="BtnShow" Text="Show" AutoPostBack="False">
+                <td><dxe:ASPxButton ID="BtnShow" runat="server" Text="Show" AutoPostBack="False">
                         <ClientSideEvents Click="function(s,e){ShowRecords();}" />
                     </dxe:ASPxButton></td>
-                <td><dxe:ASPxButton ID="Btnupdate" runat="server" ClientInstanceName="Btnupdate" Text="Next" AutoPostBack="False">
+                <td><dxe:ASPxButton ID="Btnupdate" runat="server" Text="Next" AutoPostBack="False">
                         <ClientSideEvents Click="function(s,e){NextRecords();}" />
                     </dxe:ASPxButton></td>
                 <td colspan="2"><a href="javascript:void(0);" onclick="GvAuthRecord.PerformCallback('s');">Filter</a>
@@ -163,7 +163,6 @@
                     <dxwgv:GridViewDataTextColumn FieldName="ExportDate" Caption="Exported On" VisibleIndex="10" />
                     <dxwgv:GridViewDataTextColumn FieldName="partner" Caption="Partner" VisibleIndex="11" />
                 </Columns>
-                <Settings ShowFilterRow="False" />
                 <SettingsPager PageSize="20" />
                 <ClientSideEvents EndCallback="function(s,e){GvAuthRecord_EndCallback(s,e);}" />
             </dxwgv:ASPxGridView>
@@ -180,7 +179,7 @@
                 <SettingsDetail ShowDetailRow="True" />
                 <Templates>
                     <DetailRow>
-                        <dxwgv:ASPxGridView ID="DetailGrid" runat="server" AutoGenerateColumns="True" Width="100%" OnInit="DetailGrid_Init" />
+                        <dxwgv:ASPxGridView ID="DetailGrid" runat="server" Width="100%" OnInit="DetailGrid_Init" />
                     </DetailRow>
                 </Templates>
             </dxwgv:ASPxGridView>
@@ -188,10 +187,10 @@
         <dxcp:ASPxCallbackPanel ID="CbpSuggestdocument" runat="server" ClientInstanceName="CbpSuggestdocument" OnCallback="CbpSuggestdocument_Callback">
             <div id="divcancel" style="display:none">
                 <span id="sapn_totalcancelbatch" runat="server"></span>
-                <dxe:ASPxButton ID="btnyes" runat="server" ClientInstanceName="btnyes" Text="Yes" AutoPostBack="False">
+                <dxe:ASPxButton ID="btnyes" runat="server" Text="Yes" AutoPostBack="False">
                     <ClientSideEvents Click="function(s,e){CancelBatch();}" />
                 </dxe:ASPxButton>
-                <dxe:ASPxButton ID="btnno" runat="server" ClientInstanceName="btnno" Text="No" AutoPostBack="False">
+                <dxe:ASPxButton ID="btnno" runat="server" Text="No" AutoPostBack="False">
                     <ClientSideEvents Click="function(s,e){el('divcancel').style.display='none';}" />
                 </dxe:ASPxButton>
             </div>
@@ -207,10 +206,10 @@
                     <p>Batch number: <b id="B_auto" runat="server"></b></p>
                     <p><asp:CheckBox ID="chkparamucc" runat="server" Text="Batch number by hand" />
                         <dxe:ASPxTextBox ID="txtmanualbatch" runat="server" ClientInstanceName="txtmanualbatch" Width="100px" /></p>
-                    <dxe:ASPxButton ID="btnproceed" runat="server" ClientInstanceName="btnproceed" Text="Export" AutoPostBack="False">
+                    <dxe:ASPxButton ID="btnproceed" runat="server" Text="Export" AutoPostBack="False">
                         <ClientSideEvents Click="function(s,e){ProceedExport();}" />
                     </dxe:ASPxButton>
-                    <dxe:ASPxButton ID="btncancelpopup" runat="server" ClientInstanceName="btncancelpopup" Text="Cancel" AutoPostBack="False">
+                    <dxe:ASPxButton ID="btncancelpopup" runat="server" Text="Cancel" AutoPostBack="False">
                         <ClientSideEvents Click="function(s,e){popup_export.Hide();}" />
                     </dxe:ASPxButton>
                 </dxpc:PopupControlContentControl>
@@ -220,7 +219,7 @@
             Modal="True">
             <ContentCollection>
                 <dxpc:PopupControlContentControl ID="PopupControlContentControl1" runat="server">
-                    <dxwgv:ASPxGridView ID="gridpartner" runat="server" ClientInstanceName="gridpartner" AutoGenerateColumns="True" Width="100%"
+                    <dxwgv:ASPxGridView ID="gridpartner" runat="server" ClientInstanceName="gridpartner" Width="100%"
                         OnCustomCallback="gridpartner_CustomCallback">
                         <ClientSideEvents EndCallback="function(s,e){gridpartner_EndCallback(s,e);}" />
                     </dxwgv:ASPxGridView>

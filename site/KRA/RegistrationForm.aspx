@@ -442,11 +442,11 @@
                 <ClientSideEvents SelectedIndexChanged="function(s,e){ClTypeChanged();}" />
             </dxe:ASPxComboBox></td>
         <td colspan="2">
-            <dxe:ASPxRadioButton ID="rdNwCl" runat="server" ClientInstanceName="rdNwCl" Text="New client" GroupName="ClSource" Checked="True" />
+            <dxe:ASPxRadioButton ID="rdNwCl" runat="server" Text="New client" GroupName="ClSource" Checked="True" />
             <dxe:ASPxRadioButton ID="rdExCl" runat="server" ClientInstanceName="rdExCl" Text="Existing client" GroupName="ClSource" />
-            <dxe:ASPxRadioButton ID="rdImport" runat="server" ClientInstanceName="rdImport" Text="Import from" GroupName="ClSource" />
+            <dxe:ASPxRadioButton ID="rdImport" runat="server" Text="Import from" GroupName="ClSource" />
         </td>
-        <td><dxe:ASPxComboBox ID="ComboAgency" runat="server" ClientInstanceName="ComboAgency" ValueType="System.String" SelectedIndex="0" Width="80px">
+        <td><dxe:ASPxComboBox ID="ComboAgency" runat="server" ValueType="System.String" SelectedIndex="0" Width="80px">
                 <Items>
                     <dxe:ListEditItem Text="NDML" Value="NDML" />
                     <dxe:ListEditItem Text="CVL" Value="CVL" />
@@ -469,7 +469,7 @@
                     <ClientSideEvents TextChanged="function(s,e){AppliNoChanged();}" />
                 </dxe:ASPxTextBox></td>
             <td>Application date</td>
-            <td><dxe:ASPxDateEdit ID="AppliDt" runat="server" ClientInstanceName="AppliDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxDateEdit ID="AppliDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td>Branch</td>
@@ -492,69 +492,69 @@
         <tr>
             <td>Name (prefix, first, middle, last)</td>
             <td colspan="5">
-                <dxe:ASPxTextBox ID="txtApplicantPrefix" runat="server" ClientInstanceName="txtApplicantPrefix" Width="50px" />
-                <dxe:ASPxTextBox ID="TxtApplicntName" runat="server" ClientInstanceName="TxtApplicntName" Width="150px" />
-                <dxe:ASPxTextBox ID="TxtApplicntMidlName" runat="server" ClientInstanceName="TxtApplicntMidlName" Width="120px" />
-                <dxe:ASPxTextBox ID="TxtApplicntLstName" runat="server" ClientInstanceName="TxtApplicntLstName" Width="150px" />
+                <dxe:ASPxTextBox ID="txtApplicantPrefix" runat="server" Width="50px" />
+                <dxe:ASPxTextBox ID="TxtApplicntName" runat="server" Width="150px" />
+                <dxe:ASPxTextBox ID="TxtApplicntMidlName" runat="server" Width="120px" />
+                <dxe:ASPxTextBox ID="TxtApplicntLstName" runat="server" Width="150px" />
             </td>
         </tr>
         <tr>
             <td>Father/spouse name (as one text)</td>
-            <td colspan="5"><dxe:ASPxTextBox ID="TxtFthrName" runat="server" ClientInstanceName="TxtFthrName" Width="300px" /></td>
+            <td colspan="5"><dxe:ASPxTextBox ID="TxtFthrName" runat="server" Width="300px" /></td>
         </tr>
         <tr>
-            <td><dxe:ASPxRadioButton ID="btnFather" runat="server" ClientInstanceName="btnFather" Text="Father" GroupName="FatherSpouse" Checked="True" />
-                <dxe:ASPxRadioButton ID="btnSpouse" runat="server" ClientInstanceName="btnSpouse" Text="Spouse" GroupName="FatherSpouse" /></td>
+            <td><dxe:ASPxRadioButton ID="btnFather" runat="server" Text="Father" GroupName="FatherSpouse" Checked="True" />
+                <dxe:ASPxRadioButton ID="btnSpouse" runat="server" Text="Spouse" GroupName="FatherSpouse" /></td>
             <td colspan="5">
-                <dxe:ASPxTextBox ID="txtFatherPrefix" runat="server" ClientInstanceName="txtFatherPrefix" Width="50px" />
-                <dxe:ASPxTextBox ID="txtFatherFirstName" runat="server" ClientInstanceName="txtFatherFirstName" Width="150px" />
-                <dxe:ASPxTextBox ID="txtFatherMiddleName" runat="server" ClientInstanceName="txtFatherMiddleName" Width="120px" />
-                <dxe:ASPxTextBox ID="txtFatherLastName" runat="server" ClientInstanceName="txtFatherLastName" Width="150px" />
+                <dxe:ASPxTextBox ID="txtFatherPrefix" runat="server" Width="50px" />
+                <dxe:ASPxTextBox ID="txtFatherFirstName" runat="server" Width="150px" />
+                <dxe:ASPxTextBox ID="txtFatherMiddleName" runat="server" Width="120px" />
+                <dxe:ASPxTextBox ID="txtFatherLastName" runat="server" Width="150px" />
             </td>
         </tr>
         <tr>
             <td>Mother's name</td>
             <td colspan="5">
-                <dxe:ASPxTextBox ID="txtMotherNamePrefix" runat="server" ClientInstanceName="txtMotherNamePrefix" Width="50px" />
-                <dxe:ASPxTextBox ID="txtMotherFirstName" runat="server" ClientInstanceName="txtMotherFirstName" Width="150px" />
-                <dxe:ASPxTextBox ID="txtMotherMiddleName" runat="server" ClientInstanceName="txtMotherMiddleName" Width="120px" />
-                <dxe:ASPxTextBox ID="txtMotherLastName" runat="server" ClientInstanceName="txtMotherLastName" Width="150px" />
+                <dxe:ASPxTextBox ID="txtMotherNamePrefix" runat="server" Width="50px" />
+                <dxe:ASPxTextBox ID="txtMotherFirstName" runat="server" Width="150px" />
+                <dxe:ASPxTextBox ID="txtMotherMiddleName" runat="server" Width="120px" />
+                <dxe:ASPxTextBox ID="txtMotherLastName" runat="server" Width="150px" />
             </td>
         </tr>
         <tr>
             <td>Maiden name</td>
             <td colspan="5">
-                <dxe:ASPxTextBox ID="txtMaidenNamePrefix" runat="server" ClientInstanceName="txtMaidenNamePrefix" Width="50px" />
-                <dxe:ASPxTextBox ID="txtMaidenNameFirst" runat="server" ClientInstanceName="txtMaidenNameFirst" Width="150px" />
-                <dxe:ASPxTextBox ID="txtMaidenNameMiddle" runat="server" ClientInstanceName="txtMaidenNameMiddle" Width="120px" />
-                <dxe:ASPxTextBox ID="txtMaidenNameLast" runat="server" ClientInstanceName="txtMaidenNameLast" Width="150px" />
+                <dxe:ASPxTextBox ID="txtMaidenNamePrefix" runat="server" Width="50px" />
+                <dxe:ASPxTextBox ID="txtMaidenNameFirst" runat="server" Width="150px" />
+                <dxe:ASPxTextBox ID="txtMaidenNameMiddle" runat="server" Width="120px" />
+                <dxe:ASPxTextBox ID="txtMaidenNameLast" runat="server" Width="150px" />
             </td>
         </tr>
         <tr>
             <td>Gender</td>
-            <td><dxe:ASPxRadioButton ID="rdMale" runat="server" ClientInstanceName="rdMale" Text="Male" GroupName="Gender" />
-                <dxe:ASPxRadioButton ID="rdFemale" runat="server" ClientInstanceName="rdFemale" Text="Female" GroupName="Gender" /></td>
+            <td><dxe:ASPxRadioButton ID="rdMale" runat="server" Text="Male" GroupName="Gender" />
+                <dxe:ASPxRadioButton ID="rdFemale" runat="server" Text="Female" GroupName="Gender" /></td>
             <td>Marital status</td>
-            <td><dxe:ASPxRadioButton ID="rdSingl" runat="server" ClientInstanceName="rdSingl" Text="Single" GroupName="Marital" />
-                <dxe:ASPxRadioButton ID="rdMrd" runat="server" ClientInstanceName="rdMrd" Text="Married" GroupName="Marital" OnCheckedChanged="rdMrd_ChkChange" /></td>
+            <td><dxe:ASPxRadioButton ID="rdSingl" runat="server" Text="Single" GroupName="Marital" />
+                <dxe:ASPxRadioButton ID="rdMrd" runat="server" Text="Married" GroupName="Marital" OnCheckedChanged="rdMrd_ChkChange" /></td>
             <td>Date of birth</td>
-            <td><dxe:ASPxDateEdit ID="dobDt" runat="server" ClientInstanceName="dobDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxDateEdit ID="dobDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td>Date of incorporation</td>
-            <td><dxe:ASPxDateEdit ID="IncorpDt" runat="server" ClientInstanceName="IncorpDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxDateEdit ID="IncorpDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
             <td>Place of incorporation</td>
-            <td><dxe:ASPxComboBox ID="ComboIncorpPlc" runat="server" ClientInstanceName="ComboIncorpPlc" ValueType="System.String" SelectedIndex="0" Width="150px">
+            <td><dxe:ASPxComboBox ID="ComboIncorpPlc" runat="server" ValueType="System.String" SelectedIndex="0" Width="150px">
                     <Items><dxe:ListEditItem Text="Kolkata" Value="Kolkata" /></Items>
                 </dxe:ASPxComboBox></td>
             <td>Business commencement</td>
-            <td><dxe:ASPxDateEdit ID="ComncmntDt" runat="server" ClientInstanceName="ComncmntDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxDateEdit ID="ComncmntDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td>Nationality</td>
-            <td colspan="3"><dxe:ASPxRadioButton ID="rdIndian" runat="server" ClientInstanceName="rdIndian" Text="Indian" GroupName="Nationality" Checked="True" />
-                <dxe:ASPxRadioButton ID="rdOthr" runat="server" ClientInstanceName="rdOthr" Text="Other" GroupName="Nationality" />
-                <dxe:ASPxTextBox ID="TxtOthr" runat="server" ClientInstanceName="TxtOthr" Width="150px" /></td>
+            <td colspan="3"><dxe:ASPxRadioButton ID="rdIndian" runat="server" Text="Indian" GroupName="Nationality" Checked="True" />
+                <dxe:ASPxRadioButton ID="rdOthr" runat="server" Text="Other" GroupName="Nationality" />
+                <dxe:ASPxTextBox ID="TxtOthr" runat="server" Width="150px" /></td>
             <td>Tax status</td>
             <td><dxe:ASPxComboBox ID="ComboStatus" runat="server" ClientInstanceName="ComboStatus" ValueType="System.String" Width="200px" OnCallback="ComboStatus_Callback">
                     <ClientSideEvents EndCallback="function(s,e){ComboStatus_End(s);}" />
@@ -562,36 +562,36 @@
         </tr>
         <tr>
             <td>NRI status proof</td>
-            <td><dxe:ASPxComboBox ID="ComboNRIStatusPrf" runat="server" ClientInstanceName="ComboNRIStatusPrf" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="ComboNRIStatusPrf" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Other status</td>
-            <td><dxe:ASPxTextBox ID="TxtOthrStatus" runat="server" ClientInstanceName="TxtOthrStatus" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtOthrStatus" runat="server" Width="150px" /></td>
             <td>Residential status</td>
-            <td><dxe:ASPxComboBox ID="cmbResidentialStatus" runat="server" ClientInstanceName="cmbResidentialStatus" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbResidentialStatus" runat="server" ValueType="System.String" Width="200px" /></td>
         </tr>
         <tr>
             <td>PAN exempt</td>
-            <td><dxe:ASPxRadioButton ID="rdPanxmptN" runat="server" ClientInstanceName="rdPanxmptN" Text="No" GroupName="PanExempt" Checked="True" />
-                <dxe:ASPxRadioButton ID="rdPanxmptY" runat="server" ClientInstanceName="rdPanxmptY" Text="Yes" GroupName="PanExempt" /></td>
+            <td><dxe:ASPxRadioButton ID="rdPanxmptN" runat="server" Text="No" GroupName="PanExempt" Checked="True" />
+                <dxe:ASPxRadioButton ID="rdPanxmptY" runat="server" Text="Yes" GroupName="PanExempt" /></td>
             <td>Exemption category</td>
-            <td><dxe:ASPxComboBox ID="ComboPanExempt" runat="server" ClientInstanceName="ComboPanExempt" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="ComboPanExempt" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>PAN</td>
-            <td><dxe:ASPxTextBox ID="TxtPan" runat="server" ClientInstanceName="TxtPan" Width="120px" MaxLength="10" /></td>
+            <td><dxe:ASPxTextBox ID="TxtPan" runat="server" Width="120px" MaxLength="10" /></td>
         </tr>
         <tr>
             <td>UID</td>
-            <td><dxe:ASPxTextBox ID="TxtUIN" runat="server" ClientInstanceName="TxtUIN" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtUIN" runat="server" Width="150px" /></td>
             <td>Company registration no.</td>
-            <td><dxe:ASPxTextBox ID="TxtRegNo" runat="server" ClientInstanceName="TxtRegNo" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtRegNo" runat="server" Width="150px" /></td>
             <td></td>
             <td></td>
         </tr>
         <tr>
             <td>Identity proof</td>
-            <td><dxe:ASPxComboBox ID="ComboIdentityProof" runat="server" ClientInstanceName="ComboIdentityProof" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="ComboIdentityProof" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Other proof</td>
-            <td><dxe:ASPxTextBox ID="TxtOthrProof" runat="server" ClientInstanceName="TxtOthrProof" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtOthrProof" runat="server" Width="150px" /></td>
             <td>Identity number</td>
-            <td><dxe:ASPxTextBox ID="txtIdentityNo" runat="server" ClientInstanceName="txtIdentityNo" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="txtIdentityNo" runat="server" Width="150px" /></td>
         </tr>
         <tr>
             <td>Account holder type flag</td>
@@ -601,70 +601,70 @@
             <td>Account holder type</td>
             <td><dxe:ASPxComboBox ID="cmbAccHolderType" runat="server" ClientInstanceName="cmbAccHolderType" ValueType="System.String" Width="200px" OnCallback="cmbAccHolderType_CallBack" /></td>
             <td>Account type</td>
-            <td><dxe:ASPxComboBox ID="AccType" runat="server" ClientInstanceName="AccType" ValueType="System.String" Width="150px" /></td>
+            <td><dxe:ASPxComboBox ID="AccType" runat="server" ValueType="System.String" Width="150px" /></td>
         </tr>
         <tr>
             <td>Country of incorporation</td>
-            <td><dxe:ASPxComboBox ID="cmbCountryOfIncorporation" runat="server" ClientInstanceName="cmbCountryOfIncorporation" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbCountryOfIncorporation" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Country of residence (tax)</td>
-            <td><dxe:ASPxComboBox ID="cmbCountryresidenceTaxLaws" runat="server" ClientInstanceName="cmbCountryresidenceTaxLaws" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbCountryresidenceTaxLaws" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Identification type</td>
-            <td><dxe:ASPxComboBox ID="cmdIdentificationType" runat="server" ClientInstanceName="cmdIdentificationType" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmdIdentificationType" runat="server" ValueType="System.String" Width="200px" /></td>
         </tr>
         <tr>
             <td>TIN</td>
-            <td><dxe:ASPxTextBox ID="txtTIN" runat="server" ClientInstanceName="txtTIN" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="txtTIN" runat="server" Width="150px" /></td>
             <td>TIN issuing country</td>
-            <td><dxe:ASPxComboBox ID="cmbTINCountry" runat="server" ClientInstanceName="cmbTINCountry" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbTINCountry" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Jurisdiction of residence</td>
-            <td><dxe:ASPxComboBox ID="cmbJurisdictionofresidence" runat="server" ClientInstanceName="cmbJurisdictionofresidence" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbJurisdictionofresidence" runat="server" ValueType="System.String" Width="200px" /></td>
         </tr>
         <tr>
             <td>Resident TIN</td>
-            <td><dxe:ASPxTextBox ID="txtResidentTIN" runat="server" ClientInstanceName="txtResidentTIN" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="txtResidentTIN" runat="server" Width="150px" /></td>
             <td>Place of birth</td>
-            <td><dxe:ASPxTextBox ID="txtPlaceogBirth" runat="server" ClientInstanceName="txtPlaceogBirth" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="txtPlaceogBirth" runat="server" Width="150px" /></td>
             <td>Country of birth</td>
-            <td><dxe:ASPxComboBox ID="cmbCountryofBirth" runat="server" ClientInstanceName="cmbCountryofBirth" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbCountryofBirth" runat="server" ValueType="System.String" Width="200px" /></td>
         </tr>
         <tr>
             <td>Address type</td>
-            <td><dxe:ASPxComboBox ID="cmbAddressType" runat="server" ClientInstanceName="cmbAddressType" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbAddressType" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Correspondence district</td>
-            <td><dxe:ASPxTextBox ID="txtLocDist" runat="server" ClientInstanceName="txtLocDist" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="txtLocDist" runat="server" Width="150px" /></td>
             <td>Permanent district</td>
-            <td><dxe:ASPxTextBox ID="txtPAdddist" runat="server" ClientInstanceName="txtPAdddist" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="txtPAdddist" runat="server" Width="150px" /></td>
         </tr>
         <tr>
             <td>Jurisdiction address</td>
-            <td colspan="3"><dxe:ASPxComboBox ID="cmbJDAddressType" runat="server" ClientInstanceName="cmbJDAddressType" ValueType="System.String" Width="420px" /></td>
+            <td colspan="3"><dxe:ASPxComboBox ID="cmbJDAddressType" runat="server" ValueType="System.String" Width="420px" /></td>
             <td>Jurisdiction address type</td>
-            <td><dxe:ASPxComboBox ID="cmbJDAddType" runat="server" ClientInstanceName="cmbJDAddType" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbJDAddType" runat="server" ValueType="System.String" Width="200px" /></td>
         </tr>
         <tr>
             <td>Jurisdiction address (if different)</td>
             <td colspan="5">
-                <dxe:ASPxTextBox ID="txtJDAddress1" runat="server" ClientInstanceName="txtJDAddress1" Width="200px" />
-                <dxe:ASPxTextBox ID="txtJDAddress2" runat="server" ClientInstanceName="txtJDAddress2" Width="200px" />
-                <dxe:ASPxTextBox ID="txtJDAddress3" runat="server" ClientInstanceName="txtJDAddress3" Width="200px" />
+                <dxe:ASPxTextBox ID="txtJDAddress1" runat="server" Width="200px" />
+                <dxe:ASPxTextBox ID="txtJDAddress2" runat="server" Width="200px" />
+                <dxe:ASPxTextBox ID="txtJDAddress3" runat="server" Width="200px" />
             </td>
         </tr>
         <tr>
             <td>City / state / country</td>
             <td colspan="5">
-                <dxe:ASPxComboBox ID="cmbJDCity" runat="server" ClientInstanceName="cmbJDCity" ValueType="System.String" Width="150px" />
-                <dxe:ASPxComboBox ID="cmbJDState" runat="server" ClientInstanceName="cmbJDState" ValueType="System.String" Width="150px" />
-                <dxe:ASPxComboBox ID="cmbJDCountry" runat="server" ClientInstanceName="cmbJDCountry" ValueType="System.String" Width="150px" />
+                <dxe:ASPxComboBox ID="cmbJDCity" runat="server" ValueType="System.String" Width="150px" />
+                <dxe:ASPxComboBox ID="cmbJDState" runat="server" ValueType="System.String" Width="150px" />
+                <dxe:ASPxComboBox ID="cmbJDCountry" runat="server" ValueType="System.String" Width="150px" />
             </td>
         </tr>
         <tr>
             <td>District / PIN</td>
-            <td><dxe:ASPxTextBox ID="txtJDDistrict" runat="server" ClientInstanceName="txtJDDistrict" Width="150px" />
-                <dxe:ASPxTextBox ID="txtJDPin" runat="server" ClientInstanceName="txtJDPin" Width="80px" /></td>
+            <td><dxe:ASPxTextBox ID="txtJDDistrict" runat="server" Width="150px" />
+                <dxe:ASPxTextBox ID="txtJDPin" runat="server" Width="80px" /></td>
             <td>Jurisdiction address proof</td>
-            <td><dxe:ASPxComboBox ID="cmbJDCrpndsAdrs" runat="server" ClientInstanceName="cmbJDCrpndsAdrs" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbJDCrpndsAdrs" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Proof valid till</td>
-            <td><dxe:ASPxDateEdit ID="dateJDValidDt" runat="server" ClientInstanceName="dateJDValidDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxDateEdit ID="dateJDValidDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
     </table>
     <ClientSideEvents EndCallback="function(s,e){CbpIdntty_End(s);}" />
@@ -679,70 +679,70 @@
         <tr>
             <td>Correspondence address</td>
             <td colspan="5">
-                <dxe:ASPxTextBox ID="TxtAddress1" runat="server" ClientInstanceName="TxtAddress1" Width="200px" />
-                <dxe:ASPxTextBox ID="TxtAddress2" runat="server" ClientInstanceName="TxtAddress2" Width="200px" />
-                <dxe:ASPxTextBox ID="TxtAddress3" runat="server" ClientInstanceName="TxtAddress3" Width="200px" />
+                <dxe:ASPxTextBox ID="TxtAddress1" runat="server" Width="200px" />
+                <dxe:ASPxTextBox ID="TxtAddress2" runat="server" Width="200px" />
+                <dxe:ASPxTextBox ID="TxtAddress3" runat="server" Width="200px" />
             </td>
         </tr>
         <tr>
             <td>Country / state / other state</td>
             <td colspan="3">
-                <dxe:ASPxComboBox ID="ComboCountry" runat="server" ClientInstanceName="ComboCountry" ValueType="System.String" Width="150px" />
-                <dxe:ASPxComboBox ID="ComboState" runat="server" ClientInstanceName="ComboState" ValueType="System.String" Width="150px" />
-                <dxe:ASPxTextBox ID="TxtStateOthr" runat="server" ClientInstanceName="TxtStateOthr" Width="120px" />
+                <dxe:ASPxComboBox ID="ComboCountry" runat="server" ValueType="System.String" Width="150px" />
+                <dxe:ASPxComboBox ID="ComboState" runat="server" ValueType="System.String" Width="150px" />
+                <dxe:ASPxTextBox ID="TxtStateOthr" runat="server" Width="120px" />
             </td>
             <td>City / PIN</td>
-            <td><dxe:ASPxComboBox ID="ComboCity" runat="server" ClientInstanceName="ComboCity" ValueType="System.String" Width="150px" />
-                <dxe:ASPxTextBox ID="TxtPin" runat="server" ClientInstanceName="TxtPin" Width="80px" /></td>
+            <td><dxe:ASPxComboBox ID="ComboCity" runat="server" ValueType="System.String" Width="150px" />
+                <dxe:ASPxTextBox ID="TxtPin" runat="server" Width="80px" /></td>
         </tr>
         <tr>
             <td>Phone office / residence</td>
-            <td><dxe:ASPxTextBox ID="TxtTelOfc" runat="server" ClientInstanceName="TxtTelOfc" Width="120px" />
-                <dxe:ASPxTextBox ID="TxtTelRes" runat="server" ClientInstanceName="TxtTelRes" Width="120px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtTelOfc" runat="server" Width="120px" />
+                <dxe:ASPxTextBox ID="TxtTelRes" runat="server" Width="120px" /></td>
             <td>Mobile / fax</td>
-            <td><dxe:ASPxTextBox ID="TxtMobileNo" runat="server" ClientInstanceName="TxtMobileNo" Width="120px" />
-                <dxe:ASPxTextBox ID="TxtFaxNo" runat="server" ClientInstanceName="TxtFaxNo" Width="120px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtMobileNo" runat="server" Width="120px" />
+                <dxe:ASPxTextBox ID="TxtFaxNo" runat="server" Width="120px" /></td>
             <td>E-mail</td>
-            <td><dxe:ASPxTextBox ID="TxtEmlID" runat="server" ClientInstanceName="TxtEmlID" Width="200px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtEmlID" runat="server" Width="200px" /></td>
         </tr>
         <tr>
             <td>Address proof</td>
-            <td><dxe:ASPxComboBox ID="ComboCrpndsAdrs" runat="server" ClientInstanceName="ComboCrpndsAdrs" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="ComboCrpndsAdrs" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Other proof</td>
-            <td><dxe:ASPxTextBox ID="TxtOthrAdrsPrf" runat="server" ClientInstanceName="TxtOthrAdrsPrf" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtOthrAdrsPrf" runat="server" Width="150px" /></td>
             <td>Valid till</td>
-            <td><dxe:ASPxDateEdit ID="ValidDt" runat="server" ClientInstanceName="ValidDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxDateEdit ID="ValidDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
-            <td colspan="6"><dxe:ASPxCheckBox ID="CbSame" runat="server" ClientInstanceName="CbSame" Text="Permanent address same as correspondence address" /></td>
+            <td colspan="6"><dxe:ASPxCheckBox ID="CbSame" runat="server" Text="Permanent address same as correspondence address" /></td>
         </tr>
         <tr>
             <td>Permanent address</td>
             <td colspan="5">
-                <dxe:ASPxTextBox ID="TxtAddress1P" runat="server" ClientInstanceName="TxtAddress1P" Width="200px" />
-                <dxe:ASPxTextBox ID="TxtAddress2P" runat="server" ClientInstanceName="TxtAddress2P" Width="200px" />
-                <dxe:ASPxTextBox ID="TxtAddress3P" runat="server" ClientInstanceName="TxtAddress3P" Width="200px" />
+                <dxe:ASPxTextBox ID="TxtAddress1P" runat="server" Width="200px" />
+                <dxe:ASPxTextBox ID="TxtAddress2P" runat="server" Width="200px" />
+                <dxe:ASPxTextBox ID="TxtAddress3P" runat="server" Width="200px" />
             </td>
         </tr>
         <tr>
             <td>Country / state / other state</td>
             <td colspan="3">
-                <dxe:ASPxComboBox ID="ComboCountryP" runat="server" ClientInstanceName="ComboCountryP" ValueType="System.String" Width="150px" />
-                <dxe:ASPxComboBox ID="ComboStateP" runat="server" ClientInstanceName="ComboStateP" ValueType="System.String" Width="150px" />
-                <dxe:ASPxTextBox ID="TxtStateOthrP" runat="server" ClientInstanceName="TxtStateOthrP" Width="120px" />
+                <dxe:ASPxComboBox ID="ComboCountryP" runat="server" ValueType="System.String" Width="150px" />
+                <dxe:ASPxComboBox ID="ComboStateP" runat="server" ValueType="System.String" Width="150px" />
+                <dxe:ASPxTextBox ID="TxtStateOthrP" runat="server" Width="120px" />
             </td>
             <td>City / PIN</td>
-            <td><dxe:ASPxComboBox ID="ComboCityP" runat="server" ClientInstanceName="ComboCityP" ValueType="System.String" Width="150px" />
-                <dxe:ASPxTextBox ID="TxtPinP" runat="server" ClientInstanceName="TxtPinP" Width="80px" /></td>
+            <td><dxe:ASPxComboBox ID="ComboCityP" runat="server" ValueType="System.String" Width="150px" />
+                <dxe:ASPxTextBox ID="TxtPinP" runat="server" Width="80px" /></td>
         </tr>
         <tr>
             <td>Permanent address type</td>
-            <td><dxe:ASPxComboBox ID="cmbPaddressType" runat="server" ClientInstanceName="cmbPaddressType" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="cmbPaddressType" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Proof / other proof</td>
-            <td><dxe:ASPxComboBox ID="ComboRegAdrs" runat="server" ClientInstanceName="ComboRegAdrs" ValueType="System.String" Width="200px" />
-                <dxe:ASPxTextBox ID="TxtOthrAdrsPrfP" runat="server" ClientInstanceName="TxtOthrAdrsPrfP" Width="150px" /></td>
+            <td><dxe:ASPxComboBox ID="ComboRegAdrs" runat="server" ValueType="System.String" Width="200px" />
+                <dxe:ASPxTextBox ID="TxtOthrAdrsPrfP" runat="server" Width="150px" /></td>
             <td>Valid till</td>
-            <td><dxe:ASPxDateEdit ID="ValidDtP" runat="server" ClientInstanceName="ValidDtP" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxDateEdit ID="ValidDtP" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
     </table>
     <ClientSideEvents EndCallback="function(s,e){CbpAdrs_End(s);}" />
@@ -758,38 +758,38 @@
             <td>Gross annual income</td>
             <td><dxe:ASPxComboBox ID="ComboAnnualIncm" runat="server" ClientInstanceName="ComboAnnualIncm" ValueType="System.String" Width="200px" OnCallback="ComboAnnualIncm_Callback" /></td>
             <td>Net worth / as on</td>
-            <td><dxe:ASPxTextBox ID="TxtAmnt" runat="server" ClientInstanceName="TxtAmnt" Width="100px" />
-                <dxe:ASPxDateEdit ID="IncmDt" runat="server" ClientInstanceName="IncmDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxTextBox ID="TxtAmnt" runat="server" Width="100px" />
+                <dxe:ASPxDateEdit ID="IncmDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
             <td>Client id</td>
-            <td><dxe:ASPxTextBox ID="TxtClientID" runat="server" ClientInstanceName="TxtClientID" Width="120px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtClientID" runat="server" Width="120px" /></td>
         </tr>
         <tr>
             <td>Occupation</td>
-            <td><dxe:ASPxComboBox ID="ComboOccupation" runat="server" ClientInstanceName="ComboOccupation" ValueType="System.String" Width="200px" /></td>
+            <td><dxe:ASPxComboBox ID="ComboOccupation" runat="server" ValueType="System.String" Width="200px" /></td>
             <td>Other occupation</td>
-            <td><dxe:ASPxTextBox ID="TxtothrOccu" runat="server" ClientInstanceName="TxtothrOccu" Width="150px" /></td>
+            <td><dxe:ASPxTextBox ID="TxtothrOccu" runat="server" Width="150px" /></td>
             <td>Occupation details</td>
-            <td><dxe:ASPxTextBox ID="MemoOccu" runat="server" ClientInstanceName="MemoOccu" Width="200px" /></td>
+            <td><dxe:ASPxTextBox ID="MemoOccu" runat="server" Width="200px" /></td>
         </tr>
         <tr>
             <td>Politically exposed</td>
-            <td colspan="5"><dxe:ASPxRadioButtonList ID="rdPEP" runat="server" ClientInstanceName="rdPEP" RepeatDirection="Horizontal" /></td>
+            <td colspan="5"><dxe:ASPxRadioButtonList ID="rdPEP" runat="server" RepeatDirection="Horizontal" /></td>
         </tr>
         <tr>
             <td>Other information</td>
-            <td colspan="5"><dxe:ASPxTextBox ID="MemoOthrInfo" runat="server" ClientInstanceName="MemoOthrInfo" Width="400px" /></td>
+            <td colspan="5"><dxe:ASPxTextBox ID="MemoOthrInfo" runat="server" Width="400px" /></td>
         </tr>
         <tr>
             <td>Forex / gaming / money lending</td>
             <td colspan="5">
-                <dxe:ASPxRadioButton ID="rdYes" runat="server" ClientInstanceName="rdYes" Text="Any: yes" GroupName="Risky" />
-                <dxe:ASPxRadioButton ID="rdNo" runat="server" ClientInstanceName="rdNo" Text="no" GroupName="Risky" Checked="True" /> &nbsp;
-                Forex <dxe:ASPxRadioButton ID="rdForexY" runat="server" ClientInstanceName="rdForexY" Text="yes" GroupName="Forex" />
-                <dxe:ASPxRadioButton ID="rdForexN" runat="server" ClientInstanceName="rdForexN" Text="no" GroupName="Forex" Checked="True" /> &nbsp;
-                Gaming <dxe:ASPxRadioButton ID="rdGamingY" runat="server" ClientInstanceName="rdGamingY" Text="yes" GroupName="Gaming" />
-                <dxe:ASPxRadioButton ID="rdGamingN" runat="server" ClientInstanceName="rdGamingN" Text="no" GroupName="Gaming" Checked="True" /> &nbsp;
-                Money lending <dxe:ASPxRadioButton ID="rdMoneyLendingY" runat="server" ClientInstanceName="rdMoneyLendingY" Text="yes" GroupName="MoneyLending" />
-                <dxe:ASPxRadioButton ID="rdMoneyLendingN" runat="server" ClientInstanceName="rdMoneyLendingN" Text="no" GroupName="MoneyLending" Checked="True" />
+                <dxe:ASPxRadioButton ID="rdYes" runat="server" Text="Any: yes" GroupName="Risky" />
+                <dxe:ASPxRadioButton ID="rdNo" runat="server" Text="no" GroupName="Risky" Checked="True" /> &nbsp;
+                Forex <dxe:ASPxRadioButton ID="rdForexY" runat="server" Text="yes" GroupName="Forex" />
+                <dxe:ASPxRadioButton ID="rdForexN" runat="server" Text="no" GroupName="Forex" Checked="True" /> &nbsp;
+                Gaming <dxe:ASPxRadioButton ID="rdGamingY" runat="server" Text="yes" GroupName="Gaming" />
+                <dxe:ASPxRadioButton ID="rdGamingN" runat="server" Text="no" GroupName="Gaming" Checked="True" /> &nbsp;
+                Money lending <dxe:ASPxRadioButton ID="rdMoneyLendingY" runat="server" Text="yes" GroupName="MoneyLending" />
+                <dxe:ASPxRadioButton ID="rdMoneyLendingN" runat="server" Text="no" GroupName="MoneyLending" Checked="True" />
             </td>
         </tr>
         <tr>
@@ -798,15 +798,15 @@
                     <ClientSideEvents SelectedIndexChanged="function(s,e){IpvTypeChanged();}" />
                 </dxe:ASPxComboBox></td>
             <td colspan="2"><dxcp:ASPxCallbackPanel ID="CbpIpvBy" runat="server" ClientInstanceName="CbpIpvBy" OnCallback="CbpIpvBy_Callback">
-                    <dxe:ASPxTextBox ID="TxtIPVby" runat="server" ClientInstanceName="TxtIPVby" Width="200px" />
+                    <dxe:ASPxTextBox ID="TxtIPVby" runat="server" Width="200px" />
                     <asp:HiddenField ID="TxtIPVby_hidden" runat="server" />
                 </dxcp:ASPxCallbackPanel></td>
             <td>IPV date</td>
-            <td><dxe:ASPxDateEdit ID="IpvDt" runat="server" ClientInstanceName="IpvDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+            <td><dxe:ASPxDateEdit ID="IpvDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         </tr>
         <tr>
             <td>Relation with broker</td>
-            <td colspan="5"><dxe:ASPxTextBox ID="TxtRelBrokr" runat="server" ClientInstanceName="TxtRelBrokr" Width="300px" /></td>
+            <td colspan="5"><dxe:ASPxTextBox ID="TxtRelBrokr" runat="server" Width="300px" /></td>
         </tr>
     </table>
     <ClientSideEvents EndCallback="function(s,e){CbpOthrDtls_End(s);}" />
@@ -822,66 +822,66 @@
     <tr>
         <td>Name (prefix, first, middle, last)</td>
         <td colspan="5">
-            <dxe:ASPxTextBox ID="txtRPPrefix" runat="server" ClientInstanceName="txtRPPrefix" Width="50px" />
+            <dxe:ASPxTextBox ID="txtRPPrefix" runat="server" Width="50px" />
             <dxe:ASPxTextBox ID="TxtCHName" runat="server" ClientInstanceName="TxtCHName" Width="150px" />
-            <dxe:ASPxTextBox ID="txtRPMiddleName" runat="server" ClientInstanceName="txtRPMiddleName" Width="120px" />
-            <dxe:ASPxTextBox ID="txtRPLastName" runat="server" ClientInstanceName="txtRPLastName" Width="150px" />
+            <dxe:ASPxTextBox ID="txtRPMiddleName" runat="server" Width="120px" />
+            <dxe:ASPxTextBox ID="txtRPLastName" runat="server" Width="150px" />
         </td>
     </tr>
     <tr>
-        <td><dxe:ASPxRadioButton ID="rbtnRPFather" runat="server" ClientInstanceName="rbtnRPFather" Text="Father" GroupName="RPFatherSpouse" Checked="True" />
-            <dxe:ASPxRadioButton ID="rbtnRPSpouse" runat="server" ClientInstanceName="rbtnRPSpouse" Text="Spouse" GroupName="RPFatherSpouse" /></td>
+        <td><dxe:ASPxRadioButton ID="rbtnRPFather" runat="server" Text="Father" GroupName="RPFatherSpouse" Checked="True" />
+            <dxe:ASPxRadioButton ID="rbtnRPSpouse" runat="server" Text="Spouse" GroupName="RPFatherSpouse" /></td>
         <td colspan="5">
-            <dxe:ASPxTextBox ID="txtRPFatherPrefix" runat="server" ClientInstanceName="txtRPFatherPrefix" Width="50px" />
-            <dxe:ASPxTextBox ID="txtRPFatherFirstName" runat="server" ClientInstanceName="txtRPFatherFirstName" Width="150px" />
-            <dxe:ASPxTextBox ID="txtRPFatherMiddleName" runat="server" ClientInstanceName="txtRPFatherMiddleName" Width="120px" />
-            <dxe:ASPxTextBox ID="txtRPFatherLastName" runat="server" ClientInstanceName="txtRPFatherLastName" Width="150px" />
+            <dxe:ASPxTextBox ID="txtRPFatherPrefix" runat="server" Width="50px" />
+            <dxe:ASPxTextBox ID="txtRPFatherFirstName" runat="server" Width="150px" />
+            <dxe:ASPxTextBox ID="txtRPFatherMiddleName" runat="server" Width="120px" />
+            <dxe:ASPxTextBox ID="txtRPFatherLastName" runat="server" Width="150px" />
         </td>
     </tr>
     <tr>
         <td>Mother's name</td>
         <td colspan="5">
-            <dxe:ASPxTextBox ID="txtRPMotherPrefix" runat="server" ClientInstanceName="txtRPMotherPrefix" Width="50px" />
-            <dxe:ASPxTextBox ID="txtRPMotherFirstName" runat="server" ClientInstanceName="txtRPMotherFirstName" Width="150px" />
-            <dxe:ASPxTextBox ID="txtRPMotherMiddleName" runat="server" ClientInstanceName="txtRPMotherMiddleName" Width="120px" />
-            <dxe:ASPxTextBox ID="txtRPMotherLastName" runat="server" ClientInstanceName="txtRPMotherLastName" Width="150px" />
+            <dxe:ASPxTextBox ID="txtRPMotherPrefix" runat="server" Width="50px" />
+            <dxe:ASPxTextBox ID="txtRPMotherFirstName" runat="server" Width="150px" />
+            <dxe:ASPxTextBox ID="txtRPMotherMiddleName" runat="server" Width="120px" />
+            <dxe:ASPxTextBox ID="txtRPMotherLastName" runat="server" Width="150px" />
         </td>
     </tr>
     <tr>
         <td>DIN/UID / PAN</td>
-        <td><dxe:ASPxTextBox ID="TxtCHUIN" runat="server" ClientInstanceName="TxtCHUIN" Width="120px" />
-            <dxe:ASPxTextBox ID="TxtCHPan" runat="server" ClientInstanceName="TxtCHPan" Width="100px" MaxLength="10" /></td>
+        <td><dxe:ASPxTextBox ID="TxtCHUIN" runat="server" Width="120px" />
+            <dxe:ASPxTextBox ID="TxtCHPan" runat="server" Width="100px" MaxLength="10" /></td>
         <td>Relationship</td>
-        <td><dxe:ASPxComboBox ID="ComboRelWthapli" runat="server" ClientInstanceName="ComboRelWthapli" ValueType="System.String" Width="180px" /></td>
-        <td colspan="2"><dxe:ASPxCheckBox ID="chkControllingPerson" runat="server" ClientInstanceName="chkControllingPerson" Text="Controlling person" /></td>
+        <td><dxe:ASPxComboBox ID="ComboRelWthapli" runat="server" ValueType="System.String" Width="180px" /></td>
+        <td colspan="2"><dxe:ASPxCheckBox ID="chkControllingPerson" runat="server" Text="Controlling person" /></td>
     </tr>
     <tr>
         <td>Address</td>
         <td colspan="5">
-            <dxe:ASPxTextBox ID="TxtCHAddress1" runat="server" ClientInstanceName="TxtCHAddress1" Width="200px" />
-            <dxe:ASPxTextBox ID="TxtCHAddress2" runat="server" ClientInstanceName="TxtCHAddress2" Width="200px" />
-            <dxe:ASPxTextBox ID="TxtCHAddress3" runat="server" ClientInstanceName="TxtCHAddress3" Width="200px" />
+            <dxe:ASPxTextBox ID="TxtCHAddress1" runat="server" Width="200px" />
+            <dxe:ASPxTextBox ID="TxtCHAddress2" runat="server" Width="200px" />
+            <dxe:ASPxTextBox ID="TxtCHAddress3" runat="server" Width="200px" />
         </td>
     </tr>
     <tr>
         <td>Country / state / other state</td>
         <td colspan="3">
-            <dxe:ASPxComboBox ID="ComboCHCountry" runat="server" ClientInstanceName="ComboCHCountry" ValueType="System.String" Width="150px" />
-            <dxe:ASPxComboBox ID="ComboCHState" runat="server" ClientInstanceName="ComboCHState" ValueType="System.String" Width="150px" />
-            <dxe:ASPxTextBox ID="TxtStateCHOthr" runat="server" ClientInstanceName="TxtStateCHOthr" Width="120px" />
+            <dxe:ASPxComboBox ID="ComboCHCountry" runat="server" ValueType="System.String" Width="150px" />
+            <dxe:ASPxComboBox ID="ComboCHState" runat="server" ValueType="System.String" Width="150px" />
+            <dxe:ASPxTextBox ID="TxtStateCHOthr" runat="server" Width="120px" />
         </td>
         <td>City / PIN</td>
-        <td><dxe:ASPxComboBox ID="ComboCHCity" runat="server" ClientInstanceName="ComboCHCity" ValueType="System.String" Width="150px" />
-            <dxe:ASPxTextBox ID="TxtCHPin" runat="server" ClientInstanceName="TxtCHPin" Width="80px" /></td>
+        <td><dxe:ASPxComboBox ID="ComboCHCity" runat="server" ValueType="System.String" Width="150px" />
+            <dxe:ASPxTextBox ID="TxtCHPin" runat="server" Width="80px" /></td>
     </tr>
     <tr>
         <td>Phone office / residence</td>
-        <td><dxe:ASPxTextBox ID="TxtCHTelOfc" runat="server" ClientInstanceName="TxtCHTelOfc" Width="120px" />
-            <dxe:ASPxTextBox ID="TxtCHTelRes" runat="server" ClientInstanceName="TxtCHTelRes" Width="120px" /></td>
+        <td><dxe:ASPxTextBox ID="TxtCHTelOfc" runat="server" Width="120px" />
+            <dxe:ASPxTextBox ID="TxtCHTelRes" runat="server" Width="120px" /></td>
         <td>Mobile</td>
-        <td><dxe:ASPxTextBox ID="TxtCHMobileNo" runat="server" ClientInstanceName="TxtCHMobileNo" Width="120px" /></td>
+        <td><dxe:ASPxTextBox ID="TxtCHMobileNo" runat="server" Width="120px" /></td>
         <td>E-mail</td>
-        <td><dxe:ASPxTextBox ID="TxtCHEmlID" runat="server" ClientInstanceName="TxtCHEmlID" Width="200px" /></td>
+        <td><dxe:ASPxTextBox ID="TxtCHEmlID" runat="server" Width="200px" /></td>
     </tr>
     <tr>
         <td>Politically exposed</td>
@@ -893,15 +893,15 @@
                 <ClientSideEvents SelectedIndexChanged="function(s,e){CHIpvTypeChanged();}" />
             </dxe:ASPxComboBox></td>
         <td colspan="2"><dxcp:ASPxCallbackPanel ID="CbpCHIpvBy" runat="server" ClientInstanceName="CbpCHIpvBy" OnCallback="CbpCHIpvBy_Callback">
-                <dxe:ASPxTextBox ID="TxtCHIPVby" runat="server" ClientInstanceName="TxtCHIPVby" Width="200px" />
+                <dxe:ASPxTextBox ID="TxtCHIPVby" runat="server" Width="200px" />
                 <asp:HiddenField ID="TxtCHIPVby_hidden" runat="server" />
             </dxcp:ASPxCallbackPanel></td>
         <td>IPV date</td>
-        <td><dxe:ASPxDateEdit ID="CHIpvDt" runat="server" ClientInstanceName="CHIpvDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+        <td><dxe:ASPxDateEdit ID="CHIpvDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
     </tr>
     <tr>
         <td>Relation with broker</td>
-        <td colspan="3"><dxe:ASPxTextBox ID="TxtRelWthBrokr" runat="server" ClientInstanceName="TxtRelWthBrokr" Width="300px" /></td>
+        <td colspan="3"><dxe:ASPxTextBox ID="TxtRelWthBrokr" runat="server" Width="300px" /></td>
         <td colspan="2"><input type="button" value="Add related person" onclick="AddRelated()" /></td>
     </tr>
 </table>
@@ -1006,7 +1006,7 @@
                     <td colspan="3">
                         <dxe:ASPxComboBox ID="ComboCHIPVConTypeE" runat="server" ClientInstanceName="ComboCHIPVConTypeE" ValueType="System.String" Width="150px" />
                         <asp:TextBox ID="TxtCHIPVbyE" runat="server" Width="200px" Text='<%# Eval("IPVDoneByText") %>' />
-                        <dxe:ASPxDateEdit ID="CHIpvDtE" runat="server" ClientInstanceName="CHIpvDtE" EditFormat="Custom" EditFormatString="dd-MM-yyyy" />
+                        <dxe:ASPxDateEdit ID="CHIpvDtE" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" />
                     </td>
                 </tr>
                 <tr>
@@ -1029,7 +1029,7 @@
 <fieldset><legend>Documents and submit</legend>
 <dxcp:ASPxCallbackPanel ID="CbpImage" runat="server" ClientInstanceName="CbpImage" OnCallback="CbpImage_Callback">
     Mandatory document types:
-    <dxe:ASPxComboBox ID="ComboListMandatry" runat="server" ClientInstanceName="ComboListMandatry" ValueType="System.String" Width="250px" />
+    <dxe:ASPxComboBox ID="ComboListMandatry" runat="server" ValueType="System.String" Width="250px" />
     <span id="spnDocs"></span>
     <ClientSideEvents EndCallback="function(s,e){CbpImage_End(s);}" />
 </dxcp:ASPxCallbackPanel>
@@ -1043,9 +1043,9 @@
 <table>
     <tr>
         <td>From</td>
-        <td><dxe:ASPxDateEdit ID="RecordFrmDt" runat="server" ClientInstanceName="RecordFrmDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+        <td><dxe:ASPxDateEdit ID="RecordFrmDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         <td>To</td>
-        <td><dxe:ASPxDateEdit ID="RecordToDt" runat="server" ClientInstanceName="RecordToDt" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
+        <td><dxe:ASPxDateEdit ID="RecordToDt" runat="server" EditFormat="Custom" EditFormatString="dd-MM-yyyy" /></td>
         <td>By</td>
         <td><dxe:ASPxComboBox ID="ddlGroup" runat="server" ClientInstanceName="ddlGroup" ValueType="System.String" SelectedIndex="0" Width="100px">
                 <Items>
@@ -1101,7 +1101,6 @@
         <dxwgv:GridViewDataTextColumn FieldName="ClientType" Caption="Client type" VisibleIndex="13" />
         <dxwgv:GridViewDataTextColumn FieldName="BindWith" Visible="False" />
     </Columns>
-    <SettingsPager PageSize="10" />
     <Templates>
         <EditForm>Loading the chosen entry into the form...</EditForm>
     </Templates>

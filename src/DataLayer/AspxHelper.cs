@@ -48,7 +48,7 @@ public class AspxHelper
     }
 
     /// <summary>
-    /// Fills the combo and selects the first item whose text or value is the given one (such as
+    /// Fills the combo and selects the first item whose text is the given one (such as
     /// "West Bengal"); null selects nothing.
     /// </summary>
     public void Bind_Combo(ASPxComboBox combo, DataTable dt, string textField, string valueField, string selected)
@@ -57,7 +57,7 @@ public class AspxHelper
         combo.SelectedIndex = -1;
         for (int i = 0; selected != null && i < combo.Items.Count; i++)
         {
-            if (combo.Items[i].Text == selected || Convert.ToString(combo.Items[i].Value) == selected)
+            if (combo.Items[i].Text == selected)
             {
                 combo.SelectedIndex = i;
                 break;

@@ -60,9 +60,6 @@ public class GenericStoreProcedure
                 return DbType.Date;
             case ParamDBType.Int:
                 return DbType.Int32;
-            case ParamDBType.varchar:
-            case ParamDBType.SP_VARCHAR:
-                return DbType.AnsiString;
             default:
                 return DbType.String;
         }

@@ -253,7 +253,6 @@ namespace DevExpress.Web.ASPxEditors
             AddAttributesToRender(w);
             w.RenderBeginTag(HtmlTextWriterTag.Input);
             w.RenderEndTag();
-            WriteInit(w, null);
         }
     }
 

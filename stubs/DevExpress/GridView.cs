@@ -41,7 +41,6 @@ namespace DevExpress.Web.ASPxGridView
         bool visible = true;
         int visibleIndex = -1;
         public string Caption { get; set; }
-        public Unit Width { get; set; }
         public bool Visible { get { return visible; } set { visible = value; } }
         /// <summary>Position among the shown columns; a negative value hides the column.</summary>
         public int VisibleIndex { get { return visibleIndex; } set { visibleIndex = value; visible = value >= 0; } }
@@ -435,7 +434,7 @@ namespace DevExpress.Web.ASPxGridView
             if (!string.IsNullOrEmpty(Caption)) w.Write("<caption>" + Enc(Caption) + "</caption>");
             w.Write("<tr class=\"dxgvHeader\">" + (detail ? "<th></th>" : ""));
             foreach (var c in cols)
-                w.Write("<th" + (c.Width.IsEmpty ? "" : " style=\"width:" + c.Width + "\"") + ">" + Enc(c.Caption ?? (c as GridViewDataColumn)?.FieldName) + "</th>");
+                w.Write("<th>" + Enc(c.Caption ?? (c as GridViewDataColumn)?.FieldName) + "</th>");
             w.Write("</tr>");
             if (Settings.ShowFilterRow)
             {
@@ -489,7 +488,6 @@ namespace DevExpress.Web.ASPxGridView
                         string s = dc != null && dc.FieldName != null && r.Table.Columns.Contains(dc.FieldName) ? Convert.ToString(r[dc.FieldName]) : "";
                         cell.Text = s == "" ? "&nbsp;" : Enc(s);
                     }
-                    if (!c.Width.IsEmpty) cell.Width = c.Width;
                     tr.Cells.Add(cell);
                 }
                 if (HtmlRowCreated != null) HtmlRowCreated(this, new ASPxGridViewTableRowEventArgs(tr, vi, r));

@@ -3,7 +3,7 @@
    selection, editing and paging on the client. */
 var dx = (function () {
     var reg = {};
-    var domEvents = { Click: 'click', TextChanged: 'change', SelectedIndexChanged: 'change' };
+    var domEvents = { TextChanged: 'change', SelectedIndexChanged: 'change' };
 
     function $(id) { return document.getElementById(id); }
     function fire(o, name, e) { e = e || {}; if (o.ev[name]) o.ev[name](o, e); return e; }
@@ -50,8 +50,6 @@ var dx = (function () {
 
     var base = {
         PerformCallback: function (p) { callback(this, p == null ? '' : '' + p); },
-        GetValue: function () { return this.inp.value; },
-        SetValue: function (v) { this.inp.value = v == null ? '' : v; },
         GetText: function () { return this.inp.value; },
         SetText: function (t) { this.inp.value = t == null ? '' : t; }
     };
@@ -71,7 +69,6 @@ var dx = (function () {
             GetValue: function () { var op = this.inp.options[this.inp.selectedIndex]; return op ? op.value : null; },
             SetValue: function (v) { this.find(function (op) { return v != null && op.value == '' + v; }); },
             GetText: function () { var op = this.inp.options[this.inp.selectedIndex]; return op ? op.text : ''; },
-            SetText: function (t) { this.find(function (op) { return op.text == t; }); },
             find: function (f) {
                 var idx = -1;
                 each(this.inp.options, function (op, i) { if (idx < 0 && f(op)) idx = i; });
@@ -82,8 +79,7 @@ var dx = (function () {
         list: {
             radios: function () { return this.el.querySelectorAll('input[type=radio]'); },
             bind: function () { var o = this; o.el.addEventListener('click', function () { o.hid.value = o.GetValue() || ''; }); },
-            GetValue: function () { var v = null; each(this.radios(), function (r) { if (r.checked) v = r.value; }); return v; },
-            SetValue: function (v) { each(this.radios(), function (r) { r.checked = v != null && r.value == '' + v; }); this.hid.value = v == null ? '' : v; },
+            GetValue: function () { var v = null; each(this.radios(), function (r) { if (r.checked) v = r.value; }); return v; }
         },
         check: {
             bind: function () { var o = this; o.inp.addEventListener('click', function () { o.sync(); }); },
@@ -91,10 +87,7 @@ var dx = (function () {
                 var inp = this.inp, group = inp.type == 'radio' ? document.getElementsByName(inp.name) : [inp];
                 each(group, function (r) { var h = $(r.id.replace(/_I$/, '_V')); if (h) h.value = r.checked ? '1' : '0'; });
             },
-            SetChecked: function (b) { this.inp.checked = !!b; this.sync(); },
-            GetValue: function () { return this.inp.checked; },
-            SetValue: function (b) { this.SetChecked(b); },
-            GetText: function () { var l = this.el.getElementsByTagName('label')[0]; return l ? l.textContent : ''; }
+            SetChecked: function (b) { this.inp.checked = !!b; this.sync(); }
         },
         button: {
             bind: function () {
@@ -103,11 +96,8 @@ var dx = (function () {
                     var e = fire(o, 'Click', { processOnServer: !!o.x.apb, htmlEvent: h });
                     if (!e.processOnServer) h.preventDefault();
                 });
-            },
-            GetText: function () { return this.inp.value; },
-            SetText: function (t) { this.inp.value = t; }
+            }
         },
-        panel: {},
         popup: {
             Show: function () {
                 var o = this, el = o.el;
@@ -149,16 +139,10 @@ var dx = (function () {
                 $(this.id + '_K').value = JSON.stringify(this.keys);
             },
             selectable: function () { return this.rows().filter(function (tr) { return tr.querySelector('input[type=checkbox]'); }); },
-            pick: function (i) {
-                var all = this.selectable();
-                if (i == null) return all;
-                i = [].concat(i);
-                return all.filter(function (tr) { return i.indexOf(+tr.getAttribute('data-vi')) >= 0; });
-            },
-            UnselectRows: function (i) {
+            UnselectRows: function () {
                 var o = this;
-                if (i == null) o.keys = [];
-                each(o.pick(i), function (tr) { o.select(tr, false); });
+                o.keys = [];
+                each(o.selectable(), function (tr) { o.select(tr, false); });
             },
             GetSelectedRowCount: function () { return this.keys.length; },
             StartEditRow: function (i) { this.cmd('E|' + i); },
@@ -177,7 +161,7 @@ var dx = (function () {
         window[c.name] = o;
         if (o.bind) o.bind();
         for (k in domEvents)
-            if (o.ev[k] && !(c.t == 'button' && k == 'Click')) (function (n) {
+            if (o.ev[k]) (function (n) {
                 o.inp.addEventListener(domEvents[n], function (h) { fire(o, n, { htmlEvent: h }); });
             })(k);
         return o;

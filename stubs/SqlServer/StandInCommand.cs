@@ -20,8 +20,6 @@ namespace SqlServerStandIn
         StandInConnection connection;
         DbTransaction transaction;
 
-        public StandInCommand() { }
-
         public override string CommandText { get; set; }
         public override int CommandTimeout
         {

@@ -21,7 +21,7 @@ namespace SqlServerStandIn
 
         static readonly Regex Literal = new Regex(@"'(?:[^']|'')*'", Opt);
         static readonly Regex NumberKeyword = new Regex(@"(?<![\w.@])(\d+)(?=(?:and|or)\b)", Opt);
-        static readonly Regex Convert = new Regex(@"\bconvert\s*\(\s*(?:n(?=varchar|char))?(\w+)\s*(?:\(\s*(?:\d+|max)\s*\))?\s*,", Opt);
+        static readonly Regex Convert = new Regex(@"\bconvert\s*\(\s*(\w+)\s*,", Opt);
         static readonly Regex Top = new Regex(@"\bselect(\s+distinct)?\s+top\s+(\d+)\b", Opt);
         static readonly Regex Like = new Regex(@"\blike\b", Opt);
 

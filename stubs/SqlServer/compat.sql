@@ -1,5 +1,5 @@
 -- Stand-in for SQL Server's built-in functions and operators that the code's T-SQL uses and PostgreSQL
--- lacks. Loaded before db/schema.sql. (TOP, DECLARE batches, CONVERT(type, ...), [names] and "5and" are
+-- lacks. Loaded before db/schema.sql. (TOP, DECLARE batches, CONVERT(type, ...) and "5and" are
 -- rewritten by the provider in stubs/SqlServer/TSql.cs; CONVERT(varchar, ...) becomes convert_varchar(...).)
 
 -- isnull(x, y): y when x is null.
@@ -19,7 +19,7 @@ create or replace function convert_varchar(anyelement) returns varchar
   language sql immutable as 'select $1::varchar';
 create or replace function convert_varchar(timestamp, integer) returns varchar
   language sql immutable as
-  $$select case $2 when 105 then to_char($1, 'DD-MM-YYYY') else $1::varchar end$$;
+  $$select case $2 when 105 then to_char($1, 'DD-MM-YYYY') end$$;
 
 -- 'a' + 'b': string concatenation (null when either side is null, as in SQL Server).
 do $$
