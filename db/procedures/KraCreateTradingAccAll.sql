@@ -14,8 +14,12 @@
 --              cannot get an account).
 --   create     for each of p_ids not in p_output (the rows deselected after Next): a client contact
 --              (tbl_master_contact with cnt_ucc) and its trading code (tbl_master_contactExchange.crg_tcode)
---              with the typed UCC or else the next system one; the application is linked to them
---              (KYCMain_ContactID, KYCMain_UCC). A UCC found in use meanwhile is skipped. Returns the rows
+--              with the typed UCC or else the next system one. From the application, where it holds them:
+--              the tax status (cnt_taxStatusId its code, cnt_taxStatus its name as the registration form
+--              lists it), the correspondence and permanent addresses (tbl_master_address of those types),
+--              the mobile (tbl_master_phonefax, type Mobile) and the e-mail (tbl_master_email), which
+--              KRA_Fetch_RegistrationForm reads for a copy under Existing client. The application is linked
+--              to them (KYCMain_ContactID, KYCMain_UCC). A UCC found in use meanwhile is skipped. Returns the rows
 --              of the accounts made, ClientCode = their UCC.
 -- Columns (all row modes): SystemUCC, ManualUCC, kycmain_id, FormNo, ClientName, ClientCode, PAN,
 -- ClientType, Branch, Company, AuthDate, partner. The grid puts its selection column between ManualUCC and
@@ -97,13 +101,39 @@ begin
        where cnt_internalId like 'CLA%' and substr(cnt_internalId, 4) ~ '^[0-9]{1,17}$';
       insert into tbl_master_contact (cnt_internalId, cnt_contactType, cnt_firstName, cnt_middleName, cnt_lastName,
           cnt_ucc, cnt_branchid, cnt_companyId, cnt_clientType, cnt_dob, cnt_sex, cnt_maritalStatus, cnt_fatherName,
-          cnt_pan, cnt_profession, cnt_annualIncome, cnt_kycMainId, CreateUser)
+          cnt_pan, cnt_profession, cnt_annualIncome, cnt_kycMainId, CreateUser, cnt_taxStatus, cnt_taxStatusId)
       values (v_cnt, 'CL', v_rec.KYCMain_FirstName, v_rec.KYCMain_MiddleName, v_rec.KYCMain_LastName,
           v_ucc, v_rec.KYCMain_BranchID, v_rec.KYCMain_CompanyID, v_rec.KYCMain_ClientType, v_rec.KYCMain_DOB,
           v_rec.KYCMain_Gender, v_rec.KYCMain_MaritalStatus, v_rec.KYCMain_FatherSpouseName, v_rec.KYCMain_PAN,
           case when trim(v_rec.KYCMain_Occupation) ~ '^[0-9]{1,9}$' then trim(v_rec.KYCMain_Occupation)::int end,
           case when trim(v_rec.KYCMain_GAIncome) ~ '^[0-9]{1,9}$' then trim(v_rec.KYCMain_GAIncome)::int end,
-          v_rec.KYCMain_ID, v_user);
+          v_rec.KYCMain_ID, v_user,
+          (select s.name
+             from (values ('1', 'Resident Individual'), ('29', 'Non Resident'), ('46', 'Foreign National'),
+                          ('01', 'Individual'), ('47', 'Private Limited Co'), ('48', 'Public Ltd. Co.'),
+                          ('17', 'Body Corporate'), ('2', 'Partnership'), ('18', 'Trust'), ('50', 'Charities'),
+                          ('45', 'NGO''s'), ('19', 'FI'), ('20', 'FII'), ('21', 'HUF'), ('22', 'AOP'), ('23', 'Bank'),
+                          ('24', 'Government Body'), ('25', 'Non-Government Organization'),
+                          ('26', 'Defense Establishment'), ('27', 'BOI'), ('28', 'Society'), ('49', 'LLP'),
+                          ('4', 'Others'), ('3', 'Company'), ('A', 'Sole Proprietorship'), ('B', 'Partnership'),
+                          ('C', 'HUF'), ('D', 'Private Limited Company'), ('E', 'Public Limited Company'),
+                          ('F', 'Society'), ('G', 'AOP/BOI'), ('H', 'Trust'), ('I', 'Liquidator'),
+                          ('J', 'Limited Liability Partnership'), ('K', 'Artificial Juridical Person'),
+                          ('X', 'Not Categorised'), ('Z', 'Other')) s(code, name)
+            where s.code = trim(v_rec.KYCMain_TaxStatus)),
+          nullif(trim(v_rec.KYCMain_TaxStatus), ''));
+      insert into tbl_master_address (add_cntId, add_addressType, add_address1, add_address2, add_address3,
+          add_city, add_state, add_country, add_pin)
+      select v_cnt, a.* from (values
+          ('Correspondence', v_rec.KYCMain_CAddress1, v_rec.KYCMain_CAddress2, v_rec.KYCMain_CAddress3,
+           v_rec.KYCMain_CCity, v_rec.KYCMain_CState, v_rec.KYCMain_CCountry, v_rec.KYCMain_CPin),
+          ('Permanent', v_rec.KYCMain_PAddress1, v_rec.KYCMain_PAddress2, v_rec.KYCMain_PAddress3,
+           v_rec.KYCMain_PCity, v_rec.KYCMain_PState, v_rec.KYCMain_PCountry, v_rec.KYCMain_PPin)) a
+       where trim(concat(a.column2, a.column3, a.column4, a.column8)) <> '';
+      insert into tbl_master_phonefax (phf_cntId, phf_type, phf_phoneNumber)
+      select v_cnt, 'Mobile', trim(v_rec.KYCMain_Mobile) where trim(v_rec.KYCMain_Mobile) <> '';
+      insert into tbl_master_email (eml_cntId, eml_email)
+      select v_cnt, trim(v_rec.KYCMain_EmailID) where trim(v_rec.KYCMain_EmailID) <> '';
       insert into tbl_master_contactExchange (crg_cntid, crg_tcode, crg_company, crg_regisDate, CreateUser)
       values (v_cnt, v_ucc, v_rec.KYCMain_CompanyID, localtimestamp, v_user);
       update Master_KYCMain

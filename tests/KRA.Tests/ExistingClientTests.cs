@@ -156,15 +156,27 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R7_ClientWhoseAccountWasMadeFromAnApplicationIsCopiedWithItsFormNumber()
+        public void R7_ClientWhoseAccountWasMadeFromAnApplicationIsCopiedWithWhatTheApplicationHeld()
         {
-            string b = Books(1), no = "FN" + tag;
-            Site.Sql(@"with k as (insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_docno, kycmain_createuser) values (@p0, 'I', @p1, 1) returning kycmain_id)
-                update tbl_master_contact set cnt_kycmainid = (select kycmain_id from k) where cnt_internalid = @p2", Co, "F" + tag, Client(1));
+            string b = Books(0), no = "FN" + tag;
+            string id = Site.Sql(@"insert into master_kycmain (kycmain_companyid, kycmain_branchid, kycmain_clienttype, kycmain_docno, kycmain_firstname, kycmain_pan,
+                kycmain_dob, kycmain_createuser, kycmain_authuser1, kycmain_authuser2, kycmain_authuser3, kycmain_authdatetime3, kycmain_taxstatus, kycmain_caddress1,
+                kycmain_cpin, kycmain_ccountry, kycmain_cstate, kycmain_ccity, kycmain_paddress1, kycmain_ppin, kycmain_pcountry, kycmain_pstate, kycmain_pcity,
+                kycmain_mobile, kycmain_emailid) values (@p0, @p1, 'I', @p2, 'Acc', @p2, '1980-02-03', 1, 1, 2, 3, now(), '29', '5 Lake Road', '700029', 1, 1, 1,
+                '9 Hill Lane', '711102', 1, 1, 1, '9830012345', 'acc@example.com') returning kycmain_id", Co, int.Parse(b), "F" + tag).ToString();
+            // The approved application is made into an account on the trading-account page: ticked, Next, Create.
+            var t = new Site();
+            t.Open("/KRA/KraCreateTradinAcc.aspx");
+            var ticked = new Dictionary<string, string> { { "hdnstore", "" }, { "GvAuthRecord$DXK", "[\"" + id + "\"]" } };
+            t.Callback("GvAuthRecord", "C|Next", ticked);
+            ticked["hdnstore"] = "next";
+            t.Callback("GvAuthRecord", "C|create", ticked);
             var s = Form(selection: b);
-            Grid(s, "FetchClientDetail");
+            Assert.Contains(">Non Resident<", Rows(Grid(s, "FetchClientDetail")).Single());
             Assert.Equal("I!F" + tag + "!" + tag + "!" + b, CopyRow(s, 0, no));
-            Assert.Equal("F" + tag, Nodes(no, "FormNo").Single());
+            Assert.Equal(new[] { "F" + tag, "29", "5 Lake Road", "700029", "9 Hill Lane", "711102", "9830012345", "acc@example.com" },
+                Nodes(no, "FormNo", "Status", "Adrs1", "Pin", "PAdrs1", "PPin", "Mobile", "EmailID"));
+            Chain(s, "CbpIdntty SaveIdntty~" + s.Fields["ComboStatus"] + " cpSaveIdntty", "CbpAdrs SaveAdrs cpSaveAdrs", "CbpOthrDtls SaveOthrDtls");
         }
 
         [Fact]
