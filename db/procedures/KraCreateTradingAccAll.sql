@@ -128,8 +128,8 @@ begin
           ('Correspondence', v_rec.KYCMain_CAddress1, v_rec.KYCMain_CAddress2, v_rec.KYCMain_CAddress3,
            v_rec.KYCMain_CCity, v_rec.KYCMain_CState, v_rec.KYCMain_CCountry, v_rec.KYCMain_CPin),
           ('Permanent', v_rec.KYCMain_PAddress1, v_rec.KYCMain_PAddress2, v_rec.KYCMain_PAddress3,
-           v_rec.KYCMain_PCity, v_rec.KYCMain_PState, v_rec.KYCMain_PCountry, v_rec.KYCMain_PPin)) a
-       where trim(concat(a.column2, a.column3, a.column4, a.column8)) <> '';
+           v_rec.KYCMain_PCity, v_rec.KYCMain_PState, v_rec.KYCMain_PCountry, v_rec.KYCMain_PPin)) a(kind, line1, line2, line3, city, state, country, pin)
+       where trim(concat(a.line1, a.line2, a.line3, a.pin)) <> '';
       insert into tbl_master_phonefax (phf_cntId, phf_type, phf_phoneNumber)
       select v_cnt, 'Mobile', trim(v_rec.KYCMain_Mobile) where trim(v_rec.KYCMain_Mobile) <> '';
       insert into tbl_master_email (eml_cntId, eml_email)
