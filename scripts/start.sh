@@ -14,7 +14,7 @@ dotnet build KRA.csproj -nologo -v q -clp:ErrorsOnly
 pg_ctlcluster 15 main start 2>/dev/null || true
 bash scripts/db.sh
 # The drafts, client lists and export files belong to the database just made afresh; the seeded
-# client's document images (db/documents) are copied where a copy into an application moves them from.
+# client's document images (db/documents) are copied where a copy into an application takes them from.
 find site/KRA/KRADoc site/KRA/ExportFiles/NEWKRA site/Documents -mindepth 1 ! -name .gitkeep -delete
 cp -r db/documents/. site/Documents/
 

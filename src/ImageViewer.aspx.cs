@@ -67,11 +67,11 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
             }
 
 
-            ParentXmlFileName = Path.GetFileName(ParentXmlFileName.Substring(ParentXmlFileName.LastIndexOf('/') + 1));
+            ParentXmlFileName = Path.GetFileName((ParentXmlFileName ?? "").Substring((ParentXmlFileName ?? "").LastIndexOf('/') + 1));
 
 
         }
-        if (File.Exists(Server.MapPath(Request.QueryString["parentF"].ToString())) && File.Exists(Server.MapPath("../KRA/KRADOC/" + Path.GetFileName(Request.QueryString["docF"].ToString()))))
+        if (Request.QueryString["parentF"] != null && File.Exists(Server.MapPath(Request.QueryString["parentF"])) && File.Exists(Server.MapPath("../KRA/KRADOC/" + Path.GetFileName(Request.QueryString["docF"]))))
         {
              int val =0;
 
@@ -202,7 +202,7 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
                         sourcepath = "none";
                     }
 
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "jScript4", "<script language='javascript'>imageanchorset('" + sourcepath + "','" + documentnamee + "','" + kraidandkrastatus + "','" + rejectedreason + "');</script>");
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "jScript4", "<script language='javascript'>imageanchorset('" + HttpUtility.JavaScriptStringEncode(sourcepath) + "','" + HttpUtility.JavaScriptStringEncode(documentnamee) + "','" + HttpUtility.JavaScriptStringEncode(kraidandkrastatus) + "','" + HttpUtility.JavaScriptStringEncode(rejectedreason) + "');</script>");
                 }
                 else
                 {
@@ -288,7 +288,7 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
             }
             else
             {
-                string[] errorimages = errorimage.Split('$');
+                string[] errorimages = (errorimage ?? "").Split('$');
                 for (int m = 0; m < errorimages.Length; m++)
                 {
                     if (make == "")

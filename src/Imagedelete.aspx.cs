@@ -94,7 +94,7 @@ using ServicesWEB;
                     ApplicableFor =Request.QueryString["appFor"];
                 }
             }
-            string strDocPath = Server.MapPath("../KRA/KRADOC/" + Request.QueryString["docF"].ToString());
+            string strDocPath = Server.MapPath("../KRA/KRADOC/" + Request.QueryString["docF"]);
             if (IsInsideFolder(Server.MapPath("../KRA/KRADOC/"), strDocPath) && File.Exists(strDocPath))
             {
                 string strImage = null;
@@ -196,7 +196,7 @@ using ServicesWEB;
                     {
                         strPath = "none";
                     }
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "jScript", "<script language='javascript'>imageanchorset('" + strPath + "','" + strImageIds + "');</script>");
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "jScript", "<script language='javascript'>imageanchorset('" + HttpUtility.JavaScriptStringEncode(strPath) + "','" + HttpUtility.JavaScriptStringEncode(strImageIds) + "');</script>");
                 }
                 else
                 {
@@ -305,7 +305,7 @@ using ServicesWEB;
                 {
                     foreach (DataRow dr in dt.Rows)
                     {
-                        if (expandlink.Substring(3, 1).ToString() == dr["NodeID"].ToString())
+                        if (expandlink.Substring(3).ToString() == dr["NodeID"].ToString())
                         {
                             if (strExpandLink == "")
                             {

@@ -392,17 +392,17 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
             // no value and Split fails.
             string[] tempselected = P_stepid.ToString().Split(',');
             string[] newselect = SelectedIds.ToString().Split(',');
-            // Start from the remembered list and blank out each id that is still selected. For
-            // example, "3,7,9" with "3,9" still ticked becomes ",7," and then "7" after the trims
-            // below.
-            DeSelectedIds = P_stepid;
+            // Start from the remembered list between commas and cut out each id that is still
+            // selected. For example, "3,7,9" with "3,9" still ticked becomes ",7," and then "7"
+            // after the trims below.
+            DeSelectedIds = "," + P_stepid + ",";
             for (int k = 0;k < newselect.Length;k++)
             {
                 for (int l = 0; l < tempselected.Length; l++)
                 {
                     if(tempselected[l] == newselect[k])
                     {
-                       DeSelectedIds= DeSelectedIds.Replace(newselect[k],"");
+                       DeSelectedIds= DeSelectedIds.Replace("," + newselect[k] + ",",",");
                     }
                 }
             }

@@ -388,18 +388,18 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 }
             }
             // Flag "2" reads the permanent-address controls directly rather than the Address*P
-            // locals. It therefore takes the typed permanent address even when CbSame is ticked,
-            // and it also needs txtPAdddist to hold a value.
+            // locals. It therefore takes the typed permanent address even when CbSame is ticked;
+            // the proof and the district may be empty, as in the permanent branch above.
             if (JDAddressFlag == "2")
             {
-                JD_AddressType = ComboRegAdrs.Value.ToString();
+                JD_AddressType = Convert.ToString(ComboRegAdrs.Value);
                 JD_Type = cmbPaddressType.Value.ToString();
                 JD_Address1 = TxtAddress1P.Text.Trim();
                 JD_Address2 = TxtAddress2P.Text.Trim();
                 JD_Address3 = TxtAddress3P.Text.Trim();
                 JD_City = ComboCityP.Value.ToString();
                 JD_Country = ComboCountryP.Value.ToString();
-                JD_District = txtPAdddist.Value.ToString();
+                JD_District = Convert.ToString(txtPAdddist.Value);
                 JD_Pin = TxtPinP.Text.Trim();
                 JD_State = ComboStateP.Value.ToString();
                 dtt = ValidDtP.Date;

@@ -291,7 +291,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
                             IndividualDocumentCheck = IndividualDocumentCheck + 1;
                         }
                        }
-                    if (IndividualDocumentCheck < 0)
+                    if (IndividualDocumentCheck <= 0)
                     {
                         CbpImage.JSProperties["cpDocumentCheckng"] = "F";
                     }

@@ -364,6 +364,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 }
             }
         }
+        // Rows made above for saved entries of another client type stay unfilled: they go.
+        while (MergedFetchDS.Tables[0].Rows.Count > a) MergedFetchDS.Tables[0].Rows.RemoveAt(a);
 
         for (int R1 = 0; R1 < MergedFetchDS.Tables[0].Rows.Count; R1++)
         {
@@ -382,6 +384,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                     else if (MergedFetchDS.Tables[0].Rows[R2]["BindWith"].ToString() == "P")
                     {
                         MergedFetchDS.Tables[0].Rows.RemoveAt(R2);
+                        R2--;
                     }
                 }
             }
@@ -410,6 +413,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         if (Session["userid"] == null)
         {
             ClientScript.RegisterStartupScript(this.GetType(), "SighOff", "<script>SignOff();</script>");
+            return;
         }
         ClientScript.RegisterStartupScript(this.GetType(), "heightL", "<script> Height('350','350');</script>");
 

@@ -212,7 +212,7 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
             if (oDs.Tables[0].Columns.Contains("KYCMain_JDCountry")) { cmbJDCountry.Value = Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["KYCMain_JDCountry"].ToString()); }
             if (oDs.Tables[0].Columns.Contains("KYCMain_JDDistrict")) { txtJDDistrict.Value = Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["KYCMain_JDDistrict"].ToString()); }
             if (oDs.Tables[0].Columns.Contains("KYCMain_JDZip")) { txtJDPin.Value = Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["KYCMain_JDZip"].ToString()); }
-            if (oDs.Tables[0].Columns.Contains("KYCMain_JDDistrict")) { cmbJDState.Value = Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["KYCMain_JDDistrict"].ToString()); }
+            if (oDs.Tables[0].Columns.Contains("KYCMain_JDState")) { cmbJDState.Value = Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["KYCMain_JDState"].ToString()); }
             if (oDs.Tables[0].Columns.Contains("KYCMain_JDAddressProofValidDate")) { dateJDValidDt.Value = Convert.ToString(oDs.Tables[0].Rows[ExistingClientRowID]["KYCMain_JDAddressProofValidDate"].ToString()); }
 
             // IdentityStatus takes the same StatusID that fed ComboStatus, so the page field and
@@ -365,8 +365,7 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
             cmbJDCountry.Value = oDs.Tables[0].Rows[0]["KYCMain_JDCountry"].ToString();
             txtJDDistrict.Value = oDs.Tables[0].Rows[0]["KYCMain_JDDistrict"].ToString();
             txtJDPin.Value = oDs.Tables[0].Rows[0]["KYCMain_JDZip"].ToString();
-            // As in the existing-client branch, the state combo is filled from KYCMain_JDDistrict.
-            cmbJDState.Value = oDs.Tables[0].Rows[0]["KYCMain_JDDistrict"].ToString();
+            cmbJDState.Value = oDs.Tables[0].Rows[0]["KYCMain_JDState"].ToString();
             dateJDValidDt.Value = Convert.ToString(oDs.Tables[0].Rows[0]["KYCMain_JDAddressProofValidDate"].ToString());
             }
             TxtOthrStatus.Text = oDs.Tables[0].Rows[0]["SatusOthr"].ToString();

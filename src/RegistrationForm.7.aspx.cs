@@ -239,17 +239,15 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                             Directory.CreateDirectory(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0].ToString()));
                         }
                         //doc file
-                        if (!string.IsNullOrEmpty(DTDocument.Rows[i][3].ToString()))
+                        if (DTDocument.Rows[i][3].ToString().Contains("~"))
                         {
-                            // Reached only for a non-empty doc_source; Split('~')[1] then still
-                            // needs a "~" in the value, or it throws IndexOutOfRangeException.
+                            // Reached only for a doc_source with a "~", which Split('~')[1] needs.
                             if (File.Exists(Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString())))
                             {
                                 string sourceFilename = Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString());
-                                // The file is moved, not copied, out of ../Documents to the same
-                                // relative name under ../KRA/KRADoc; File.Move throws if that
-                                // target already exists.
-                                File.Move(sourceFilename, Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString()));
+                                // The file is copied out of ../Documents, which keeps the client's
+                                // own, to the same relative name under ../KRA/KRADoc.
+                                File.Copy(sourceFilename, Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString()), true);
                             }
                         }
                     }
@@ -283,9 +281,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
         if (WhichType == "BindForEditOthrDtls")
         {
-            // Always reads the Inserting draft whatever FormStatus holds, and uses only its first
-            // row.
-            KraXMLPath = "../KRA/KRADoc/KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting";
+            // Reads the draft of the current FormStatus, and uses only its first row.
+            KraXMLPath = "../KRA/KRADoc/KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus;
             DataSet oDataSet = new DataSet();
             oDataSet = oGenericXML.ReadXml(KraXMLPath);
             //Occupation
@@ -379,9 +376,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 DTDocument = oDBEngine.GetDataTable("tbl_master_document", "doc_contactId,doc_documentTypeId,doc_documentName, doc_source, doc_buildingId, doc_Floor, doc_RoomNo, doc_CellNo, doc_FileNo, CreateDate, CreateUser, doc_receivedate, doc_Note1, doc_Note2,(select dty_applicableFor from tbl_master_documentType where dty_id=doc_documentTypeId)", " doc_contactId='" + FormNo.Replace("'", "''") + "'");
             }
-            // Same copy as in the existing-client branch, except that doc_source is split without
-            // first checking it is non-empty, so every row needs a "~" in doc_source. The documents
-            // are read in once: a draft that has its document records keeps them as they are.
+            // Same copy as in the existing-client branch. The documents are read in once: a draft
+            // that has its document records keeps them as they are.
             if (DTDocument.Rows.Count > 0 && !File.Exists(Server.MapPath("../KRA/KRADoc/KRADocRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType)))
             {
                 for (int i = 0; i < DTDocument.Rows.Count; i++)
@@ -446,10 +442,10 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                         Directory.CreateDirectory(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0].ToString()));
                     }
                     //doc file
-                    if (File.Exists(Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString())))
+                    if (DTDocument.Rows[i][3].ToString().Contains("~") && File.Exists(Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString())))
                     {
                         string sourceFilename = Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString());
-                        File.Move(sourceFilename, Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString()));
+                        File.Copy(sourceFilename, Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString()), true);
                     }
                 }
             }

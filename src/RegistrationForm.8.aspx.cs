@@ -201,7 +201,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
             // Besides the stored ids, each sub-select returns the display text for a country,
             // state, city, PEP, relation, IPV contact type and IPV person. The grid can then show
-            // names without further lookups. Style 105 returns the IPV date as dd-mm-yyyy text.
+            // names without further lookups. Style 105 returns the IPV date as dd-mm-yyyy text, which
+            // is written below as MM-dd-yyyy, as the save path writes it.
             string strCol = @"KYCDetail_MainID,KYCDetail_Name,KYCDetail_DinUid,KYCDetail_PAN,KYCDetail_Address1,KYCDetail_Address2,
                 KYCDetail_Address3,KYCDetail_PIN,KYCDetail_Country,KYCDetail_State,KYCDetail_StateOther,KYCDetail_City,KYCDetail_OPhone,
                 KYCDetail_RPhone,KYCDetail_Mobile,KYCDetail_Email,KYCDetail_Relationship,KYCDetail_PeP,KYCDetail_IPVDone,
@@ -291,7 +292,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                             dtCH.Rows[i]["KYCDetail_OPhone"].ToString(),dtCH.Rows[i]["KYCDetail_RPhone"].ToString(),
                             dtCH.Rows[i]["KYCDetail_Mobile"].ToString(),dtCH.Rows[i]["KYCDetail_Email"].ToString(),
                             dtCH.Rows[i]["KYCDetail_Relationship"].ToString(),dtCH.Rows[i]["KYCDetail_PeP"].ToString(),
-                            dtCH.Rows[i]["KYCDetail_IPVDoneBy"].ToString(),dtCH.Rows[i]["KYCDetail_IPVDate"].ToString(),
+                            dtCH.Rows[i]["KYCDetail_IPVDoneBy"].ToString(),dtCH.Rows[i]["KYCDetail_IPVDate"].ToString() == "" ? "" : DateTime.ParseExact(dtCH.Rows[i]["KYCDetail_IPVDate"].ToString(), "dd-MM-yyyy", null).ToString("MM-dd-yyyy"),
                             dtCH.Rows[i]["KYCDetail_RelationWithBroker"].ToString(),EntryType,dtCH.Rows[i]["KYCDetail_StateOther"].ToString(),
                             dtCH.Rows[i]["KYCDetail_IPVContactType"].ToString(),dtCH.Rows[i]["CountryText"].ToString(),
                             dtCH.Rows[i]["StateText"].ToString(),dtCH.Rows[i]["CityText"].ToString(),
@@ -514,8 +515,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
 
 
-            // Edit-form values in column order. The related-person name fields are read through
-            // Value.ToString(), so each of them needs a non-null value. IPVDate is written as
+            // Edit-form values in column order. An empty related-person name field gives an empty
+            // value. IPVDate is written as
             // MM-dd-yyyy, as in the save path.
             string[] strtablecolval = {
                                                 TxtCHNameE.Text, TxtCHUINE.Text,TxtCHPanE.Text, TxtCHAddress1E.Text,TxtCHAddress2E.Text,TxtCHAddress3E.Text,
@@ -524,13 +525,13 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                           ComboCHPEP.Value.ToString(),TxtCHIPVby.Text == Convert.ToString(GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "IPVDoneByText")) ? Convert.ToString(GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "IPVDoneBy")) : TxtCHIPVby.Text,Convert.ToDateTime(CHIpvDt.Date.ToString()).ToString("MM-dd-yyyy"),TxtRelWthBrokr.Text,entryTpe,
                                           TxtStateCHOthr.Text.Trim(),ComboCHIPVConType.Value.ToString(),ComboCHCountry.Text.Trim(),ComboCHState.Text.Trim(),ComboCHCity.Text.Trim(),
                                           ComboCHPEP.Text.Trim(),ComboRelWthapli.Text.Trim(),ComboCHIPVConType.Text.Trim(),TxtCHIPVby.Text.Trim(),val,
-                                            ((ASPxTextBox)txtRPPrefixE).Value.ToString(),
-                                             ((ASPxTextBox)txtRPMiddleNameE).Value.ToString()
-                                            ,((ASPxTextBox)txtRPLastNameE).Value.ToString(),((ASPxTextBox)txtRPFatherPrefixE).Value.ToString()
-                                            ,((ASPxTextBox)txtRPFatherFirstNameE).Value.ToString(),((ASPxTextBox)txtRPFatherMiddleNameE).Value.ToString(),
-                                            ((ASPxTextBox)txtRPFatherLastNameE).Value.ToString(),((ASPxTextBox)txtRPMotherPrefixE).Value.ToString()
-                                            ,((ASPxTextBox)txtRPMotherFirstNameE).Value.ToString(),((ASPxTextBox)txtRPMotherMiddleNameE).Value.ToString(),
-                                            ((ASPxTextBox)txtRPMotherLastNameE).Value.ToString(),rPersonFatherOrSpouse
+                                            Convert.ToString(((ASPxTextBox)txtRPPrefixE).Value),
+                                             Convert.ToString(((ASPxTextBox)txtRPMiddleNameE).Value)
+                                            ,Convert.ToString(((ASPxTextBox)txtRPLastNameE).Value),Convert.ToString(((ASPxTextBox)txtRPFatherPrefixE).Value)
+                                            ,Convert.ToString(((ASPxTextBox)txtRPFatherFirstNameE).Value),Convert.ToString(((ASPxTextBox)txtRPFatherMiddleNameE).Value),
+                                            Convert.ToString(((ASPxTextBox)txtRPFatherLastNameE).Value),Convert.ToString(((ASPxTextBox)txtRPMotherPrefixE).Value)
+                                            ,Convert.ToString(((ASPxTextBox)txtRPMotherFirstNameE).Value),Convert.ToString(((ASPxTextBox)txtRPMotherMiddleNameE).Value),
+                                            Convert.ToString(((ASPxTextBox)txtRPMotherLastNameE).Value),rPersonFatherOrSpouse
                                 };
 
             string tablenam = "KRARecord";

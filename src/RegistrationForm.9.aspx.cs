@@ -95,11 +95,11 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
 
 
-        if (chStateCmb.Value.ToString() == "99")
+        if (Convert.ToString(chStateCmb.Value) == "99")
         {
             GvCHRecord.JSProperties["cpStateOthrShow"] = 'T';
         }
-        else if (chStateCmb.Value.ToString() != "99")
+        else if (Convert.ToString(chStateCmb.Value) != "99")
         {
             GvCHRecord.JSProperties["cpStateOthrShow"] = 'F';
         }

@@ -19,8 +19,8 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
     GenericMethod oGenericMethod ;
     DBEngine oDBEngine;
     string updatebatchnumber = "";
-    static string idfilename = string.Empty;
-    static string idfilepath = string.Empty;
+    string idfilename = string.Empty;
+    string idfilepath = string.Empty;
     string id;
     public string filename
     {

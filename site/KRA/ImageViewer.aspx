@@ -9,6 +9,10 @@
             window.location = '../SignIn/Login.aspx';
         }
         var imageCount = 0;
+        // A stored name or path as text in the markup built below.
+        function esc(s) {
+            return s.replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/"/g, '&quot;');
+        }
         // The application's images (Page_Load): sources and type names "~"-separated, "No Image" for
         // a missing file, "none" when there is nothing; the KRA status "1" verified, "0" not, with
         // the images marked wrong in reason ("img1$img3").
@@ -29,9 +33,9 @@
                 box.style.display = 'inline-block';
                 box.style.margin = '6px';
                 box.style.verticalAlign = 'top';
-                var html = '<div>' + (nm[i] || '') + '</div>';
+                var html = '<div>' + esc(nm[i] || '') + '</div>';
                 if (src[i] == 'No Image') html += '<div style="width:200px;height:150px;border:1px solid #999">No Image</div>';
-                else html += '<a href="../KRA/KRADOC/' + src[i] + '" target="_blank"><img src="../KRA/KRADOC/' + src[i] + '" style="width:200px;height:150px;border:1px solid #999" /></a>';
+                else html += '<a href="../KRA/KRADOC/' + esc(src[i]) + '" target="_blank"><img src="../KRA/KRADOC/' + esc(src[i]) + '" style="width:200px;height:150px;border:1px solid #999" /></a>';
                 html += '<div><label><input type="checkbox" id="' + id + '"' + (marked.indexOf('$' + id + '$') >= 0 ? ' checked="checked"' : '') + ' /> Wrong</label></div>';
                 box.innerHTML = html;
                 div.appendChild(box);
@@ -39,7 +43,7 @@
             }
             var st = document.getElementById('spanstatus');
             if (krastatus == '1') st.innerHTML = 'Verified';
-            else if (krastatus == '0') st.innerHTML = 'Not verified: ' + reason.split('$').join(', ');
+            else if (krastatus == '0') st.innerHTML = 'Not verified: ' + esc(reason.split('$').join(', '));
             else st.innerHTML = 'Not checked yet';
         }
         // Opens the page again for the documents of the client or of its contact persons (appFor).

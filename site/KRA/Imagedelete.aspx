@@ -16,6 +16,10 @@
             return document.getElementById(id) || document.querySelector('[id$="_' + id + '"]');
         }
         var imageCount = 0;
+        // A stored name or path as text in the markup built below.
+        function esc(s) {
+            return s.replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/"/g, '&quot;');
+        }
         // The application's images (Page_Load): paths and type names "~"-separated, "No Image" for a
         // missing file, "none" when there is nothing. Image n is marked invalid by check box "imgn".
         function imageanchorset(paths, names) {
@@ -34,9 +38,9 @@
                 box.style.display = 'inline-block';
                 box.style.margin = '6px';
                 box.style.verticalAlign = 'top';
-                var html = '<div>' + (nm[i] || '') + '</div>';
+                var html = '<div>' + esc(nm[i] || '') + '</div>';
                 if (src[i] == 'No Image') html += '<div style="width:200px;height:150px;border:1px solid #999">No Image</div>';
-                else html += '<img src="../KRA/KRADOC/' + src[i] + '" style="width:200px;height:150px;border:1px solid #999" />';
+                else html += '<img src="../KRA/KRADOC/' + esc(src[i]) + '" style="width:200px;height:150px;border:1px solid #999" />';
                 html += '<div><label><input type="checkbox" id="' + id + '" /> Invalid</label></div>';
                 box.innerHTML = html;
                 div.appendChild(box);

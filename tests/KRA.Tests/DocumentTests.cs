@@ -120,6 +120,29 @@ namespace KRA.Tests
             Assert.Equal("close", Cp(site.Callback("CbpSuggestdocument", "proceed~KRADocRecords_" + name + "~img1$img3"), "cpupdatedoc"));
 
             Assert.Equal(new[] { "1", "3", "4" }, Node("KRADocRecords_" + name, "RowID"));
+
+            // img10 is the tenth record, not the first.
+            name = Application(Enumerable.Repeat("1", 10).ToArray());
+            site = DeletePage(name);
+            site.Callback("CbpSuggestdocument", "openpopup~1~img10");
+            site.Callback("CbpSuggestdocument", "proceed~KRADocRecords_" + name + "~img10");
+            Assert.Equal(Enumerable.Range(1, 9).Select(i => i.ToString()), Node("KRADocRecords_" + name, "RowID"));
+        }
+
+        [Fact]
+        public void ATypeNameWithAQuoteReachesBothPagesWhole()
+        {
+            object type = Site.Sql("insert into tbl_master_documentType (dty_documentType) values ('Owner''s Declaration') returning dty_id");
+            try
+            {
+                string name = Application(new[] { "1", type.ToString() });
+                foreach (Site site in new[] { Viewer(name), DeletePage(name) })
+                    Assert.Equal("PAN Card~Owner's Declaration", Regex.Unescape(Regex.Matches(Shown(site), @"'((?:[^'\\]|\\.)*)'")[1].Groups[1].Value));
+            }
+            finally
+            {
+                Site.Sql("delete from tbl_master_documentType where dty_id = @p0", type);
+            }
         }
 
         [Fact]
@@ -143,6 +166,9 @@ namespace KRA.Tests
         {
             Assert.Equal("'none','','',''", Shown(Viewer("NOAPP_DOCTEST_F")));
             Assert.Equal("'none',''", Shown(DeletePage("NOAPP_DOCTEST_F")));
+            var site = new Site();
+            site.Open("/KRA/Imagedelete.aspx?appFor=Customer/Client");
+            Assert.Equal("'none',''", Shown(site));
         }
     }
 }

@@ -22,9 +22,8 @@ namespace KRA.Tests
         {
             foreach (string dir in new[] { Doc, Path.Combine(Root, "Documents") })
                 foreach (string f in Directory.GetFiles(dir, "*" + tag + "*", SearchOption.AllDirectories)) File.Delete(f);
-            // The seeded client's images go back where a copy moved them from.
-            foreach (string f in Directory.GetFiles(Doc, "CLA0000001_*", SearchOption.AllDirectories))
-                File.Move(f, Path.Combine(Root, "Documents", Path.GetFileName(Path.GetDirectoryName(f)), Path.GetFileName(f)));
+            // The copies of the seeded client's images go.
+            foreach (string f in Directory.GetFiles(Doc, "CLA0000001_*", SearchOption.AllDirectories)) File.Delete(f);
             Lists();
         }
 
@@ -149,7 +148,8 @@ namespace KRA.Tests
             CopyRow(s, int.Parse(Attr(Rows(Grid(s, "FetchClientDetail")).Single(x => x.Contains("CLA0000001")), "data-vi")), no);
             Assert.Equal(new[] { "M", "M", "9830000001", "", "1" }, Nodes(no, "Gender", "MrgStatus", "Mobile", "ResPhn", "Status"));
             Assert.Equal("1", s.Fields["rdMale"]);
-            foreach (string f in new[] { "1/CLA0000001_pan.png", "2/CLA0000001_address.png", "3/CLA0000001_photo.png" }) Assert.True(File.Exists(Path.Combine(Doc, f)), f);
+            foreach (string f in new[] { "1/CLA0000001_pan.png", "2/CLA0000001_address.png", "3/CLA0000001_photo.png" })
+                Assert.True(File.Exists(Path.Combine(Doc, f)) && File.Exists(Path.Combine(Root, "Documents", f)), f);   // copied: the client keeps its own
             Chain(s, "CbpIdntty SaveIdntty~1 cpSaveIdntty", "CbpAdrs SaveAdrs cpSaveAdrs", "CbpOthrDtls SaveOthrDtls", "CbpOthrDtls BindForEditOthrDtls",
                 "CbpImage CheckImage cpImageChecked");
             Assert.Equal(new[] { "M", "9830000001" }, Nodes(no, "Gender", "Mobile"));
@@ -239,6 +239,28 @@ namespace KRA.Tests
         }
 
         [Fact]
+        public void R8_SavedNonIndividualsPersonComesBackForEditWithItsIpvDate()
+        {
+            string no = "EN" + tag;   // submitted earlier with a related person who has no state
+            object id = Site.Sql(@"insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_applicationno, kycmain_docno, kycmain_firstname,
+                kycmain_createuser, kycmain_entrytype, kycmain_applicationdate, kycmain_dob, kycmain_dateofincorp, kycmain_businesscomdate, kycmain_caddressproofvalidity,
+                kycmain_paddressproofvalidity, kycmain_networthdate, kycmain_ipvdate) select @p0, 'N', @p1, @p1, 'Acme', 1, 'ADD', d, d, d, d, d, d, d, d
+                from (select date '2020-02-03' d) x returning kycmain_id", Co, no);
+            Site.Sql("insert into master_kycdetail (kycdetail_mainid, kycdetail_name, kycdetail_ipvdate, kycdetail_contrllingperson) values (@p0, 'Ravi', '2020-02-13', 'false')", id);
+            var e = Form();
+            e.Fields["ComboClType"] = "N";
+            Grid(e, "FetchClientDetailForEdit");
+            Grid(e, "BindFilter~1~s");
+            e.Fields["GridEntryRecord$DXF3"] = no;
+            Rows(Cb(e, "GridEntryRecord", "F|")).Single();
+            Cb(e, "GridEntryRecord", "E|0");
+            Chain(e, "CbpComon BindForEditCmn~" + no + " cpBindForCmnEdit");
+            Assert.Contains("<td>Ravi</td>", Cb(e, "GvCHRecord", "C|BindForEditPartnerRecord"));
+            Assert.Equal("02-13-2020", RegistrationTests.Node(Path.Combine(Doc, "KRAPartnerRecords_" + no + "_" + Co + "_F_Inserting"), "IPVDate"));   // as saved rows have it
+            Assert.Contains("Ravi", Cb(e, "GvCHRecord", "E|0"));
+        }
+
+        [Fact]
         public void R8_DraftWithOnlyItsCommonPartIsOpenedSavedAndSubmitted()
         {
             string no = "CO" + tag;
@@ -313,20 +335,24 @@ namespace KRA.Tests
         [Fact]
         public void EditListMergesDatabaseRowsWithSavedDraftsOnce()
         {
-            string[] no = { "DB" + tag, "BO" + tag, "BT" + tag, "SD" + tag };   // in the database, in both (two in a row), a saved draft only
+            string[] no = { "DB" + tag, "BO" + tag, "BT" + tag, "SD" + tag, "SN" + tag };   // in the database, in both (two in a row), a saved draft only, one of type N
             foreach (string n in no.Take(3))
                 Site.Sql("insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_applicationno, kycmain_firstname, kycmain_createuser) values (@p0, 'I', @p1, 'Db', 1)", Co, n);
             foreach (string n in no.Skip(1))
                 new XElement("NewDataSet", new XElement("KRA", new[] { "RowID", "ClientType", "FormNo", "ApplicatnNo", "ClntID", "ClntUCC", "FName", "MName", "LName", "DOB",
                     "Adrs1", "Adrs2", "Adrs3", "PAdrs1", "PAdrs2", "PAdrs3", "Status", "CreatedBy", "CreateDateTime" }
-                    .Select(f => new XElement(f, f == "ClientType" ? "I" : f == "ApplicatnNo" ? n : f == "FName" ? "Draft" : f == "CreatedBy" ? "1" : ""))))
+                    .Select(f => new XElement(f, f == "ClientType" ? (n == no[4] ? "N" : "I") : f == "ApplicatnNo" ? n : f == "FName" ? "Draft" : f == "CreatedBy" ? "1" : ""))))
                     .Save(Path.Combine(Doc, "KRA_" + n + "_" + Co + "_F_Saved"));
             var e = Form();
             Assert.NotNull(Cp(Grid(e, "FetchClientDetailForEdit"), "cpRefreshNavPanel"));
+            // The other client type's draft leaves no empty row: each row shows more than its number.
+            var all = new List<string>();
+            for (string page = null; page == null || page.Contains("Next &gt;");) all.AddRange(Rows(page = Cb(e, "GridEntryRecord", "P|" + all.Count / 10)));
+            Assert.DoesNotContain(all, x => Regex.IsMatch(Regex.Replace(x, "<[^>]*>|&nbsp;|Edit|Delete|\\s", ""), "^\\d*$"));
             Grid(e, "BindFilter~1~s");
             e.Fields["GridEntryRecord$DXF3"] = tag;
             var rows = Rows(Cb(e, "GridEntryRecord", "F|"));
-            Assert.Equal(new[] { 1, 1, 1, 1 }, no.Select(n => rows.Count(x => x.Contains(n))));
+            Assert.Equal(new[] { 1, 1, 1, 1, 0 }, no.Select(n => rows.Count(x => x.Contains(n))));
             Assert.Contains("Draft", rows.Single(x => x.Contains(no[1])));
             // The draft's row opens the draft; the database's row is written into a draft of its own.
             string r = Cb(e, "GridEntryRecord", "E|" + rows.FindIndex(x => x.Contains(no[1])));

@@ -78,6 +78,8 @@ namespace KRA.Tests
             // The IPV type shows Sub Broker, whose list the IPV-by box offers; the load-time list of tax statuses keeps the incomes' NetWorth.
             Assert.Contains("<option value=\"SB\" selected=\"selected\">Sub Broker</option>", html);
             Assert.Contains(">NetWorth</option>", html);
+            // Signed out, the form sends the browser to sign in.
+            Assert.Contains("<script>SignOff();</script>", new Site("nobody" + Guid.NewGuid().ToString("N")).Open("/KRA/RegistrationForm.aspx"));
         }
 
         [Fact]
@@ -131,6 +133,16 @@ namespace KRA.Tests
             Assert.Equal(new[] { "Y", "F", "", "" }, flags.Select(e => Node(Draft(no), e)));
             site.Fields["TxtAddress1"] = "4 Lake Road";
             Assert.Equal("T", Cp(site.Callback("CbpAdrs", "SaveAdrs"), "cpSaveAdrs"));
+            // A jurisdiction address typed apart: its state comes back into the state combo.
+            site.Fields["cmbJDAddressType"] = "3";
+            site.Fields["cmbJDState"] = "4";
+            site.Fields["txtJDDistrict"] = "Mysuru";
+            site.Callback("CbpAdrs", "SaveAdrs");
+            Assert.Contains("name=\"cmbJDState\" id=\"cmbJDState_V\" value=\"4\"", site.Callback("CbpIdntty", "BindForEditIdntty"));
+            // One taken from the permanent address, which has no proof chosen.
+            site.Fields["cmbJDAddressType"] = "2";
+            site.Fields["ComboRegAdrs"] = "";
+            Assert.Equal("T", Cp(site.Callback("CbpAdrs", "SaveAdrs"), "cpSaveAdrs"));
             site.Fields["ComboOccupation"] = "2";
             Assert.Equal("T", Cp(site.Callback("CbpOthrDtls", "SaveOthrDtls"), "cpShowSubmit"));
             Assert.Equal(new[] { "Y", "F", "Y", "N" }, flags.Select(e => Node(Draft(no), e)));
@@ -162,6 +174,7 @@ namespace KRA.Tests
             string formNo = site.Fields["TxtFormNo"] = Regex.Match(Regex.Match(reply, "<input[^>]*name=\"TxtFormNo\"[^>]*>").Value, "value=\"(\\d+)\"").Groups[1].Value;
             foreach (int t in new[] { 1, 2, 3 })   // as the larger program's document upload leaves them
                 Site.Sql("insert into tbl_master_document (doc_contactid, doc_documenttypeid, doc_documentname, doc_source) values (@p0, @p1, 'Doc', @p1 || '~x.png')", formNo, t);
+            Site.Sql("insert into tbl_master_document (doc_contactid, doc_documenttypeid, doc_documentname, doc_source) values (@p0, 4, 'Doc', '')", formNo);   // no file yet
             Common(site, No());
             Assert.Equal("T", Cp(site.Callback("CbpOthrDtls", "SaveOthrDtls"), "cpBindForEditOthrDtls"));
             // The page answers the flag with the rebind, which reads the documents in.
@@ -202,6 +215,9 @@ namespace KRA.Tests
             Assert.Equal("T", Cp(site.Callback("CbpOthrDtls", "SubmitOthrDtls"), "cpSaved"));
             Assert.False(File.Exists(Draft(no)));
             Assert.Equal("Nisha", Node(Draft(no, "Saved"), "FName"));
+            // Other details saved again after the submit are bound again from the saved draft.
+            site.Callback("CbpOthrDtls", "SaveOthrDtls");
+            Assert.Equal("T", Cp(site.Callback("CbpOthrDtls", "BindForEditOthrDtls"), "cpBindForEditOthrDtls"));
             Assert.Equal("Nisha|9830099999|ADD|" + Admin, Site.Sql("select concat_ws('|', kycmain_firstname, kycmain_mobile, kycmain_entrytype, kycmain_createuser) from master_kycmain where kycmain_applicationno = @p0", no));
 
             var auth = new Site();   // its list, with the filter row on and the number typed in the Application No filter
