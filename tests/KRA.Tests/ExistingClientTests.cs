@@ -77,17 +77,20 @@ namespace KRA.Tests
         static List<string> Rows(string reply) { return Regex.Matches(reply, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).ToList(); }
         string[] Ids(string reply) { return Rows(reply).Select(x => Regex.Match(x, "CX" + tag + "\\d+").Value).ToArray(); }
 
-        /// <summary>Visible indexes of the grid's rows showing text, through the grid's pager.</summary>
-        static List<int> Find(Site s, string text)
+        /// <summary>The grid's rows on every page, through the grid's pager.</summary>
+        static List<string> AllRows(Site s)
         {
-            var found = new List<int>();
+            var rows = new List<string>();
             for (int p = 0; ; p++)
             {
                 string r = Cb(s, "GridEntryRecord", "P|" + p);
-                found.AddRange(Rows(r).Where(x => x.Contains(text)).Select(x => int.Parse(Attr(x, "data-vi"))));
-                if (!r.Contains("Next &gt;")) return found;
+                rows.AddRange(Rows(r));
+                if (!r.Contains("Next &gt;")) return rows;
             }
         }
+
+        /// <summary>Visible indexes of the grid's rows showing text.</summary>
+        static List<int> Find(Site s, string text) { return AllRows(s).Where(x => x.Contains(text)).Select(x => int.Parse(Attr(x, "data-vi"))).ToList(); }
 
         /// <summary>Opens the first client on page 2 of the branch and copies it into application no.</summary>
         void Copy(Site s, string branch, string no)
@@ -346,9 +349,7 @@ namespace KRA.Tests
             var e = Form();
             Assert.NotNull(Cp(Grid(e, "FetchClientDetailForEdit"), "cpRefreshNavPanel"));
             // The other client type's draft leaves no empty row: each row shows more than its number.
-            var all = new List<string>();
-            for (string page = null; page == null || page.Contains("Next &gt;");) all.AddRange(Rows(page = Cb(e, "GridEntryRecord", "P|" + all.Count / 10)));
-            Assert.DoesNotContain(all, x => Regex.IsMatch(Regex.Replace(x, "<[^>]*>|&nbsp;|Edit|Delete|\\s", ""), "^\\d*$"));
+            Assert.DoesNotContain(AllRows(e), x => Regex.IsMatch(Regex.Replace(x, "<[^>]*>|&nbsp;|Edit|Delete|\\s", ""), "^\\d*$"));
             Grid(e, "BindFilter~1~s");
             e.Fields["GridEntryRecord$DXF3"] = tag;
             var rows = Rows(Cb(e, "GridEntryRecord", "F|"));
