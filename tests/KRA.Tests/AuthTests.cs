@@ -5,7 +5,7 @@ using Xunit;
 
 namespace KRA.Tests
 {
-    /// <summary>A1–A3 on the authorization page (Kra_KraAuthentication, procedure KraAuthentication), and the
+    /// <summary>The authorization page (Kra_KraAuthentication, procedure KraAuthentication), and the
     /// rules they rest on: once per user, completion at the third approval, the record-type filter.</summary>
     public class AuthTests
     {
@@ -67,12 +67,12 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void A1_ShowListsTheRangeWithFilterRowAndEmptyNotice()
+        public void ShowListsTheRangeWithFilterRowAndEmptyNotice()
         {
             string tag = Tag();
             int a = Add(tag + "-1", "I"), b = Add(tag + "-2", "I");
             var site = new Site();
-            // S1: the page opens with its date range on the database date.
+            // The page opens with its date range on the database date.
             string today = ((DateTime)Site.Sql("select now()::timestamp")).ToString("dd-MM-yyyy");
             Assert.Contains("name=\"dtDate\" value=\"" + today + "\"", site.Open(Page));
             string html = Grid(site, "s");
@@ -93,7 +93,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void A2_AuthorizeMakesTheUserNextApproverAndHidesTheirCheckBoxes()
+        public void AuthorizeMakesTheUserNextApproverAndHidesTheirCheckBoxes()
         {
             string tag = Tag();
             int a = Add(tag + "-1", "I"), b = Add(tag + "-2", "I"), c = Add(tag + "-3", "I");
@@ -115,7 +115,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void A3_PartnerCellOpensThePopupWithTheRelatedPersons()
+        public void PartnerCellOpensThePopupWithTheRelatedPersons()
         {
             string tag = Tag();
             int n = Add(tag + "-N", "N"), i = Add(tag + "-I", "I");

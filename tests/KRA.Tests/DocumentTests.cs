@@ -8,7 +8,7 @@ using Xunit;
 
 namespace KRA.Tests
 {
-    /// <summary>I1, I2, D1, D2: the document viewer (verification) and the delete page of an application.</summary>
+    /// <summary>The document viewer (verification) and the delete page of an application.</summary>
     public class DocumentTests : IDisposable
     {
         static readonly string Folder = Site.KraDoc;
@@ -81,7 +81,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void I1_ViewerShowsTheImagesWithTheirTypeNames_AMissingOneAsNoImage()
+        public void ViewerShowsTheImagesWithTheirTypeNames_AMissingOneAsNoImage()
         {
             string name = Application(new[] { "1", "2", "3", "c6" }, "3");
             string no = name.Split('_')[0];
@@ -89,7 +89,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void I2_VerifyingWithAnImageMarkedWrong_IsStoredInTheDraftAndShownOnTheNextOpening()
+        public void VerifyingWithAnImageMarkedWrong_IsStoredInTheDraftAndShownOnTheNextOpening()
         {
             string name = Application(new[] { "1", "2", "3" });
             var site = Viewer(name);
@@ -102,7 +102,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void D1_DeletePageShowsTheImagesWithTheirTypeNames()
+        public void DeletePageShowsTheImagesWithTheirTypeNames()
         {
             string name = Application(new[] { "2", "c6", "4" });
             string no = name.Split('_')[0];
@@ -110,7 +110,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void D2_ProceedDeletesTheRowsOfTheImagesMarkedInvalid()
+        public void ProceedDeletesTheRowsOfTheImagesMarkedInvalid()
         {
             // img1 and img3 are the first and third of the client's documents: records 2 and 5, not the contact persons' 1 and 3.
             string name = Application(new[] { "c6", "1", "c7", "2", "3" });

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace KRA.Tests
 {
-    /// <summary>R7 (a client in the books copied into a new application) and R8 (saved applications and unsaved drafts).</summary>
+    /// <summary>Existing clients: a client in the books copied into a new application; saved applications and unsaved drafts opened for edit.</summary>
     public class ExistingClientTests : IDisposable
     {
         static readonly string Root = Site.SiteFolder, Doc = Site.KraDoc;
@@ -130,7 +130,7 @@ namespace KRA.Tests
         static string Kyc(string no, string columns) { return Convert.ToString(Site.Sql("select " + columns + " from master_kycmain where kycmain_applicationno = @p0", no)); }
 
         [Fact]
-        public void R7_ExistingClientBecomesANewApplication()
+        public void ExistingClientBecomesANewApplication()
         {
             string b = Books(12), no = "EX" + tag, cid = Client(11);
             var s = Form(selection: b);
@@ -144,7 +144,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R7_SeededClientIsCopiedWithItsDocuments_EachValueInItsColumn()
+        public void SeededClientIsCopiedWithItsDocuments_EachValueInItsColumn()
         {
             string no = "SC" + tag;
             var s = Form(selection: "1");
@@ -159,7 +159,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R7_ClientWhoseAccountWasMadeFromAnApplicationIsCopiedWithWhatTheApplicationHeld()
+        public void ClientWhoseAccountWasMadeFromAnApplicationIsCopiedWithWhatTheApplicationHeld()
         {
             string b = Books(0), no = "FN" + tag;
             string id = Site.Sql(@"insert into master_kycmain (kycmain_companyid, kycmain_branchid, kycmain_clienttype, kycmain_docno, kycmain_firstname, kycmain_pan,
@@ -183,7 +183,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R7_NonIndividualClientIsCopiedWithItsOwnTaxStatusAndIncorporationDate()
+        public void NonIndividualClientIsCopiedWithItsOwnTaxStatusAndIncorporationDate()
         {
             string b = Books(0), no = "NI" + tag;
             Site.Sql(@"insert into tbl_master_contact (cnt_internalid, cnt_contacttype, cnt_firstname, cnt_branchid, cnt_companyid, cnt_clienttype, cnt_dob,
@@ -197,7 +197,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R7_ClearFilterOnPage2_ThenEditCopiesAPage1Client()
+        public void ClearFilterOnPage2_ThenEditCopiesAPage1Client()
         {
             string b = Books(12), no = "CF" + tag;
             var s = Form(selection: b);
@@ -207,7 +207,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R8_ReopeningADraftReadsItsDocumentsInOnce_AndResetDiscardsThem()
+        public void ReopeningADraftReadsItsDocumentsInOnce_AndResetDiscardsThem()
         {
             string b = Books(11), no = "RO" + tag;
             var s = Form(selection: b);
@@ -219,7 +219,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R8_SavedApplicationIsEditedAndUpdated()
+        public void SavedApplicationIsEditedAndUpdated()
         {
             string no = "ED" + tag;   // submitted earlier; only its database row is left
             Site.Sql(@"insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_applicationno, kycmain_firstname, kycmain_caddress1,
@@ -242,7 +242,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R8_SavedNonIndividualsPersonComesBackForEditWithItsIpvDate()
+        public void SavedNonIndividualsPersonComesBackForEditWithItsIpvDate()
         {
             string no = "EN" + tag;   // submitted earlier with a related person who has no state
             object id = Site.Sql(@"insert into master_kycmain (kycmain_companyid, kycmain_clienttype, kycmain_applicationno, kycmain_docno, kycmain_firstname,
@@ -264,7 +264,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R8_DraftWithOnlyItsCommonPartIsOpenedSavedAndSubmitted()
+        public void DraftWithOnlyItsCommonPartIsOpenedSavedAndSubmitted()
         {
             string no = "CO" + tag;
             var a = Form();
@@ -281,7 +281,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R8_UnsavedDraftIsDeletedOnlyByItsCreator()
+        public void UnsavedDraftIsDeletedOnlyByItsCreator()
         {
             string no = "UD" + tag, draft = Path.Combine(Doc, "KRA_" + no + "_" + Co + "_F_Inserting");
             var a = Form();
@@ -300,7 +300,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R8_UnsavedDraftsAreDeletedOneAfterAnotherFromOneList()
+        public void UnsavedDraftsAreDeletedOneAfterAnotherFromOneList()
         {
             string[] no = Enumerable.Range(1, 4).Select(i => "U" + i + tag).ToArray();
             var a = Form();

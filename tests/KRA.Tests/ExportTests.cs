@@ -5,7 +5,7 @@ using Xunit;
 
 namespace KRA.Tests
 {
-    /// <summary>E1–E6: the export page lists approved applications, exports them in numbered batches, cancels batches.</summary>
+    /// <summary>The export page lists approved applications, exports them in numbered batches, cancels batches.</summary>
     public class ExportTests : IDisposable
     {
         const string Page = "/KRA/Kra_Export.aspx";
@@ -88,7 +88,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void E1_OpenListsRolesCompaniesAndKrasUnlocked()
+        public void OpenListsRolesCompaniesAndKrasUnlocked()
         {
             string html = new Site().Open(Page);
             Assert.Contains(">Eastern Commodities Ltd</option>", html);
@@ -98,7 +98,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void E2_ShowListsTheRecordsOfCompanyTypeAndKraWithRolesAndFilterRow()
+        public void ShowListsTheRecordsOfCompanyTypeAndKraWithRolesAndFilterRow()
         {
             string mine, other;
             Approved("N", out mine);
@@ -120,7 +120,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void E3_NextCountsAndExportWritesRecordsAndMarksTheRecords()
+        public void NextCountsAndExportWritesRecordsAndMarksTheRecords()
         {
             string a, b, c;
             int ida = Approved("I", out a), idb = Approved("I", out b);
@@ -140,7 +140,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void E4_DownloadReturnsTheFileOfTheBatch()
+        public void DownloadReturnsTheFileOfTheBatch()
         {
             string a;
             int id = Approved("I", out a);
@@ -152,7 +152,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void E5_ExportedBatchesShowTheirRecordsAndCancelBringsThemBack()
+        public void ExportedBatchesShowTheirRecordsAndCancelBringsThemBack()
         {
             string a;
             int id = Approved("I", out a);
@@ -173,7 +173,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void E6_PartnerPopupListsTheRelatedPersons()
+        public void PartnerPopupListsTheRelatedPersons()
         {
             string a;
             int id = Approved("N", out a, 2);

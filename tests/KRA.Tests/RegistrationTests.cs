@@ -8,7 +8,7 @@ using Xunit;
 
 namespace KRA.Tests
 {
-    /// <summary>R1, R2, R3, R5, R6: a new application on the registration form, from its first section to the database.</summary>
+    /// <summary>A new application on the registration form, from its first section to the database.</summary>
     public class RegistrationTests : IDisposable
     {
         static readonly string Folder = Site.KraDoc;
@@ -68,7 +68,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R1_NewFormOpensWithItsListsAndTheDatabaseDate()
+        public void NewFormOpensWithItsListsAndTheDatabaseDate()
         {
             string html = new Site().Open("/KRA/RegistrationForm.aspx");
             foreach (string sql in new[] { "cmp_name from tbl_master_company", "pro_professionName from tbl_master_profession",
@@ -83,7 +83,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R2_FormNumberAndTheListsThatDependOnAChoice()
+        public void FormNumberAndTheListsThatDependOnAChoice()
         {
             var site = Form();
             string reply = site.Callback("CbpFormNo", "FormNoGenerate~" + Co);
@@ -105,7 +105,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R2_NumberCheck_InTheDatabase_SubmittedByTheUser_UnderAnotherProfile_OrAnotherUsersDraft()
+        public void NumberCheck_InTheDatabase_SubmittedByTheUser_UnderAnotherProfile_OrAnotherUsersDraft()
         {
             var site = Form();
             string inDb = No(), mine = No(), otherProfile = No(), otherUser = No();
@@ -118,7 +118,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R3_SectionsAreSavedIntoTheDraft_AndResetDiscardsIt()
+        public void SectionsAreSavedIntoTheDraft_AndResetDiscardsIt()
         {
             var site = Form();
             string no = No();
@@ -153,7 +153,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R3_UpdtCommonRenamesTheDraftWithItsPartnerAndDocumentFiles()
+        public void UpdtCommonRenamesTheDraftWithItsPartnerAndDocumentFiles()
         {
             var site = Form("N");
             string a = No(), b = No();
@@ -167,7 +167,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R5_SavingOtherDetailsReadsInTheDocumentsOfTheFormNumber()
+        public void SavingOtherDetailsReadsInTheDocumentsOfTheFormNumber()
         {
             var site = Form();
             string reply = site.Callback("CbpFormNo", "FormNoGenerate~" + Co);
@@ -191,7 +191,7 @@ namespace KRA.Tests
         [InlineData("N", false, "cpPartnerCheckng", "F", "1", "2", "3")]
         [InlineData("N", true, "cpPartnerDocumentCheckng", "F", "1", "2", "3")]
         [InlineData("N", true, "cpImageChecked", "T", "1", "2", "3", "c6")]
-        public void R5_DocumentsCheckAnswers(string type, bool partners, string flag, string answer, params string[] docs)
+        public void DocumentsCheckAnswers(string type, bool partners, string flag, string answer, params string[] docs)
         {
             var site = Form(type);
             string no = No();
@@ -202,7 +202,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void R6_SubmitMakesTheDraftSaved_WritesTheApplication_AndAuthorizationListsIt()
+        public void SubmitMakesTheDraftSaved_WritesTheApplication_AndAuthorizationListsIt()
         {
             var site = Form();
             string no = No();

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace KRA.Tests
 {
-    /// <summary>R4 related persons of a non-individual application, R9 lookup lists (selection and type-ahead).</summary>
+    /// <summary>Related persons of a non-individual application, and the lookup lists (selection and type-ahead).</summary>
     public class RelatedPersonTests
     {
         const string Company = "COR0000001";

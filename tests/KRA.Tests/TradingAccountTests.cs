@@ -5,7 +5,7 @@ using Xunit;
 
 namespace KRA.Tests
 {
-    /// <summary>T1–T2: the create-trading-accounts page lists approved applications and makes their accounts.</summary>
+    /// <summary>The create-trading-accounts page lists approved applications and makes their accounts.</summary>
     public class TradingAccountTests
     {
         const string Page = "/KRA/KraCreateTradinAcc.aspx";
@@ -31,12 +31,12 @@ namespace KRA.Tests
         const string Where = " where GlobalSettings_SegmentID = 998 and GlobalSettings_Name = 'GS_UCCPATTERN'";
 
         [Fact]
-        public void T1_ListsApprovedApplicationsWithoutAccount()
+        public void ListsApprovedApplicationsWithoutAccount()
         {
             string name = Unique("Lst");
             int ready = NewApplication(name), twice = NewApplication(name, 2), done = NewApplication(name, 3, "CLX" + ready);
             var site = new Site();
-            // S1: the page opens with its date range on the database date.
+            // The page opens with its date range on the database date.
             string today = ((DateTime)Site.Sql("select now()::timestamp")).ToString("dd-MM-yyyy");
             Assert.Contains("name=\"dtDate\" value=\"" + today + "\"", site.Open(Page));
             string reply = site.Callback("GvAuthRecord", "C|s");
@@ -57,7 +57,7 @@ namespace KRA.Tests
         }
 
         [Fact]
-        public void T2_NextSuggestTypeAndCreate()
+        public void NextSuggestTypeAndCreate()
         {
             int a = NewApplication(Unique("Nxa")), b = NewApplication(Unique("Nxb"));
             var site = new Site();
