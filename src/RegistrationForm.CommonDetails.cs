@@ -31,11 +31,11 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         CbpComon.JSProperties["cpSaveCmn"] = null;
         CbpComon.JSProperties["cpSetAplinoXML"] = null;
 
-        // data[0] is the command and data[1] the application number. A parameter without '~'
-        // leaves only data[0], so the Save and Update branches would throw an
-        // IndexOutOfRangeException when they read data[1].
-        string[] data = e.Parameter.Split('~');
-        string strSplitCommand = data[0];
+        // parts[0] is the command and parts[1] the application number. A parameter without '~'
+        // leaves only parts[0], so the Save and Update branches would throw an
+        // IndexOutOfRangeException when they read parts[1].
+        string[] parts = e.Parameter.Split('~');
+        string strSplitCommand = parts[0];
         GridEntryRecord.CancelEdit();
 
 
@@ -43,12 +43,12 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         {
             // If the number would place the file outside KRADoc, the callback ends silently with
             // every cp flag null.
-            if (!IsInKraDoc("../KRA/KRADoc/KRA_" + data[1] + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus))
+            if (!IsInKraDoc("../KRA/KRADoc/KRA_" + parts[1] + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus))
             {
                 return;
             }
 
-            AppliNo = data[1];
+            AppliNo = parts[1];
 
             // WriteIntoXML writes under this folder, which may not exist yet.
             if (!Directory.Exists(Server.MapPath("../KRA/KRADoc")))
@@ -68,7 +68,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         if (strSplitCommand == "UpdtCommon")
         {
             CmnUpdt = "Y";
-            string RevsAppNo = data[1];
+            string RevsAppNo = parts[1];
             // All three names built from the new number must resolve inside KRADoc before any file
             // is moved.
             if (!IsInKraDoc("../KRA/KRADoc/KRA_" + RevsAppNo + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus)

@@ -39,8 +39,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 		string RowID = GridEntryRecord.GetRowValues(GridEntryRecord.EditingRowVisibleIndex, "RowID").ToString();
 		if(EntryType == "ADD")
 		{
-			DataSet dt = new DataSet();
-			dt = oGenericXML.ReadXml(KraXMLPath);
+			DataSet dt = oGenericXML.ReadXml(KraXMLPath);
 			// The loop does not stop at the first hit, so the last row whose RowID matches wins;
 			// if none matches, ExistingClientRowID keeps the value it already held.
 			for (int i = 0; i < dt.Tables[0].Rows.Count; i++)
@@ -62,22 +61,20 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 		}
 		else if (EntryType == "EDIT")
 		{
-			int RowIDent = Convert.ToInt32(RowID);
 			// RowIDs are treated as 1-based and in table order, so RowID 5 maps to the row at
 			// index 4.
-			ExistingClientRowID = RowIDent - 1;
-			string existingclientbindind = GridEntryRecord.GetRowValues(GridEntryRecord.EditingRowVisibleIndex, "BindWith").ToString();
+			ExistingClientRowID = Convert.ToInt32(RowID) - 1;
+			string bindWith = GridEntryRecord.GetRowValues(GridEntryRecord.EditingRowVisibleIndex, "BindWith").ToString();
 			// A BindWith value of "X" sends the record to its "_Saved" working file; the client
 			// gets the client type, the application number and the cpBindForEdit flag to open the
 			// form.
-			if (existingclientbindind == "X")
+			if (bindWith == "X")
 			{
 				AppliNo = GridEntryRecord.GetRowValues(GridEntryRecord.EditingRowVisibleIndex, "ApplicatnNo").ToString();
 				// KraXMLPath is replaced here, so any later use of it in this request points at
 				// this application's saved file.
 				KraXMLPath = KraDocPath("KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Saved");
-				DataSet dt = new DataSet();
-				dt = oGenericXML.ReadXml(KraXMLPath);
+				DataSet dt = oGenericXML.ReadXml(KraXMLPath);
 				string ClientBind = GridEntryRecord.GetRowValues(GridEntryRecord.EditingRowVisibleIndex, "ClientType").ToString();
 				GridEntryRecord.JSProperties["cpUnsavedClientBind"] = ClientBind;
 				GridEntryRecord.JSProperties["cpBindForEdit"] = "T";
@@ -87,11 +84,10 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 			{
 				int existingclientrowID=0;
 				DataSet dt = new DataSet();
-				DataSet dtEdit = new DataSet();
 				MergedClientDetailForedit();
 				// The branch runs unless both PageSize and PageNumber are zero; if both are zero,
 				// no working file is prepared and cpBindForEdit stays null.
-				if ((this.PageSize).ToString() != "0" || (this.PageNumber).ToString() != "0")
+				if (PageSize != 0 || PageNumber != 0)
 				{
 					AppliNo = GridEntryRecord.GetRowValues(GridEntryRecord.EditingRowVisibleIndex, "ApplicatnNo").ToString();
 
@@ -121,7 +117,6 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 							}
 
 						}
-						string NriStatusProof = string.Empty;
 						string nationality = string.Empty;
 						// A nationality code of "01" is stored as the code itself; any other code
 						// stores the free-text KYCMain_NationalityOther value instead.
@@ -265,10 +260,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 		else if (EntryType == "AddEdit")
 		{
 			
-			DataSet dtent = new DataSet();
-			dtent = oGenericXML.ReadXml(KraXMLPath);
-			int RowIDent = Convert.ToInt32(RowID);
-			ExistingClientRowID = RowIDent - 1;
+			DataSet dtent = oGenericXML.ReadXml(KraXMLPath);
+			ExistingClientRowID = Convert.ToInt32(RowID) - 1;
 			string createdby = GridEntryRecord.GetRowValues(GridEntryRecord.EditingRowVisibleIndex, "CreatedBy").ToString();
 			// Only the creator gets the bind flags; the check is an exact, case-sensitive string
 			// comparison of CreatedBy with _UserID.
@@ -313,21 +306,19 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 		GridEntryRecord.JSProperties["cpBindEditClient"] = null;
 		if(EntryType != "EDIT")
 		{
-			DataSet dt = new DataSet();
-			dt = oGenericXML.ReadXml(KraXMLPath);
-			string RowID_Index = e.Keys["RowID"].ToString();
+			DataSet dt = oGenericXML.ReadXml(KraXMLPath);
+			string rowIdKey = e.Keys["RowID"].ToString();
 			// The RowID key is used both as a string key for Delete_Row_XML and to find the row's
 			// position in the file, which the deletes before it may have moved.
-			int RowID = dt.Tables[0].Rows.IndexOf(dt.Tables[0].Select("RowID = '" + RowID_Index + "'")[0]);
-			string AppliNo = dt.Tables[0].Rows[RowID]["ApplicatnNo"].ToString();
-			string user = dt.Tables[0].Rows[RowID]["CreatedBy"].ToString();
+			int rowIndex = dt.Tables[0].Rows.IndexOf(dt.Tables[0].Select("RowID = '" + rowIdKey + "'")[0]);
+			string rowAppliNo = dt.Tables[0].Rows[rowIndex]["ApplicatnNo"].ToString();
+			string user = dt.Tables[0].Rows[rowIndex]["CreatedBy"].ToString();
 			// Only the creator may delete; the application number and creator are read before the
 			// row is removed, because the row is gone after Delete_Row_XML.
 			if (_UserID == user)
 			{
-				oGenericXML.Delete_Row_XML(KraXMLPath, RowID_Index);
-				DataSet ds1 = new DataSet();
-				ds1 = oGenericXML.ReadXml(KraXMLPath);
+				oGenericXML.Delete_Row_XML(KraXMLPath, rowIdKey);
+				DataSet ds1 = oGenericXML.ReadXml(KraXMLPath);
 				if (ds1 != null)
 				{
 					// The file has no Name or address display columns, so they are added to the
@@ -348,14 +339,14 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 				// After the row is removed, the application's working files are discarded: the
 				// "_Inserting" file without an existence check, then the partner-records and
 				// document-records files only if they exist on disk.
-				string DeleteKraXMLPath = KraDocPath("KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting");
+				string DeleteKraXMLPath = KraDocPath("KRA_" + rowAppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting");
 				oGenericXML.Discard_XML(DeleteKraXMLPath);
-				DeleteKraXMLPath= KraDocPath("KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting");
+				DeleteKraXMLPath= KraDocPath("KRAPartnerRecords_" + rowAppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting");
 				if (File.Exists(Server.MapPath(DeleteKraXMLPath)))
 				{
 					oGenericXML.Discard_XML(DeleteKraXMLPath);
 				}
-				DeleteKraXMLPath = KraDocPath("KRADocRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType);
+				DeleteKraXMLPath = KraDocPath("KRADocRecords_" + rowAppliNo + "_" + CompanyID + "_" + _EntryProfileType);
 				if (File.Exists(Server.MapPath(DeleteKraXMLPath)))
 				{
 					oGenericXML.Discard_XML(DeleteKraXMLPath);
@@ -366,8 +357,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 				// A non-creator's delete changes nothing; the grid is rebound from the unchanged
 				// file and cpAnotherUser tells the client to report that the record belongs to
 				// another user.
-				DataSet ds1 = new DataSet();
-				ds1 = oGenericXML.ReadXml(KraXMLPath);
+				DataSet ds1 = oGenericXML.ReadXml(KraXMLPath);
 				ds1.Tables[0].Columns.Add("Name", typeof(string));
 				ds1.Tables[0].Columns.Add("RegisteredAddress", typeof(string));
 				ds1.Tables[0].Columns.Add("CorrespondenceAddress", typeof(string));
@@ -383,22 +373,20 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 		}
 		else if(EntryType == "EDIT")
 		{
-			DataSet ds2 = new DataSet();
 			// In EDIT mode the grid data comes from MergedClientDetailForedit, not from
 			// KraXMLPath, and the 1-based RowID indexes into its first table.
-			ds2 = MergedClientDetailForedit();
+			DataSet ds2 = MergedClientDetailForedit();
 			string RowID_Index = e.Keys["RowID"].ToString();
 
-			int RowID = Convert.ToInt32(e.Keys["RowID"])-1;
-			string AppliNo = ds2.Tables[0].Rows[RowID]["ApplicatnNo"].ToString();
-			string user = ds2.Tables[0].Rows[RowID]["CreatedBy"].ToString();
-			string DeleteKraXMLPathEdit = KraDocPath("KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Saved");
+			int rowIndex = Convert.ToInt32(e.Keys["RowID"])-1;
+			string rowAppliNo = ds2.Tables[0].Rows[rowIndex]["ApplicatnNo"].ToString();
+			string user = ds2.Tables[0].Rows[rowIndex]["CreatedBy"].ToString();
+			string DeleteKraXMLPathEdit = KraDocPath("KRA_" + rowAppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Saved");
 			// Only a "_Saved" working file is deleted here, and only by its creator, with
 			// cpBindEditClient telling the client to rebind; a non-creator gets cpAnotherUser.
 			if (File.Exists(Server.MapPath(DeleteKraXMLPathEdit)))
 			{
-				DataSet dtent = new DataSet();
-				dtent = oGenericXML.ReadXml(KraXMLPath);
+				DataSet dtent = oGenericXML.ReadXml(KraXMLPath);
 				if (_UserID == user)
 				{
 					oGenericXML.Discard_XML(DeleteKraXMLPathEdit);
@@ -427,8 +415,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
     {
         if (ExistingClientBind == "T")
         {
-            string BindValue = e.Button.Text;
-            if (BindValue != "Edit")
+            if (e.Button.Text != "Edit")
             {
                 e.Visible = false;
             }
@@ -464,13 +451,11 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
     protected void CbpFormNo_Callback(object source, CallbackEventArgsBase e)
     {
         string[] Data= e.Parameter.Split('~');
-        string L_strCall = Data[0];
         if (Data[0] == "FormNoGenerate")
         {
             this.EntryType = "ADD";
             this.CompanyID = Data[1];
-            DataSet dt = new DataSet();
-            dt = ForKRADocId(CompanyID, "Null");
+            DataSet dt = ForKRADocId(CompanyID, "Null");
             TxtFormNo.Text = dt.Tables[0].Rows[0][0].ToString();
             
         }
@@ -481,7 +466,6 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
         // The parameter is "<mode>~<text>"; the two bind modes read Data[1] and return it as
         // cpSetText, so they need the '~' part or the split leaves no second element.
         string[] Data= e.Parameter.Split('~');
-        string Individual_NonIndividual = Data[0];
         if (Data[0] == "IndividualBind")
         {
             // Individual tax statuses are added first and "Select" with value "0" is then inserted

@@ -25,13 +25,13 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
     protected void CbpIdntty_Callback(object source, DevExpress.Web.ASPxClasses.CallbackEventArgsBase e)
     {      
         string[] split = e.Parameter.Split('~');
-        string TableName = split[0];
+        string action = split[0];
         // All three client flags are cleared first so the browser sees only the flags set by this
         // request; a rejected or unmatched request returns with all three null.
         CbpIdntty.JSProperties["cpSaveIdntty"] = null;
         CbpIdntty.JSProperties["cpFetchExistingIdntty"] = null;
         CbpIdntty.JSProperties["cpIdnttySavedOrNot"] = null;
-        if (TableName == "SaveIdntty")
+        if (action == "SaveIdntty")
         {
             
             // Marks the section as stored in the shared Identitys field; the edit branch later
@@ -52,7 +52,7 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
 
 
         }
-        if (TableName == "ExistingClientBindIdntty")
+        if (action == "ExistingClientBindIdntty")
         {
             // All three values that go into file names are checked before any field is assigned,
             // so a rejected request changes nothing. The selection ID is checked after '/' is
@@ -258,7 +258,7 @@ public partial class KRA_Pages_RegistrationForm :System.Web.UI.Page, System.Web.
         }
         // Reloads the form from the first row of the draft; no file-name check runs here because
         // AppliNo and CompanyID come from page state, not from the parameter.
-        if (TableName == "BindForEditIdntty")
+        if (action == "BindForEditIdntty")
         {
             // Same "_Inserting" path as the one the existing-client branch writes, so a draft
             // created from an existing client can be reopened here.

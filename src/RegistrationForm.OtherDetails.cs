@@ -116,7 +116,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 {
                     // doc_source holds "folder~file"; the first segment picks the folder, so
                     // "Photo~a.jpg" gives ../KRA/KRADoc/Photo.
-                    string DocumentPath = "../KRA/KRADoc/" + @dstDocxml.Tables[0].Rows[f]["doc_source"].ToString().Split('~')[0];
+                    string DocumentPath = "../KRA/KRADoc/" + dstDocxml.Tables[0].Rows[f]["doc_source"].ToString().Split('~')[0];
                     // A row whose AppliNo_CompanyID subfolder is absent has nothing to empty.
                     if (!Directory.Exists(Server.MapPath(DocumentPath + "/" + AppliNo + "_" + CompanyID))) continue;
                     string[] files = System.IO.Directory.GetFiles(Server.MapPath(DocumentPath + "/" + AppliNo + "_" + CompanyID));
@@ -157,8 +157,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             dstExClient = oGenericXML.ReadXml(KraXMLPath);
             // ExistingClientRowID picks which row of the existing-client file is loaded; only
             // occupation and client ID are taken from it.
-            string Occupation = dstExClient.Tables[0].Rows[ExistingClientRowID]["ProffessionID"].ToString();
-            ComboOccupation.Value = Occupation;
+            ComboOccupation.Value = dstExClient.Tables[0].Rows[ExistingClientRowID]["ProffessionID"].ToString();
             TxtClientID.Text = dstExClient.Tables[0].Rows[ExistingClientRowID]["ClntID"].ToString();
             //Fetching document
             if (dstExClient.Tables[0].Rows[ExistingClientRowID]["ClntID"].ToString() != "")
@@ -173,7 +172,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                         // Column names, types and values are parallel arrays of 15 entries that
                         // must stay in the same order as the query's column list, because the
                         // values are read by column index.
-                        string[] ColumnReferenceTorvitroC = new string[]{
+                        string[] docColumns = new string[]{
                                                                 "doc_contactId",
                                                                 "doc_documentTypeId",
                                                                 "doc_documentName",
@@ -191,7 +190,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                                                 "ApplicableFor"};
                         // Every column is stored with type "S", so dates and IDs go into the XML
                         // as the strings ToString produced.
-                        string[] DataTypeReferenceTorvitroC = new string[] {
+                        string[] docDataTypes = new string[] {
                                                                     "S",
                                                                     "S",
                                                                     "S",
@@ -207,7 +206,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                                                     "S",
                                                                     "S",
                                                                     "S"};
-                        string[] DataValueReferenceTorvitroC = new string[] {
+                        string[] docValues = new string[] {
                                                                 DTDocument.Rows[i][0].ToString(),
                                                                 DTDocument.Rows[i][1].ToString(),
                                                                 DTDocument.Rows[i][2].ToString(),
@@ -225,29 +224,29 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                                                 DTDocument.Rows[i][14].ToString()};
                         // Each document becomes one KRADocRecord row appended to a file named with
                         // the profile type, one Add_XML call per row.
-                        string TableNameReferenceTorvitroC = "KRADocRecord";
+                        string docTableName = "KRADocRecord";
 
                         //Passing the parameter                           
                         string strDocXMLPath = "../KRA/KRADoc/KRADocRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType;
                         //kra doc xml
-                        oGenericXML.Add_XML(strDocXMLPath, ColumnReferenceTorvitroC, DataTypeReferenceTorvitroC, DataValueReferenceTorvitroC, TableNameReferenceTorvitroC);
+                        oGenericXML.Add_XML(strDocXMLPath, docColumns, docDataTypes, docValues, docTableName);
                         //doc
-                        if (!Directory.Exists(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0].ToString())))
+                        if (!Directory.Exists(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0])))
                         {
                             // Creates the folder named by the first doc_source segment so a folder
                             // for that document type exists under KRADoc.
-                            Directory.CreateDirectory(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0].ToString()));
+                            Directory.CreateDirectory(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0]));
                         }
                         //doc file
                         if (DTDocument.Rows[i][3].ToString().Contains("~"))
                         {
                             // Reached only for a doc_source with a "~", which Split('~')[1] needs.
-                            if (File.Exists(Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString())))
+                            if (File.Exists(Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1])))
                             {
-                                string sourceFilename = Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString());
+                                string sourceFilename = Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1]);
                                 // The file is copied out of ../Documents, which keeps the client's
                                 // own, to the same relative name under ../KRA/KRADoc.
-                                File.Copy(sourceFilename, Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString()), true);
+                                File.Copy(sourceFilename, Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[1]), true);
                             }
                         }
                     }
@@ -266,8 +265,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 // the remaining rows get "1" and "2".
                 for (int i = 0; i < dstDeleteExClient.Tables[0].Rows.Count; i++)
                 {
-                    int x = i + 1;
-                    dstDeleteExClient.Tables[0].Rows[i]["RowID"] = x.ToString();
+                    dstDeleteExClient.Tables[0].Rows[i]["RowID"] = (i + 1).ToString();
                 }
             }
 
@@ -382,7 +380,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 for (int i = 0; i < DTDocument.Rows.Count; i++)
                 {
-                    string[] ColumnReferenceTorvitroC = new string[]{
+                    string[] docColumns = new string[]{
                                                                 "doc_contactId",
                                                                 "doc_documentTypeId",
                                                                 "doc_documentName",
@@ -398,7 +396,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                                                 "doc_Note1",
                                                                 "doc_Note2",
                                                                 "ApplicableFor"};
-                    string[] DataTypeReferenceTorvitroC = new string[] {
+                    string[] docDataTypes = new string[] {
                                                                     "S",
                                                                     "S",
                                                                     "S",
@@ -414,7 +412,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                                                     "S",
                                                                     "S",
                                                                     "S"};
-                    string[] DataValueReferenceTorvitroC = new string[] {
+                    string[] docValues = new string[] {
                                                                 DTDocument.Rows[i][0].ToString(),
                                                                 DTDocument.Rows[i][1].ToString(),
                                                                 DTDocument.Rows[i][2].ToString(),
@@ -430,22 +428,22 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                                                 DTDocument.Rows[i][12].ToString(),
                                                                 DTDocument.Rows[i][13].ToString(),
                                                                 DTDocument.Rows[i][14].ToString()};
-                    string TableNameReferenceTorvitroC = "KRADocRecord";
+                    string docTableName = "KRADocRecord";
 
                     //Passing the parameter                           
                     string strDocXMLPath = "../KRA/KRADoc/KRADocRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType;
                     //kra doc xml
-                    oGenericXML.Add_XML(strDocXMLPath, ColumnReferenceTorvitroC, DataTypeReferenceTorvitroC, DataValueReferenceTorvitroC, TableNameReferenceTorvitroC);
+                    oGenericXML.Add_XML(strDocXMLPath, docColumns, docDataTypes, docValues, docTableName);
                     //doc
-                    if (!Directory.Exists(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0].ToString())))
+                    if (!Directory.Exists(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0])))
                     {
-                        Directory.CreateDirectory(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0].ToString()));
+                        Directory.CreateDirectory(Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[0]));
                     }
                     //doc file
-                    if (DTDocument.Rows[i][3].ToString().Contains("~") && File.Exists(Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString())))
+                    if (DTDocument.Rows[i][3].ToString().Contains("~") && File.Exists(Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1])))
                     {
-                        string sourceFilename = Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString());
-                        File.Copy(sourceFilename, Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[1].ToString()), true);
+                        string sourceFilename = Server.MapPath("../Documents/" + DTDocument.Rows[i][3].ToString().Split('~')[1]);
+                        File.Copy(sourceFilename, Server.MapPath("../KRA/KRADoc/" + DTDocument.Rows[i][3].ToString().Split('~')[1]), true);
                     }
                 }
             }

@@ -21,8 +21,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
     {
         if (!String.IsNullOrEmpty(FlagId))
         {
-            DataTable AccountHolderType1 = oDBEngine.GetDataTable("Master_AccountHolderType", "AccountTypeDescription,AccountTypeId", "AccountTypeTypeOfRecord='" + FlagId.Replace("'", "''") + "'");
-            oAspxHelper.Bind_Combo(cmbAccHolderType, AccountHolderType1, "AccountTypeDescription", "AccountTypeId", null);
+            DataTable dtAccountHolderType = oDBEngine.GetDataTable("Master_AccountHolderType", "AccountTypeDescription,AccountTypeId", "AccountTypeTypeOfRecord='" + FlagId.Replace("'", "''") + "'");
+            oAspxHelper.Bind_Combo(cmbAccHolderType, dtAccountHolderType, "AccountTypeDescription", "AccountTypeId", null);
         }
     }
 
@@ -242,8 +242,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
         string type = Params[0];
         if (type == "BindIPVBy")
         {
-            string KraId = Params[1];
-            BindShowIPVName(KraId, TxtIPVby);
+            string contactType = Params[1];
+            BindShowIPVName(contactType, TxtIPVby);
         }
 
     }
@@ -254,8 +254,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
         string type = Params[0];
         if (type == "BindIPVCHBy")
         {
-            string KraId = Params[1];
-            BindShowIPVName(KraId, TxtCHIPVby);
+            string contactType = Params[1];
+            BindShowIPVName(contactType, TxtCHIPVby);
         }
 
     }
@@ -270,19 +270,19 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
         string type = Params[0];
         if (type=="CheckImage")
            {
-               string strDocumenttypeId = "../KRA/KRADoc/KRADocRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType;
+               string strDocXMLPath = "../KRA/KRADoc/KRADocRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType;
                int DocumentCheck = 0;
                int DuplicateDocumentCheck = 0;
                int IndividualDocumentCheck = 0;
-               if (!System.IO.File.Exists(Server.MapPath(strDocumenttypeId)))
+               if (!System.IO.File.Exists(Server.MapPath(strDocXMLPath)))
                    {
                        CbpImage.JSProperties["cpDocumentCheckng"] = "F";
                        return;
                    }
-               if (System.IO.File.Exists(Server.MapPath(strDocumenttypeId)))  
+               if (System.IO.File.Exists(Server.MapPath(strDocXMLPath)))  
                 {
                     DataSet dsDoc = new DataSet();
-                    dsDoc = oGenericXML.ReadXml(strDocumenttypeId);
+                    dsDoc = oGenericXML.ReadXml(strDocXMLPath);
                     for (int i=0;i<dsDoc.Tables[0].Rows.Count;i++)
                        {
                           
@@ -304,10 +304,10 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
                     {
                         for (int i = 0; i < dsDoc.Tables[0].Rows.Count; i++)
                         {
-                            var bechmark = dsDoc.Tables[0].Rows[i]["doc_documentTypeId"].ToString();
+                            var documentTypeId = dsDoc.Tables[0].Rows[i]["doc_documentTypeId"].ToString();
                             for (int j = 0; j < dsDoc.Tables[0].Rows.Count; j++)
                             {
-                                if (bechmark == dsDoc.Tables[0].Rows[j]["doc_documentTypeId"].ToString() && i != j)
+                                if (documentTypeId == dsDoc.Tables[0].Rows[j]["doc_documentTypeId"].ToString() && i != j)
                                     DuplicateDocumentCheck = DuplicateDocumentCheck + 1;
                             }
 
@@ -341,9 +341,9 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
                             int Partnercount = 0;
                             if (System.IO.File.Exists(Server.MapPath("../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting")))
                             {
-                                if (System.IO.File.Exists(Server.MapPath(strDocumenttypeId)))
+                                if (System.IO.File.Exists(Server.MapPath(strDocXMLPath)))
                                 {
-                                    dsDoc = oGenericXML.ReadXml(strDocumenttypeId);
+                                    dsDoc = oGenericXML.ReadXml(strDocXMLPath);
                                     for (int i = 0; i < dsDoc.Tables[0].Rows.Count; i++)
                                     {
 
@@ -383,7 +383,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page
 
     protected void ComboAnnualIncm_Callback(object source, DevExpress.Web.ASPxClasses.CallbackEventArgsBase e)
     {
-        string parameter = Convert.ToString(e.Parameter);
+        string parameter = e.Parameter;
 
         if (parameter == "N")
         {

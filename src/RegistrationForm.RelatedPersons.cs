@@ -27,21 +27,20 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
     /// </summary>
     protected void GvCHRecord_CustomCallback(object sender, DevExpress.Web.ASPxGridView.ASPxGridViewCustomCallbackEventArgs e)
     {
-        string evalArgs = e.Parameters;
         // Element 0 is always present because Split returns at least one piece. The other
         // positions depend on the command: SaveRecords reads [1] as the PEP choice and [2] as the
         // application number, and Update reads [1] to [6] as combo values.
-        string[] parArgs = evalArgs.Split('~');
+        string[] parArgs = e.Parameters.Split('~');
 
 
         // The four JSProperties flags below are cleared before any branch runs, so a flag left
         // over from an earlier callback is never resent to the client.
         string queryType = parArgs[0];
 
-        ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpRecordAdded"] = null;
-        ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdtAlrt"] = null;
-        ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdated"] = null;
-        ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpPartnerDocumentCheckng"] = null;
+        GvCHRecord.JSProperties["cpRecordAdded"] = null;
+        GvCHRecord.JSProperties["cpUpdtAlrt"] = null;
+        GvCHRecord.JSProperties["cpUpdated"] = null;
+        GvCHRecord.JSProperties["cpPartnerDocumentCheckng"] = null;
 
         // Builds one new record from the main (non-grid) form controls and appends it to the
         // FormStatus-named working file.
@@ -50,23 +49,23 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
             // The client sends the PEP selection id. The id itself goes into the PeP column and
             // its description into PepText.
-            string select = parArgs[1];
-            string isPEP = "";
-            // Only ids "4", "5" and "6" get a description. Any other id leaves isPEP empty, and
+            string pepId = parArgs[1];
+            string pepText = "";
+            // Only ids "4", "5" and "6" get a description. Any other id leaves pepText empty, and
             // the row is still saved with an empty PepText.
-            if (select == "4")
+            if (pepId == "4")
             {
 
-                isPEP = "Not Applicable";
+                pepText = "Not Applicable";
             }
-            else if (select == "5")
+            else if (pepId == "5")
             {
-                isPEP = "Related to Politically Exposed Person";
+                pepText = "Related to Politically Exposed Person";
 
             }
-            else if (select == "6")
+            else if (pepId == "6")
             {
-                isPEP = "Politically Exposed Person";
+                pepText = "Politically Exposed Person";
             }
 
             string applicationNo = parArgs[2];
@@ -83,10 +82,10 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
             // "AddEdit" is stored as "ADD", so a record entered in either mode carries the same
             // EntryType in the file. Other modes are stored unchanged.
-            string entryTpe = EntryType;
+            string fileEntryType = EntryType;
             if (EntryType == "AddEdit")
             {
-                entryTpe = "ADD";
+                fileEntryType = "ADD";
             }
 
             string ipvBy = "";
@@ -94,22 +93,22 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // The hidden field holds a '~'-separated value, and only its third piece (index 2) is
             // kept as the IPVDoneBy id. A non-empty value must therefore have at least three
             // pieces. An empty field leaves IPVDoneBy empty.
-            if (TxtCHIPVby_hidden.Value.ToString() != "")
+            if (TxtCHIPVby_hidden.Value != "")
             {
                 ipvBy = TxtCHIPVby_hidden.Value;
-                ipvBy = ipvBy.Split('~')[2].ToString();
+                ipvBy = ipvBy.Split('~')[2];
             }
 
-            string val;
+            string controllingPersonFlag;
             // The checkbox value is turned into the "Y"/"N" flag that the
             // KYCDetail_ContrllingPerson column holds.
             if (Convert.ToBoolean(chkControllingPerson.Value))
             {
-                val = "Y";
+                controllingPersonFlag = "Y";
             }
             else
             {
-                val = "N";
+                controllingPersonFlag = "N";
             }
 
             string rPersonFatherOrSpouse = "";
@@ -144,7 +143,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
             // One "S" per column, 14 × 3 = 42 entries. It must stay the same length as the name
             // array.
-            string[] rowKyc_Value ={ "S","S","S","S","S","S","S","S","S","S","S","S","S","S",
+            string[] rowKyc_Types ={ "S","S","S","S","S","S","S","S","S","S","S","S","S","S",
                                        "S","S","S","S","S","S","S","S","S","S","S","S","S","S",
                                        "S","S","S","S","S","S","S","S","S","S","S","S","S","S"
                                     };
@@ -153,18 +152,18 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // IPV contact-type combos needs each of them to have a selected value. The IPV date
             // goes through a string round trip and is written as MM-dd-yyyy, so a date of 5 March
             // becomes "03-05-yyyy".
-            string[] rowKyc_Cond ={  TxtCHName.Text.Trim(), TxtCHUIN.Text.Trim(), TxtCHPan.Text.Trim(),
+            string[] rowKyc_Values ={  TxtCHName.Text.Trim(), TxtCHUIN.Text.Trim(), TxtCHPan.Text.Trim(),
                                           TxtCHAddress1.Text.Trim(),TxtCHAddress2.Text.Trim(),TxtCHAddress3.Text.Trim(),
                                           TxtCHPin.Text.Trim(),ComboCHCountry.Value.ToString(),
                                           ComboCHState.Value.ToString(),ComboCHCity.Value.ToString(),
                                           TxtCHTelOfc.Text.Trim(), TxtCHTelRes.Text.Trim(),TxtCHMobileNo.Text.Trim(),
                                           TxtCHEmlID.Text.Trim(), ComboRelWthapli.Value.ToString(),
-                                          select,ipvBy,Convert.ToDateTime(CHIpvDt.Date.ToString()).ToString("MM-dd-yyyy"),
-                                          TxtRelWthBrokr.Text.Trim(),entryTpe,
+                                          pepId,ipvBy,Convert.ToDateTime(CHIpvDt.Date.ToString()).ToString("MM-dd-yyyy"),
+                                          TxtRelWthBrokr.Text.Trim(),fileEntryType,
                                           TxtStateCHOthr.Text.Trim(),ComboCHIPVConType.Value.ToString(),
                                           ComboCHCountry.Text.Trim(),ComboCHState.Text.Trim(),ComboCHCity.Text.Trim(),
-                                          isPEP,ComboRelWthapli.Text.Trim(),ComboCHIPVConType.Text.Trim(),TxtCHIPVby.Text.Trim(),
-                                          val,txtRPPrefix.Text,txtRPMiddleName.Text,txtRPLastName.Text,
+                                          pepText,ComboRelWthapli.Text.Trim(),ComboCHIPVConType.Text.Trim(),TxtCHIPVby.Text.Trim(),
+                                          controllingPersonFlag,txtRPPrefix.Text,txtRPMiddleName.Text,txtRPLastName.Text,
                                           txtRPFatherPrefix.Text,txtRPFatherFirstName.Text,txtRPFatherMiddleName.Text,txtRPFatherLastName.Text,
                                           txtRPMotherPrefix.Text,txtRPMotherFirstName.Text,txtRPMotherMiddleName.Text,txtRPMotherLastName.Text,
                                           rPersonFatherOrSpouse
@@ -174,12 +173,12 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // The working file name combines AppliNo, CompanyID, _EntryProfileType and FormStatus.
             // For example, application A1 of company C2, profile P and status S gives
             // KRAPartnerRecords_A1_C2_P_S.
-            KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus + "";
+            KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus;
             // Appends the row to the file, and the grid is then bound to that same file, so the
             // new row shows without another request.
-            oGenericXML.Add_XML(KraXMLPath, rowKyc_Table, rowKyc_Value, rowKyc_Cond, tableName);
+            oGenericXML.Add_XML(KraXMLPath, rowKyc_Table, rowKyc_Types, rowKyc_Values, tableName);
             oGenericXML.BindXmlWithGridView(GvCHRecord, KraXMLPath);
-            ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpRecordAdded"] = "T";
+            GvCHRecord.JSProperties["cpRecordAdded"] = "T";
 
 
         }
@@ -189,12 +188,11 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         // _Inserting working file, or a new one built from the database rows.
         if (queryType == "BindForEditPartnerRecord" && ClntType == "N")
         {
-            DataSet dsCH = new DataSet();
             // The KRA_ file (a different prefix from the partner file) supplies the form number.
             // Its first table must have at least one row, otherwise Rows[0] throws before any
             // query runs.
-            KraXMLPath = "../KRA/KRADoc/KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus + "";
-            dsCH = oGenericXML.ReadXml(KraXMLPath);
+            KraXMLPath = "../KRA/KRADoc/KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus;
+            DataSet dsCH = oGenericXML.ReadXml(KraXMLPath);
 
             // The two tables are joined by the where clause built below.
             string strTable = @"Master_KYCDetail,Master_KYCMain";
@@ -226,18 +224,18 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             DataTable dtCH = oDBEngine.GetDataTable(strTable, strCol, strWhr);
 
             // It Change It Name from SaveDoc
-            KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "" + "_Saved";
+            KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Saved";
 
 
             // A _Saved file is renamed to _Inserting and reused, so the grid starts from that copy
             // instead of the database. File.Move throws if an _Inserting file already exists.
             if (File.Exists(Server.MapPath(KraXMLPath)))
             {
-                File.Move(Server.MapPath(KraXMLPath), Server.MapPath("../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "" + "_Inserting"));
+                File.Move(Server.MapPath(KraXMLPath), Server.MapPath("../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting"));
             }
             // From here KraXMLPath points at the _Inserting file, whether or not a rename
             // happened.
-            KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "" + "_Inserting";
+            KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting";
 
             // The file is rebuilt from the database only in EDIT mode and only when no _Inserting
             // file exists. This keeps a repeated load from appending the database rows to a file
@@ -250,18 +248,18 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 {
                     for (int i = 0; i < dtCH.Rows.Count; i++)
                     {
-                        string val;
+                        string controllingPersonFlag;
                         // The stored controlling-person value is converted to the same "Y"/"N"
                         // flag that the save path writes. A null database value would make
                         // Convert.ToBoolean throw.
-                        bool msg = Convert.ToBoolean(dtCH.Rows[i]["KYCDetail_ContrllingPerson"]);
-                        if (msg)
+                        bool isControllingPerson = Convert.ToBoolean(dtCH.Rows[i]["KYCDetail_ContrllingPerson"]);
+                        if (isControllingPerson)
                         {
-                            val = "Y";
+                            controllingPersonFlag = "Y";
                         }
                         else
                         {
-                            val = "N";
+                            controllingPersonFlag = "N";
                         }
 
                         // Same 42 column names in the same order as in the save branch.
@@ -276,7 +274,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                       };
 
                         // Same 42-entry "S" array as in the save branch.
-                        string[] strtablerowvalus =
+                        string[] strtablerowTypes =
                             { "S","S","S","S","S","S","S","S","S","S","S","S","S","S",
                               "S","S","S","S","S","S","S","S","S","S","S","S","S","S",
                               "S","S","S","S","S","S","S","S","S","S","S","S","S","S"
@@ -297,7 +295,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                             dtCH.Rows[i]["KYCDetail_IPVContactType"].ToString(),dtCH.Rows[i]["CountryText"].ToString(),
                             dtCH.Rows[i]["StateText"].ToString(),dtCH.Rows[i]["CityText"].ToString(),
                             dtCH.Rows[i]["PepText"].ToString(),dtCH.Rows[i]["RelText"].ToString(),
-                            dtCH.Rows[i]["IPVContactTypeText"].ToString(),dtCH.Rows[i]["IPVDoneByText"].ToString(),val,
+                            dtCH.Rows[i]["IPVContactTypeText"].ToString(),dtCH.Rows[i]["IPVDoneByText"].ToString(),controllingPersonFlag,
                              dtCH.Rows[i]["KYCDetail_RPersonPrefix"].ToString(),
                              dtCH.Rows[i]["KYCDetail_RPersonMiddleName"].ToString()
                             ,dtCH.Rows[i]["KYCDetail_RPersonLastName"].ToString(),dtCH.Rows[i]["KYCDetail_RPersonFatherPrefix"].ToString()
@@ -310,7 +308,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
                         // Rows are appended one by one to the same _Inserting file, each call
                         // adding the next record.
-                        oGenericXML.Add_XML(KraXMLPath, strtablerowColms, strtablerowvalus, strtablecolval, tablenam);
+                        oGenericXML.Add_XML(KraXMLPath, strtablerowColms, strtablerowTypes, strtablecolval, tablenam);
                     }
                     // The grid is bound once, after every row has been written.
                     oGenericXML.BindXmlWithGridView(GvCHRecord, KraXMLPath);
@@ -332,11 +330,11 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 oAspxHelper.BindGrid(GvCHRecord);
             }
 
-            ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpRecordAdded"] = "F";
+            GvCHRecord.JSProperties["cpRecordAdded"] = "F";
 
             // Resets KraXMLPath to the KRA_-prefixed _Inserting name. The Update branch does not
             // depend on this value, because it sets its own path before writing.
-            KraXMLPath = "../KRA/KRADoc/KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "" + "_Inserting";
+            KraXMLPath = "../KRA/KRADoc/KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting";
         }
 
 
@@ -346,7 +344,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         {
             // A one-based position for Update_XML, taken from the visible index of the row being
             // edited. Editing the third visible row (index 2) gives "3".
-            string rowCountE = (GvCHRecord.EditingRowVisibleIndex + 1).ToString();
+            string rowPosition = (GvCHRecord.EditingRowVisibleIndex + 1).ToString();
 
             // The row's RowID is read from the grid data and passed along with the position, so
             // Update_XML can find the record.
@@ -357,20 +355,19 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             string country = parArgs[1];
             string state = parArgs[2];
             string city = parArgs[3];
-            string Pep = parArgs[4]; //PEP
-            string ipvc = parArgs[5];
-            string rels = parArgs[6];
+            string pepId = parArgs[4];
+            string ipvContactType = parArgs[5];
+            string relation = parArgs[6];
 
             // Same "AddEdit" to "ADD" mapping as in the save branch.
-            string entryTpe = EntryType;
+            string fileEntryType = EntryType;
             if (EntryType == "AddEdit")
             {
-                entryTpe = "ADD";
+                fileEntryType = "ADD";
             }
 
-            // These locals are looked up in the grid's edit form template. Several share names
-            // with the page's main form controls and hide them for the rest of this branch, so
-            // every read below uses the edit form's controls.
+            // These locals are looked up in the grid's edit form template, and every read below
+            // uses the edit form's controls.
             ASPxTextBox TxtCHNameE = GvCHRecord.FindEditFormTemplateControl("TxtCHNameE") as ASPxTextBox;
             ASPxTextBox TxtCHPanE = GvCHRecord.FindEditFormTemplateControl("TxtCHPanE") as ASPxTextBox;
             ASPxTextBox TxtCHAddress1E = GvCHRecord.FindEditFormTemplateControl("TxtCHAddress1E") as ASPxTextBox;
@@ -382,22 +379,22 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             ASPxTextBox TxtCHTelResE = GvCHRecord.FindEditFormTemplateControl("TxtCHTelResE") as ASPxTextBox;
             ASPxTextBox TxtCHMobileNoE = GvCHRecord.FindEditFormTemplateControl("TxtCHMobileNoE") as ASPxTextBox;
             ASPxTextBox TxtCHUINE = GvCHRecord.FindEditFormTemplateControl("TxtCHUINE") as ASPxTextBox;
-            ASPxTextBox TxtStateCHOthr = GvCHRecord.FindEditFormTemplateControl("TxtStateCHOthrE") as ASPxTextBox;
+            ASPxTextBox TxtStateCHOthrE = GvCHRecord.FindEditFormTemplateControl("TxtStateCHOthrE") as ASPxTextBox;
             // This is a plain TextBox, not an ASPx editor, showing the IPV person's name; IPVDoneBy
             // keeps the row's id while that name is unchanged, and takes the Text otherwise. The save
             // path, by contrast, takes the third '~' piece of a hidden field.
-            TextBox TxtCHIPVby = GvCHRecord.FindEditFormTemplateControl("TxtCHIPVbyE") as TextBox;
-            ASPxTextBox TxtRelWthBrokr = GvCHRecord.FindEditFormTemplateControl("TxtRelWthBrokrE") as ASPxTextBox;
+            TextBox TxtCHIPVbyE = GvCHRecord.FindEditFormTemplateControl("TxtCHIPVbyE") as TextBox;
+            ASPxTextBox TxtRelWthBrokrE = GvCHRecord.FindEditFormTemplateControl("TxtRelWthBrokrE") as ASPxTextBox;
 
-            ASPxDateEdit CHIpvDt = GvCHRecord.FindEditFormTemplateControl("CHIpvDtE") as ASPxDateEdit;
+            ASPxDateEdit CHIpvDtE = GvCHRecord.FindEditFormTemplateControl("CHIpvDtE") as ASPxDateEdit;
 
-            ASPxComboBox ComboCHCity = GvCHRecord.FindEditFormTemplateControl("ComboCHCityE") as ASPxComboBox; ;
-            ASPxComboBox ComboCHState = GvCHRecord.FindEditFormTemplateControl("ComboCHStateE") as ASPxComboBox; ;
-            ASPxComboBox ComboCHCountry = GvCHRecord.FindEditFormTemplateControl("ComboCHCountryE") as ASPxComboBox;
+            ASPxComboBox ComboCHCityE = GvCHRecord.FindEditFormTemplateControl("ComboCHCityE") as ASPxComboBox;
+            ASPxComboBox ComboCHStateE = GvCHRecord.FindEditFormTemplateControl("ComboCHStateE") as ASPxComboBox;
+            ASPxComboBox ComboCHCountryE = GvCHRecord.FindEditFormTemplateControl("ComboCHCountryE") as ASPxComboBox;
             // The PEP combo's template id has no "E" suffix, unlike the other edit-form controls.
             ASPxComboBox ComboCHPEP = GvCHRecord.FindEditFormTemplateControl("ComboPEP") as ASPxComboBox;
-            ASPxComboBox ComboRelWthapli = GvCHRecord.FindEditFormTemplateControl("ComboRelWthapliE") as ASPxComboBox;
-            ASPxComboBox ComboCHIPVConType = GvCHRecord.FindEditFormTemplateControl("ComboCHIPVConTypeE") as ASPxComboBox;             
+            ASPxComboBox ComboRelWthapliE = GvCHRecord.FindEditFormTemplateControl("ComboRelWthapliE") as ASPxComboBox;
+            ASPxComboBox ComboCHIPVConTypeE = GvCHRecord.FindEditFormTemplateControl("ComboCHIPVConTypeE") as ASPxComboBox;             
             ASPxCheckBox chkKYCDetail_ContrllingPerson = GvCHRecord.FindEditFormTemplateControl("chkKYCDetail_ContrllingPerson") as ASPxCheckBox;
 
 
@@ -432,24 +429,24 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
             // Argument 1 goes into the country combo and argument 3 into the city combo, and the
             // value array below reads each combo in its own slot, beside its text.
-            ComboCHCity.Value = city;
-            ComboCHState.Value = state;
-            ComboCHCountry.Value = country;
-            ComboCHPEP.Value = Pep;
-            ComboCHIPVConType.Value = ipvc;
-            ComboRelWthapli.Value = rels;
+            ComboCHCityE.Value = city;
+            ComboCHStateE.Value = state;
+            ComboCHCountryE.Value = country;
+            ComboCHPEP.Value = pepId;
+            ComboCHIPVConTypeE.Value = ipvContactType;
+            ComboRelWthapliE.Value = relation;
 
           
 
-            string val;//chkKYCDetail_ContrllingPerson
+            string controllingPersonFlag;//chkKYCDetail_ContrllingPerson
             // Same "Y"/"N" controlling-person flag as in the other branches.
             if (Convert.ToBoolean(chkKYCDetail_ContrllingPerson.Value))
             {
-                val = "Y";
+                controllingPersonFlag = "Y";
             }
             else
             {
-                val = "N";
+                controllingPersonFlag = "N";
             }
 
             // Checks run in this order, and only the first failure is reported. For example, a
@@ -457,42 +454,42 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // written, and the edit form stays open.
             if (TxtCHNameE.Text == "")
             {
-                ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdtAlrt"] = "Name";
+                GvCHRecord.JSProperties["cpUpdtAlrt"] = "Name";
                 return;
             }
             if (TxtCHPanE.Text == "")
             {
-                ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdtAlrt"] = "Pan";
+                GvCHRecord.JSProperties["cpUpdtAlrt"] = "Pan";
                 return;
             }
             if (TxtCHAddress1E.Text == "")
             {
-                ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdtAlrt"] = "Adrs";
+                GvCHRecord.JSProperties["cpUpdtAlrt"] = "Adrs";
                 return;
             }
             if (TxtCHPinE.Text == "")
             {
-                ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdtAlrt"] = "Pin";
+                GvCHRecord.JSProperties["cpUpdtAlrt"] = "Pin";
                 return;
             }
             // Contacts are rejected only when all three hold the literal "0". A blank phone or
             // mobile is not caught here.
             if (TxtCHTelOfcE.Text == "0" && TxtCHTelResE.Text == "0" && TxtCHMobileNoE.Text == "0")
             {
-                ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdtAlrt"] = "Contct";
+                GvCHRecord.JSProperties["cpUpdtAlrt"] = "Contct";
                 return;
             }
             // State id "99" requires the free-text state field to be filled in. Any other state
             // passes without it.
-            if (ComboCHState.Value.ToString() == "99" && TxtStateCHOthr.Text.Trim() == "")
+            if (ComboCHStateE.Value.ToString() == "99" && TxtStateCHOthrE.Text.Trim() == "")
             {
-                ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdtAlrt"] = "OtherState";
+                GvCHRecord.JSProperties["cpUpdtAlrt"] = "OtherState";
                 return;
             }
 
             // Edits always go to the _Inserting file, the one that BindForEditPartnerRecord
             // renames or builds.
-            KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "" + "_Inserting";
+            KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting";
 
 
             // Same column list as in the other branches, so the updated row keeps the same shape
@@ -508,7 +505,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 };
 
             // Same 42-entry "S" array as in the other branches.
-            string[] rowKyc_Value ={ "S","S","S","S","S","S","S","S","S","S","S","S","S","S",
+            string[] rowKyc_Types ={ "S","S","S","S","S","S","S","S","S","S","S","S","S","S",
                                        "S","S","S","S","S","S","S","S","S","S","S","S","S","S",
                                        "S","S","S","S","S","S","S","S","S","S","S","S","S","S"
                                     };
@@ -520,18 +517,18 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // MM-dd-yyyy, as in the save path.
             string[] strtablecolval = {
                                                 TxtCHNameE.Text, TxtCHUINE.Text,TxtCHPanE.Text, TxtCHAddress1E.Text,TxtCHAddress2E.Text,TxtCHAddress3E.Text,
-                                          TxtCHPinE.Text,ComboCHCountry.Value.ToString(),ComboCHState.Value.ToString(),ComboCHCity.Value.ToString(),
-                                          TxtCHTelOfcE.Text, TxtCHTelResE.Text,TxtCHMobileNoE.Text,TxtCHEmlIDE.Text, ComboRelWthapli.Value.ToString(),
-                                          ComboCHPEP.Value.ToString(),TxtCHIPVby.Text == Convert.ToString(GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "IPVDoneByText")) ? Convert.ToString(GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "IPVDoneBy")) : TxtCHIPVby.Text,Convert.ToDateTime(CHIpvDt.Date.ToString()).ToString("MM-dd-yyyy"),TxtRelWthBrokr.Text,entryTpe,
-                                          TxtStateCHOthr.Text.Trim(),ComboCHIPVConType.Value.ToString(),ComboCHCountry.Text.Trim(),ComboCHState.Text.Trim(),ComboCHCity.Text.Trim(),
-                                          ComboCHPEP.Text.Trim(),ComboRelWthapli.Text.Trim(),ComboCHIPVConType.Text.Trim(),TxtCHIPVby.Text.Trim(),val,
-                                            Convert.ToString(((ASPxTextBox)txtRPPrefixE).Value),
-                                             Convert.ToString(((ASPxTextBox)txtRPMiddleNameE).Value)
-                                            ,Convert.ToString(((ASPxTextBox)txtRPLastNameE).Value),Convert.ToString(((ASPxTextBox)txtRPFatherPrefixE).Value)
-                                            ,Convert.ToString(((ASPxTextBox)txtRPFatherFirstNameE).Value),Convert.ToString(((ASPxTextBox)txtRPFatherMiddleNameE).Value),
-                                            Convert.ToString(((ASPxTextBox)txtRPFatherLastNameE).Value),Convert.ToString(((ASPxTextBox)txtRPMotherPrefixE).Value)
-                                            ,Convert.ToString(((ASPxTextBox)txtRPMotherFirstNameE).Value),Convert.ToString(((ASPxTextBox)txtRPMotherMiddleNameE).Value),
-                                            Convert.ToString(((ASPxTextBox)txtRPMotherLastNameE).Value),rPersonFatherOrSpouse
+                                          TxtCHPinE.Text,ComboCHCountryE.Value.ToString(),ComboCHStateE.Value.ToString(),ComboCHCityE.Value.ToString(),
+                                          TxtCHTelOfcE.Text, TxtCHTelResE.Text,TxtCHMobileNoE.Text,TxtCHEmlIDE.Text, ComboRelWthapliE.Value.ToString(),
+                                          ComboCHPEP.Value.ToString(),TxtCHIPVbyE.Text == Convert.ToString(GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "IPVDoneByText")) ? Convert.ToString(GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "IPVDoneBy")) : TxtCHIPVbyE.Text,Convert.ToDateTime(CHIpvDtE.Date.ToString()).ToString("MM-dd-yyyy"),TxtRelWthBrokrE.Text,fileEntryType,
+                                          TxtStateCHOthrE.Text.Trim(),ComboCHIPVConTypeE.Value.ToString(),ComboCHCountryE.Text.Trim(),ComboCHStateE.Text.Trim(),ComboCHCityE.Text.Trim(),
+                                          ComboCHPEP.Text.Trim(),ComboRelWthapliE.Text.Trim(),ComboCHIPVConTypeE.Text.Trim(),TxtCHIPVbyE.Text.Trim(),controllingPersonFlag,
+                                            Convert.ToString(txtRPPrefixE.Value),
+                                             Convert.ToString(txtRPMiddleNameE.Value)
+                                            ,Convert.ToString(txtRPLastNameE.Value),Convert.ToString(txtRPFatherPrefixE.Value)
+                                            ,Convert.ToString(txtRPFatherFirstNameE.Value),Convert.ToString(txtRPFatherMiddleNameE.Value),
+                                            Convert.ToString(txtRPFatherLastNameE.Value),Convert.ToString(txtRPMotherPrefixE.Value)
+                                            ,Convert.ToString(txtRPMotherFirstNameE.Value),Convert.ToString(txtRPMotherMiddleNameE.Value),
+                                            Convert.ToString(txtRPMotherLastNameE.Value),rPersonFatherOrSpouse
                                 };
 
             string tablenam = "KRARecord";
@@ -540,12 +537,12 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
             // Rewrites the matching row in place. Both the one-based position and the RowID are
             // passed.
-            oGenericXML.Update_XML(KraXMLPath, rowKyc_Table, rowKyc_Value, strtablecolval, tablenam, rowCountE, rowID);
+            oGenericXML.Update_XML(KraXMLPath, rowKyc_Table, rowKyc_Types, strtablecolval, tablenam, rowPosition, rowID);
 
             // The edit form is closed first and the file rebound after, so the client sees the
             // grid in browse mode with the updated row and the "U" flag in the same response.
             GvCHRecord.CancelEdit();
-            ((Dictionary<string, object>)GvCHRecord.JSProperties)["cpUpdated"] = "U";
+            GvCHRecord.JSProperties["cpUpdated"] = "U";
             oGenericXML.BindXmlWithGridView(GvCHRecord, KraXMLPath);
 
         }

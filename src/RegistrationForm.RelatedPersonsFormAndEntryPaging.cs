@@ -33,30 +33,28 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         ASPxComboBox chCityCmb = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboCHCityE");
         ASPxComboBox chStateCmb = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboCHStateE");
         ASPxComboBox chCountryCmb = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboCHCountryE");
-        ASPxComboBox ComboPEPText = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboPEP");
-        ASPxComboBox ComboRelwthClntText = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboRelWthapliE");
-        ASPxComboBox chIpvByCombo = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboCHIPVConTypeE");
+        ASPxComboBox pepCombo = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboPEP");
+        ASPxComboBox relationCombo = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboRelWthapliE");
+        ASPxComboBox chIpvContactTypeCombo = (ASPxComboBox)GvCHRecord.FindEditFormTemplateControl("ComboCHIPVConTypeE");
         TextBox txtIpvBy = (TextBox)GvCHRecord.FindEditFormTemplateControl("TxtCHIPVbyE");
         ASPxDateEdit dtIpvDE = (ASPxDateEdit)GvCHRecord.FindEditFormTemplateControl("CHIpvDtE");
         ASPxTextBox txtStateOth = (ASPxTextBox)GvCHRecord.FindEditFormTemplateControl("TxtStateCHOthrE");
-        KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_" + "Inserting";
+        KraXMLPath = "../KRA/KRADoc/KRAPartnerRecords_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_Inserting";
 
-        int j = 0;
+        int editRowIndex = 0;
         string vRowID = GvCHRecord.GetRowValues(GvCHRecord.EditingRowVisibleIndex, "RowID").ToString();
-        DataSet dsInd1 = new DataSet();
-        dsInd1 = oGenericXML.ReadXml(KraXMLPath);
+        DataSet dsInd1 = oGenericXML.ReadXml(KraXMLPath);
         for (int i = 0; i < dsInd1.Tables[0].Rows.Count; i++)
         {
             if (dsInd1.Tables[0].Rows[i]["RowID"].ToString() == vRowID)
             {
-                j = i;
+                editRowIndex = i;
             }
         }
 
-        int CHRecordItem = j;
 
         DataTable dt_ip_by = oDBEngine.GetDataTable("tbl_master_contactType", "cnttpy_contactType,cnt_prefix", "cnt_prefix ='EM' or cnt_prefix ='SB' or cnt_prefix ='BO' or cnt_prefix ='RA'");
-        oAspxHelper.Bind_Combo(chIpvByCombo, dt_ip_by, "cnttpy_contactType", "cnt_prefix", 0);
+        oAspxHelper.Bind_Combo(chIpvContactTypeCombo, dt_ip_by, "cnttpy_contactType", "cnt_prefix", 0);
         DataTable dt_ChCity = oDBEngine.GetDataTable("tbl_master_city", "city_name,city_id", null);
         oAspxHelper.Bind_Combo(chCityCmb, dt_ChCity, "city_name", "city_id", 0);
         DataTable dt_ChState = oDBEngine.GetDataTable("tbl_master_state", "state,id", null);
@@ -67,11 +65,11 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
 
         DataTable dt_rel = oDBEngine.GetDataTable("tbl_master_profession", "pro_id,pro_professionName", null);
-        oAspxHelper.Bind_Combo(ComboRelwthClntText, dt_rel, "pro_professionName", "pro_id", 0);
-        ComboRelwthClntText.Items.Insert(0, new ListEditItem("Select", "0"));
+        oAspxHelper.Bind_Combo(relationCombo, dt_rel, "pro_professionName", "pro_id", 0);
+        relationCombo.Items.Insert(0, new ListEditItem("Select", "0"));
 
         DataTable dt_rel2 = oDBEngine.GetDataTable("Master_PoliticalConnection", "PoliticalConnection_Description,PoliticalConnection_ID", null);
-        oAspxHelper.Bind_Combo(ComboPEPText, dt_rel2, "PoliticalConnection_Description", "PoliticalConnection_ID", 0);
+        oAspxHelper.Bind_Combo(pepCombo, dt_rel2, "PoliticalConnection_Description", "PoliticalConnection_ID", 0);
 
         #region Bind Ip/Partner
         string selectQuery = "tbl_master_contact where cnt_contactType = 'SB' and (cnt_firstName Like '%RequestLetter%')";
@@ -86,12 +84,12 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         #endregion
 
 
-        chCountryCmb.Text = dsInd1.Tables[0].Rows[CHRecordItem]["CountryText"].ToString();
-        chStateCmb.Text = dsInd1.Tables[0].Rows[CHRecordItem]["StateText"].ToString();
-        chCityCmb.Text = dsInd1.Tables[0].Rows[CHRecordItem]["CityText"].ToString();
-        ComboRelwthClntText.Text = dsInd1.Tables[0].Rows[CHRecordItem]["RelText"].ToString();
-        ComboPEPText.Text = dsInd1.Tables[0].Rows[CHRecordItem]["PepText"].ToString();
-        chIpvByCombo.Text = dsInd1.Tables[0].Rows[CHRecordItem]["IPVContactTypeText"].ToString();
+        chCountryCmb.Text = dsInd1.Tables[0].Rows[editRowIndex]["CountryText"].ToString();
+        chStateCmb.Text = dsInd1.Tables[0].Rows[editRowIndex]["StateText"].ToString();
+        chCityCmb.Text = dsInd1.Tables[0].Rows[editRowIndex]["CityText"].ToString();
+        relationCombo.Text = dsInd1.Tables[0].Rows[editRowIndex]["RelText"].ToString();
+        pepCombo.Text = dsInd1.Tables[0].Rows[editRowIndex]["PepText"].ToString();
+        chIpvContactTypeCombo.Text = dsInd1.Tables[0].Rows[editRowIndex]["IPVContactTypeText"].ToString();
 
 
 
@@ -99,7 +97,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         {
             GvCHRecord.JSProperties["cpStateOthrShow"] = 'T';
         }
-        else if (Convert.ToString(chStateCmb.Value) != "99")
+        else
         {
             GvCHRecord.JSProperties["cpStateOthrShow"] = 'F';
         }
@@ -115,13 +113,13 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         {
             txtCHAddress3Text.ForeColor = System.Drawing.Color.Black;
         }            
-        if (dsInd1.Tables[0].Rows[j]["IPVDate"].ToString() == "")
+        if (dsInd1.Tables[0].Rows[editRowIndex]["IPVDate"].ToString() == "")
         {
             dtIpvDE.Date = oDBEngine.GetDate();
         }
         else
         {
-            dtIpvDE.Date = Convert.ToDateTime(dsInd1.Tables[0].Rows[j]["IPVDate"].ToString());
+            dtIpvDE.Date = Convert.ToDateTime(dsInd1.Tables[0].Rows[editRowIndex]["IPVDate"].ToString());
         }
     }
 
@@ -174,7 +172,6 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         String[] QueryStr = e.Parameters.Split('~');
         string strSplitCommand = QueryStr[0];
         int NewPageCount = 0;
-        int PageNoLeftOrRight = 0;
         PageSize = 10;
         GridEntryRecord.JSProperties["cpRefreshNavPanel"] = null;
         GridEntryRecord.JSProperties["cpNoFileFound"] = null;
@@ -206,10 +203,9 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 oGenericXML.BindXmlWithGridView(GridEntryRecord, KraXMLPath);
 
-                DataSet ds1 = new DataSet();
-                ds1 = oGenericXML.ReadXml(KraXMLPath);
+                DataSet ds1 = oGenericXML.ReadXml(KraXMLPath);
 
-                NewPageCount = Convert.ToInt32(ds1.Tables[0].Rows[0]["TotalRecord"].ToString()) % Convert.ToInt32(P_PageSize) == 0 ? Convert.ToInt32(ds1.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize) : (Convert.ToInt32(ds1.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize)) + 1;
+                NewPageCount = Convert.ToInt32(ds1.Tables[0].Rows[0]["TotalRecord"].ToString()) % P_PageSize == 0 ? Convert.ToInt32(ds1.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize : (Convert.ToInt32(ds1.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize) + 1;
 
                 GridEntryRecord.JSProperties["cpRefreshNavPanel"] = "ShowBtnClick~1~" + NewPageCount + "~" + Convert.ToInt32(ds1.Tables[0].Rows[0]["TotalRecord"].ToString());
             }
@@ -220,7 +216,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 {
                     if (dsentry.Tables[0].Rows.Count > 0)
                     {
-                        NewPageCount = Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) % Convert.ToInt32(P_PageSize) == 0 ? Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize) : (Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize)) + 1;
+                        NewPageCount = Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) % P_PageSize == 0 ? Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize : (Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize) + 1;
 
                         oAspxHelper.BindGrid(GridEntryRecord, dsentry);
                         GridEntryRecord.JSProperties["cpRefreshNavPanel"] = "ShowBtnClick~1~" + NewPageCount + "~" + Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString());
@@ -232,7 +228,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                              "RegisteredAddress", "PAddress1", "PAddress2", "PAddress3", "RegCity", "RegState", "RegCountry", "RegPin", 
                                              "Status", "StatusID", "MrgStatus", "MrgStatusID", "Proffession", "ProffessionID", "Email_Ids", "PhoneMobile_Numbers", 
                                              "FatherName", "PanCardNumber", "CreatedBy", "CreateDateTime", "TotalRecord", "ApplicantPrefix", "MotherName"};
-                            string[] key1 = { "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S" };
+                            string[] keyTypes = { "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S" };
 
                             string[] val = {dsentry.Tables[0].Rows[i]["ClntID"].ToString(),dsentry.Tables[0].Rows[i]["FormNo"].ToString(),dsentry.Tables[0].Rows[i]["ClientType"].ToString(),"",
                                             dsentry.Tables[0].Rows[i]["Name"].ToString(), dsentry.Tables[0].Rows[i]["ClntUCC"].ToString(), dsentry.Tables[0].Rows[i]["FName"].ToString(), dsentry.Tables[0].Rows[i]["MName"].ToString(),   
@@ -256,7 +252,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
                             string ModuleInfo = "KRA";
 
-                            oGenericXML.Add_XML(KraXMLPath, key, key1, val, ModuleInfo);
+                            oGenericXML.Add_XML(KraXMLPath, key, keyTypes, val, ModuleInfo);
                         }
                     }
                     else
@@ -299,7 +295,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 if (ds.Tables[0].Rows.Count > 0)
                 {
-                    NewPageCount = Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) % Convert.ToInt32(P_PageSize) == 0 ? Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize) : (Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize)) + 1;
+                    NewPageCount = Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) % P_PageSize == 0 ? Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize : (Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize) + 1;
                     oAspxHelper.BindGrid(GridEntryRecord, ds);
                     GridEntryRecord.JSProperties["cpRefreshNavPanel"] = "ShowBtnClick" + '~' + PageNumber + '~' + NewPageCount + "~" + Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString());
                 }
@@ -354,7 +350,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                     oGenericXML.BindXmlWithGridView(GridEntryRecord, KraXMLPath);
 
                     ds = oGenericXML.ReadXml(KraXMLPath);
-                    NewPageCount = Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) % Convert.ToInt32(P_PageSize) == 0 ? Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize) : (Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize)) + 1;
+                    NewPageCount = Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) % P_PageSize == 0 ? Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize : (Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize) + 1;
 
                     GridEntryRecord.JSProperties["cpRefreshNavPanel"] = QueryStr[2] + '~' + QueryStr[1] + '~' + NewPageCount + "~" + Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString());
                 }
@@ -367,13 +363,13 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 ds = MergedClientDetailForedit();
             }
-            if (EntryType == "EDIT" || (File.Exists(Server.MapPath(KraXMLPath)) == false))
+            if (EntryType == "EDIT" || (!File.Exists(Server.MapPath(KraXMLPath))))
             {
                 if (ds.Tables.Count > 0)
                 {
                     if (ds.Tables[0].Rows.Count > 0)
                     {
-                        NewPageCount = Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) % Convert.ToInt32(P_PageSize) == 0 ? Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize) : (Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize)) + 1;
+                        NewPageCount = Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) % P_PageSize == 0 ? Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize : (Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize) + 1;
 
                         oAspxHelper.BindGrid(GridEntryRecord, ds);
                         GridEntryRecord.JSProperties["cpRefreshNavPanel"] = QueryStr[2] + '~' + QueryStr[1] + '~' + NewPageCount + "~" + Convert.ToInt32(ds.Tables[0].Rows[0]["TotalRecord"].ToString());
@@ -386,7 +382,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                                              "RegisteredAddress", "PAddress1", "PAddress2", "PAddress3", "RegCity", "RegState", "RegCountry", "RegPin", 
                                              "Status", "StatusID", "MrgStatus", "MrgStatusID", "Proffession", "ProffessionID", "Email_Ids", "PhoneMobile_Numbers", 
                                              "FatherName", "PanCardNumber", "CreatedBy", "CreateDateTime", "TotalRecord"};
-                                string[] key1 = { "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S" };
+                                string[] keyTypes = { "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S", "S" };
 
                                 string[] val = {ds.Tables[0].Rows[i]["ClntID"].ToString(),ds.Tables[0].Rows[i]["FormNo"].ToString(),ds.Tables[0].Rows[i]["ClientType"].ToString(),"",
                                             ds.Tables[0].Rows[i]["Name"].ToString(), ds.Tables[0].Rows[i]["ClntUCC"].ToString(), ds.Tables[0].Rows[i]["FName"].ToString(), ds.Tables[0].Rows[i]["MName"].ToString(),   
@@ -409,7 +405,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
                                 string ModuleInfo = "KRA";
 
-                                oGenericXML.Add_XML(KraXMLPath, key, key1, val, ModuleInfo);
+                                oGenericXML.Add_XML(KraXMLPath, key, keyTypes, val, ModuleInfo);
                             }
                         }
 
@@ -433,14 +429,13 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             PageNumber = 1;
             CompanyID = ComboCompany.Value.ToString();
 
-            DataSet dsentry = new DataSet();
-            dsentry = MergedClientDetailForedit();
+            DataSet dsentry = MergedClientDetailForedit();
           
             if (dsentry.Tables.Count > 0)
             {
                 if (dsentry.Tables[0].Rows.Count > 0)
                 {
-                    NewPageCount = Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) % Convert.ToInt32(P_PageSize) == 0 ? Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize) : (Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) / Convert.ToInt32(P_PageSize)) + 1;
+                    NewPageCount = Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) % P_PageSize == 0 ? Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize : (Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString()) / P_PageSize) + 1;
 
                     oAspxHelper.BindGrid(GridEntryRecord, dsentry);
                     GridEntryRecord.JSProperties["cpRefreshNavPanel"] = "ShowBtnClick~1~" + NewPageCount + "~" + Convert.ToInt32(dsentry.Tables[0].Rows[0]["TotalRecord"].ToString());
@@ -470,27 +465,27 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             CompanyID = vCompanyID;
             string folderName = Server.MapPath("../KRA/KRADoc/");
 
-            string strCobined = null;
+            string strCombined = null;
             if (_EntryProfileType == "F" || _EntryProfileType == "P")
             {
-                string[] listOfFiles = Directory.GetFiles(Server.MapPath("../KRA/KRADoc/"), "KRA_*" + CompanyID + "_" + "F" + "_Inserting");
-                string[] listOfFiles2 = Directory.GetFiles(Server.MapPath("../KRA/KRADoc/"), "KRA_*" + CompanyID + "_" + "P" + "_Inserting");
+                string[] listOfFiles = Directory.GetFiles(Server.MapPath("../KRA/KRADoc/"), "KRA_*" + CompanyID + "_F_Inserting");
+                string[] listOfFiles2 = Directory.GetFiles(Server.MapPath("../KRA/KRADoc/"), "KRA_*" + CompanyID + "_P_Inserting");
 
                 string[] fileNames = new string[listOfFiles.Length + listOfFiles2.Length];
                 listOfFiles.CopyTo(fileNames, 0); // Copies listOfFiles to fileNames starting at index 0
                 listOfFiles2.CopyTo(fileNames, listOfFiles.Length); // Copies listOfFiles2 to fileNames after listOfFiles
 
-                strCobined = oGenericXML.AppendXMLFiles(folderName, fileNames);
+                strCombined = oGenericXML.AppendXMLFiles(folderName, fileNames);
             }
             else if (_EntryProfileType == "M")
             {
-                string[] listOfFiles = Directory.GetFiles(Server.MapPath("../KRA/KRADoc/"), "KRA_*" + CompanyID + "_M" + "_Inserting");
-                strCobined = oGenericXML.AppendXMLFiles(folderName, listOfFiles);
+                string[] listOfFiles = Directory.GetFiles(Server.MapPath("../KRA/KRADoc/"), "KRA_*" + CompanyID + "_M_Inserting");
+                strCombined = oGenericXML.AppendXMLFiles(folderName, listOfFiles);
             }
             else if (_EntryProfileType == "C")
             {
-                string[] listOfFiles = Directory.GetFiles(Server.MapPath("../KRA/KRADoc/"), "KRA_" + "*" + CompanyID + "_C_Inserting");
-                strCobined = oGenericXML.AppendXMLFiles(folderName, listOfFiles);
+                string[] listOfFiles = Directory.GetFiles(Server.MapPath("../KRA/KRADoc/"), "KRA_*" + CompanyID + "_C_Inserting");
+                strCombined = oGenericXML.AppendXMLFiles(folderName, listOfFiles);
             }
 
             //move the combined file
@@ -501,9 +496,9 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 oGenericXML.Discard_XML(combinedXmlName);
             }
 
-            if (File.Exists(strCobined))
+            if (File.Exists(strCombined))
             {
-                System.IO.File.Move(strCobined, Server.MapPath(combinedXmlName));
+                System.IO.File.Move(strCombined, Server.MapPath(combinedXmlName));
 
                 //update serial no
                 XmlDataSource XMLDS = new XmlDataSource();
@@ -516,8 +511,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                     XMLDS.Save();
                 }
 
-                DataSet dsInd1 = new DataSet();
-                dsInd1 = oGenericXML.ReadXml(combinedXmlName);
+                DataSet dsInd1 = oGenericXML.ReadXml(combinedXmlName);
                 dsInd1.Tables[0].Columns.Add("Name", typeof(string));
                 dsInd1.Tables[0].Columns.Add("RegisteredAddress", typeof(string));
                 dsInd1.Tables[0].Columns.Add("CorrespondenceAddress", typeof(string));

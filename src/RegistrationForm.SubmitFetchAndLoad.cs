@@ -18,9 +18,9 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
     private void InsertSPCall()
     {
-        string[] C = new string[4];
-        string[] O = new string[4];
-        string[] T = new string[4];
+        string[] paramNames = new string[4];
+        string[] paramValues = new string[4];
+        string[] paramTypes = new string[4];
 
         KraXMLPath = "../KRA/KRADoc/KRA_" + AppliNo + "_" + CompanyID + "_" + _EntryProfileType + "_" + FormStatus;
         if (IsUnderKraDocFolder(KraXMLPath) && System.IO.File.Exists(Server.MapPath(KraXMLPath)))
@@ -28,9 +28,9 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             DataSet DSKraXML = new DataSet();
             DSKraXML.ReadXml(Server.MapPath(KraXMLPath));
 
-            C[0] = "KraXML";
-            O[0] = DSKraXML.GetXml();
-            T[0] = "V";
+            paramNames[0] = "KraXML";
+            paramValues[0] = DSKraXML.GetXml();
+            paramTypes[0] = "V";
         }
 
 
@@ -42,16 +42,16 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 DataSet DSKraRecordXML = new DataSet();
                 DSKraRecordXML.ReadXml(Server.MapPath(KraXMLPath));
 
-                C[1] = "KraRecordXML";
-                O[1] = DSKraRecordXML.GetXml();
-                T[1] = "V";
+                paramNames[1] = "KraRecordXML";
+                paramValues[1] = DSKraRecordXML.GetXml();
+                paramTypes[1] = "V";
             }
         }
         else
         {
-            C[1] = "KraRecordXML";
-            O[1] = "null";
-            T[1] = "V";
+            paramNames[1] = "KraRecordXML";
+            paramValues[1] = "null";
+            paramTypes[1] = "V";
         }
 
         if (EntryType == "AddEdit")
@@ -59,16 +59,16 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             EntryType = "ADD";
         }
 
-        C[2] = "EntryType";
-        O[2] = EntryType;
-        T[2] = "V";
+        paramNames[2] = "EntryType";
+        paramValues[2] = EntryType;
+        paramTypes[2] = "V";
 
-        C[3] = "User";
-        O[3] = _UserID;
-        T[3] = "V";
+        paramNames[3] = "User";
+        paramValues[3] = _UserID;
+        paramTypes[3] = "V";
 
         DataSet DSRE = new DataSet();
-        DSRE = oGenericXML.Save_Records("KRA_Insert_RegistrationForm", C, O, T);
+        DSRE = oGenericXML.Save_Records("KRA_Insert_RegistrationForm", paramNames, paramValues, paramTypes);
 
         if (DSRE.Tables.Count > 0)
         {
@@ -103,7 +103,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
         string OtherFilter = string.Empty;
         string[] splt;
-        string[] splIP;
+        string[] grpParts;
 
         if (ddlGroup.Text == "Client")
         {
@@ -112,68 +112,68 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         }
         else if (ddlGroup.Text == "Group")
         {
-            splIP = txtSelectionID_hidden.Text.Split('~');
-            OtherFilter = splIP[0];
+            grpParts = txtSelectionID_hidden.Text.Split('~');
+            OtherFilter = grpParts[0];
         }
         else
         {
             OtherFilter = txtSelectionID_hidden.Text;
         }
 
-        String[] P = new String[12];
-        P[0] = "FetchType|" + GenericStoreProcedure.ParamDBType.varchar + "|10|" + "ADD" + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[1] = "GrpBy|" + GenericStoreProcedure.ParamDBType.varchar + "|20|" + ddlGroup.Text + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[2] = "GrpByID|" + GenericStoreProcedure.ParamDBType.varchar + "|255|" + OtherFilter + "|" + GenericStoreProcedure.ParamType.General + "";
+        String[] procParams = new String[12];
+        procParams[0] = "FetchType|" + GenericStoreProcedure.ParamDBType.varchar + "|10|" + "ADD" + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[1] = "GrpBy|" + GenericStoreProcedure.ParamDBType.varchar + "|20|" + ddlGroup.Text + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[2] = "GrpByID|" + GenericStoreProcedure.ParamDBType.varchar + "|255|" + OtherFilter + "|" + GenericStoreProcedure.ParamType.General;
         if (ddlGroup.Text == "Group")
         {
-            P[3] = "GrpType|" + GenericStoreProcedure.ParamDBType.varchar + "|200|" + ddlgrouptype.Text + "|" + GenericStoreProcedure.ParamType.General + "";
+            procParams[3] = "GrpType|" + GenericStoreProcedure.ParamDBType.varchar + "|200|" + ddlgrouptype.Text + "|" + GenericStoreProcedure.ParamType.General;
         }
         else
         {
-            P[3] = "GrpType|" + GenericStoreProcedure.ParamDBType.varchar + "|200|" + "null" + "|" + GenericStoreProcedure.ParamType.General + "";
+            procParams[3] = "GrpType|" + GenericStoreProcedure.ParamDBType.varchar + "|200|" + "null" + "|" + GenericStoreProcedure.ParamType.General;
         }
 
-        P[4] = "User|" + GenericStoreProcedure.ParamDBType.varchar + "|10|" + _UserID + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[5] = "Company|" + GenericStoreProcedure.ParamDBType.varchar + "|15|" + ComboCompany.Value.ToString() + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[6] = "ClntType|" + GenericStoreProcedure.ParamDBType.varchar + "|15|" + ClntType + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[7] = "CreatedateTime|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + oDBEngine.GetDate() + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[8] = "PageSize|" + GenericStoreProcedure.ParamDBType.Int + "|0|" + PageSize.ToString() + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[9] = "PageNumber|" + GenericStoreProcedure.ParamDBType.Int + "|0|" + (PageNumber).ToString() + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[10] = "FromDate|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + RecordFrmDt.Date + "|" + GenericStoreProcedure.ParamType.General + "";
-        P[11] = "ToDate|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + RecordToDt.Date + "|" + GenericStoreProcedure.ParamType.General + "";
+        procParams[4] = "User|" + GenericStoreProcedure.ParamDBType.varchar + "|10|" + _UserID + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[5] = "Company|" + GenericStoreProcedure.ParamDBType.varchar + "|15|" + ComboCompany.Value.ToString() + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[6] = "ClntType|" + GenericStoreProcedure.ParamDBType.varchar + "|15|" + ClntType + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[7] = "CreatedateTime|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + oDBEngine.GetDate() + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[8] = "PageSize|" + GenericStoreProcedure.ParamDBType.Int + "|0|" + PageSize.ToString() + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[9] = "PageNumber|" + GenericStoreProcedure.ParamDBType.Int + "|0|" + (PageNumber).ToString() + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[10] = "FromDate|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + RecordFrmDt.Date + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[11] = "ToDate|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + RecordToDt.Date + "|" + GenericStoreProcedure.ParamType.General;
 
         oGenericStoreProcedure = new GenericStoreProcedure(); oGenericMethod = new GenericMethod();
-        DataSet FetchDS = oGenericStoreProcedure.Procedure_DataSet(P, "KRA_Fetch_RegistrationForm");
+        DataSet FetchDS = oGenericStoreProcedure.Procedure_DataSet(procParams, "KRA_Fetch_RegistrationForm");
 
         return FetchDS;
     }
 
     private DataSet FetchClientDetailForEdit()
     {
-        String[] PM = new String[12];
-        PM[0] = "FetchType|" + GenericStoreProcedure.ParamDBType.varchar + "|10|" + EntryType + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[1] = "GrpBy|" + GenericStoreProcedure.ParamDBType.varchar + "|20|" + ddlGroup.Text + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[2] = "GrpByID|" + GenericStoreProcedure.ParamDBType.varchar + "|255|" + txtSelectionID_hidden.Text + "|" + GenericStoreProcedure.ParamType.General + "";
+        String[] procParams = new String[12];
+        procParams[0] = "FetchType|" + GenericStoreProcedure.ParamDBType.varchar + "|10|" + EntryType + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[1] = "GrpBy|" + GenericStoreProcedure.ParamDBType.varchar + "|20|" + ddlGroup.Text + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[2] = "GrpByID|" + GenericStoreProcedure.ParamDBType.varchar + "|255|" + txtSelectionID_hidden.Text + "|" + GenericStoreProcedure.ParamType.General;
         if (ddlGroup.Text == "Group")
         {
-            PM[3] = "GrpType|" + GenericStoreProcedure.ParamDBType.varchar + "|200|" + ddlgrouptype.Text + "|" + GenericStoreProcedure.ParamType.General + "";
+            procParams[3] = "GrpType|" + GenericStoreProcedure.ParamDBType.varchar + "|200|" + ddlgrouptype.Text + "|" + GenericStoreProcedure.ParamType.General;
         }
         else
         {
-            PM[3] = "GrpType|" + GenericStoreProcedure.ParamDBType.varchar + "|200|" + "null" + "|" + GenericStoreProcedure.ParamType.General + "";
+            procParams[3] = "GrpType|" + GenericStoreProcedure.ParamDBType.varchar + "|200|" + "null" + "|" + GenericStoreProcedure.ParamType.General;
         }
 
-        PM[4] = "User|" + GenericStoreProcedure.ParamDBType.varchar + "|10|" + _UserID + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[5] = "Company|" + GenericStoreProcedure.ParamDBType.varchar + "|15|" + CompanyID + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[6] = "ClntType|" + GenericStoreProcedure.ParamDBType.varchar + "|15|" + ClntType + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[7] = "CreatedateTime|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + oDBEngine.GetDate() + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[8] = "PageSize|" + GenericStoreProcedure.ParamDBType.Int + "|0|" + PageSize.ToString() + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[9] = "PageNumber|" + GenericStoreProcedure.ParamDBType.Int + "|0|" + (PageNumber).ToString() + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[10] = "FromDate|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + RecordFrmDt.Date + "|" + GenericStoreProcedure.ParamType.General + "";
-        PM[11] = "ToDate|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + RecordToDt.Date + "|" + GenericStoreProcedure.ParamType.General + "";
+        procParams[4] = "User|" + GenericStoreProcedure.ParamDBType.varchar + "|10|" + _UserID + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[5] = "Company|" + GenericStoreProcedure.ParamDBType.varchar + "|15|" + CompanyID + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[6] = "ClntType|" + GenericStoreProcedure.ParamDBType.varchar + "|15|" + ClntType + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[7] = "CreatedateTime|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + oDBEngine.GetDate() + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[8] = "PageSize|" + GenericStoreProcedure.ParamDBType.Int + "|0|" + PageSize.ToString() + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[9] = "PageNumber|" + GenericStoreProcedure.ParamDBType.Int + "|0|" + (PageNumber).ToString() + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[10] = "FromDate|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + RecordFrmDt.Date + "|" + GenericStoreProcedure.ParamType.General;
+        procParams[11] = "ToDate|" + GenericStoreProcedure.ParamDBType.datetime + "|0|" + RecordToDt.Date + "|" + GenericStoreProcedure.ParamType.General;
 
         oGenericStoreProcedure = new GenericStoreProcedure(); oGenericMethod = new GenericMethod();
-        DataSet FetchDSForEdit = oGenericStoreProcedure.Procedure_DataSet(PM, "KRA_Fetch_RegistrationForm");
+        DataSet FetchDSForEdit = oGenericStoreProcedure.Procedure_DataSet(procParams, "KRA_Fetch_RegistrationForm");
 
         return FetchDSForEdit;
     }
@@ -238,8 +238,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             for (int Icp = 0; Icp < xmldts.GetXmlDocument().SelectNodes("NewDataSet/KRA").Count; Icp++)
             {
                 System.Xml.XmlNode nodess = xmldts.GetXmlDocument().SelectNodes("NewDataSet/KRA").Item(Icp);
-                int Ic = Icp + 1;
-                nodess.ChildNodes[0].InnerText = Ic.ToString();
+                nodess.ChildNodes[0].InnerText = (Icp + 1).ToString();
                 xmldts.Save();//Save the Content in Same XML
             }
 
@@ -316,7 +315,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             MergedFetchDS.Tables[0].Rows.Add(dr);
         }
 
-        int a = 0;
+        int filledRowCount = 0;
         if (CrtdKRAFetchDS.Tables.Count > 0)
         {
             for (int R1 = 0; R1 < CrtdKRAFetchDS.Tables[0].Rows.Count; R1++)
@@ -336,7 +335,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
 
                 MergedFetchDS.Tables[0].Rows[R1]["BindWith"] = CrtdKRAFetchDS.Tables[0].Rows[R1]["BindWith"];
             }
-            a = CrtdKRAFetchDS.Tables[0].Rows.Count;
+            filledRowCount = CrtdKRAFetchDS.Tables[0].Rows.Count;
         }
 
         if (AddNewClntFetchDS.Tables.Count > 0)
@@ -345,27 +344,27 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 if (AddNewClntFetchDS.Tables[0].Rows[R2]["ClientType"].ToString() == ClntType)
                 {
-                    MergedFetchDS.Tables[0].Rows[a]["ClientType"] = AddNewClntFetchDS.Tables[0].Rows[R2]["ClientType"];
-                    MergedFetchDS.Tables[0].Rows[a]["FormNo"] = AddNewClntFetchDS.Tables[0].Rows[R2]["FormNo"];
-                    MergedFetchDS.Tables[0].Rows[a]["ApplicatnNo"] = AddNewClntFetchDS.Tables[0].Rows[R2]["ApplicatnNo"];
-                    MergedFetchDS.Tables[0].Rows[a]["ClntID"] = AddNewClntFetchDS.Tables[0].Rows[R2]["ClntID"];
-                    MergedFetchDS.Tables[0].Rows[a]["ClntUCC"] = AddNewClntFetchDS.Tables[0].Rows[R2]["ClntUCC"];
-                    MergedFetchDS.Tables[0].Rows[a]["Name"] = AddNewClntFetchDS.Tables[0].Rows[R2]["Name"];
-                    MergedFetchDS.Tables[0].Rows[a]["DOB"] = AddNewClntFetchDS.Tables[0].Rows[R2]["DOB"];
-                    MergedFetchDS.Tables[0].Rows[a]["RegisteredAddress"] = AddNewClntFetchDS.Tables[0].Rows[R2]["RegisteredAddress"];
-                    MergedFetchDS.Tables[0].Rows[a]["CorrespondenceAddress"] = AddNewClntFetchDS.Tables[0].Rows[R2]["CorrespondenceAddress"];
-                    MergedFetchDS.Tables[0].Rows[a]["Status"] = AddNewClntFetchDS.Tables[0].Rows[R2]["Status"];
-                    MergedFetchDS.Tables[0].Rows[a]["CreatedBy"] = AddNewClntFetchDS.Tables[0].Rows[R2]["CreatedBy"];
-                    MergedFetchDS.Tables[0].Rows[a]["CreateDateTime"] = AddNewClntFetchDS.Tables[0].Rows[R2]["CreateDateTime"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["ClientType"] = AddNewClntFetchDS.Tables[0].Rows[R2]["ClientType"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["FormNo"] = AddNewClntFetchDS.Tables[0].Rows[R2]["FormNo"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["ApplicatnNo"] = AddNewClntFetchDS.Tables[0].Rows[R2]["ApplicatnNo"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["ClntID"] = AddNewClntFetchDS.Tables[0].Rows[R2]["ClntID"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["ClntUCC"] = AddNewClntFetchDS.Tables[0].Rows[R2]["ClntUCC"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["Name"] = AddNewClntFetchDS.Tables[0].Rows[R2]["Name"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["DOB"] = AddNewClntFetchDS.Tables[0].Rows[R2]["DOB"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["RegisteredAddress"] = AddNewClntFetchDS.Tables[0].Rows[R2]["RegisteredAddress"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["CorrespondenceAddress"] = AddNewClntFetchDS.Tables[0].Rows[R2]["CorrespondenceAddress"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["Status"] = AddNewClntFetchDS.Tables[0].Rows[R2]["Status"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["CreatedBy"] = AddNewClntFetchDS.Tables[0].Rows[R2]["CreatedBy"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["CreateDateTime"] = AddNewClntFetchDS.Tables[0].Rows[R2]["CreateDateTime"];
 
-                    MergedFetchDS.Tables[0].Rows[a]["BindWith"] = AddNewClntFetchDS.Tables[0].Rows[R2]["BindWith"];
+                    MergedFetchDS.Tables[0].Rows[filledRowCount]["BindWith"] = AddNewClntFetchDS.Tables[0].Rows[R2]["BindWith"];
 
-                    a++;
+                    filledRowCount++;
                 }
             }
         }
         // Rows made above for saved entries of another client type stay unfilled: they go.
-        while (MergedFetchDS.Tables[0].Rows.Count > a) MergedFetchDS.Tables[0].Rows.RemoveAt(a);
+        while (MergedFetchDS.Tables[0].Rows.Count > filledRowCount) MergedFetchDS.Tables[0].Rows.RemoveAt(filledRowCount);
 
         for (int R1 = 0; R1 < MergedFetchDS.Tables[0].Rows.Count; R1++)
         {
@@ -521,8 +520,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 }
             }
         }
-        string Connova = Page.ClientScript.GetCallbackEventReference(this, "arg", "ReceiveServerData", "context");
-        String Con = "function CallServer(arg, context)" + "{ " + Connova + ";}";
-        Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "CallServer", Con, true);
+        string callbackReference = Page.ClientScript.GetCallbackEventReference(this, "arg", "ReceiveServerData", "context");
+        String callServerScript = "function CallServer(arg, context)" + "{ " + callbackReference + ";}";
+        Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "CallServer", callServerScript, true);
     }
 }

@@ -22,12 +22,12 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
     /// </summary>
     private void WriteIntoXML()
     {
-        string ClType = "";
-        string FormNoVal = "";
-        string bsePan = "";
+        string ClientSource = "";
+        string AppliNoVal = "";
+        string PanExempt = "";
         string Gender = "";
         string Marital = "";
-        string splitIntro = "";
+        string Nationality = "";
         int AccHolderTypeFlag = 0;
         int AccHolderType = 0;
         int AccountType = 0;
@@ -47,7 +47,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         string PDistrict = "";
         string CityP = "";
         string JDAddressFlag = "";
-        string JD_Type = "";
+        string JD_AddressType = "";
         string JD_Address1 = "";
         string JD_Address2 = "";
         string JD_Address3 = "";
@@ -56,21 +56,21 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         string JD_State = "";
         string JD_District = "";
         string JD_City = "";
-        string JD_AddressType = "";
+        string JD_AddressProof = "";
         string JD_AddressProofValidDate = "";
-        string AddressPrfValidDt = "";
-        // dtt and tm start from oDBEngine.GetDate. tm keeps that value only when the Addresses
-        // section is not read, because the address branches always overwrite it with a chosen date
-        // or an empty string.
+        string POthrAddressPrfText = "";
+        // dtt and PAddressPrfValidDtText start from oDBEngine.GetDate. PAddressPrfValidDtText keeps
+        // that value only when the Addresses section is not read, because the address branches
+        // always overwrite it with a chosen date or an empty string.
         DateTime dtt = oDBEngine.GetDate(); 
-        string tm = dtt.ToString("MM-dd-yyyy");
+        string PAddressPrfValidDtText = dtt.ToString("MM-dd-yyyy");
 
         string AdrsPrfVal = "", AdrsPrfVal2 = "", SamText = "", IPVConTypeVal = "";
         string CountryValue = "", StateValue = "", CityValue = "";
         string Incm = "", Occu = "", IPVDone = "", IPVDoneby = "";
         string PEP = "", AddressType = "";
         string tinCountryValue = "", existingClient = "";
-        string TxtTIN = "", ResidentialStatus = "", TaxapplicantresidentFlag = "", Jurisdictionofresidence = "", ResidentTaxIdentificationNumber = "", PlaceofBirth = "", CountryofBirth = "";
+        string TinValue = "", ResidentialStatus = "", TaxapplicantresidentFlag = "", Jurisdictionofresidence = "", ResidentTaxIdentificationNumber = "", PlaceofBirth = "", CountryofBirth = "";
         // PEP is read regardless of the section flags and stays empty when nothing is selected.
         if (rdPEP.Value != null)
         {
@@ -111,31 +111,31 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             }
         }
         // Client source codes: an existing client gives "2" and a new client gives "1". An import
-        // gives 3, 4 or 5 by agency text, and an import from any other agency leaves ClType empty
+        // gives 3, 4 or 5 by agency text, and an import from any other agency leaves ClientSource empty
         // while existingClient is still "N".
-        if (rdExCl.Checked == true)
+        if (rdExCl.Checked)
         {
-            ClType = "2";
+            ClientSource = "2";
             existingClient = "Y";
         }
-        else if (rdNwCl.Checked == true)
+        else if (rdNwCl.Checked)
         {
-            ClType = "1";
+            ClientSource = "1";
             existingClient = "N";
         }
-        else if (rdImport.Checked == true)
+        else if (rdImport.Checked)
         {
             if (ComboAgency.Text == "NDML")
             {
-                ClType = "3";
+                ClientSource = "3";
             }
             else if (ComboAgency.Text == "CVL")
             {
-                ClType = "4";
+                ClientSource = "4";
             }
             else if (ComboAgency.Text == "DotEx")
             {
-                ClType = "5";
+                ClientSource = "5";
             }
 
             existingClient = "N";
@@ -145,42 +145,42 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         // number, so TxtAppliNo "A12" with TxtFormNo "F9" gives "A12".
         if (TxtAppliNo.Text == "")
         {
-            FormNoVal = TxtFormNo.Text.Trim();
+            AppliNoVal = TxtFormNo.Text.Trim();
         }
         else
         {
-            FormNoVal = TxtAppliNo.Text.Trim();
+            AppliNoVal = TxtAppliNo.Text.Trim();
         }
         
         // Identity locals are read only in this block. When Identitys is not "Y", Gender, Marital,
-        // splitIntro and the other identity strings stay empty and the integer codes stay 0.
+        // Nationality and the other identity strings stay empty and the integer codes stay 0.
         if (Identitys == "Y")
         {
-            if (rdMale.Checked == true)
+            if (rdMale.Checked)
             {
                 Gender = "M";
             }
-            else if (rdFemale.Checked == true)
+            else if (rdFemale.Checked)
             {
                 Gender = "F";
             }
-            if (rdSingl.Checked == true)
+            if (rdSingl.Checked)
             {
                 Marital = "S";
             }
-            else if (rdMrd.Checked == true)
+            else if (rdMrd.Checked)
             {
                 Marital = "M";
             }
             // Nationality is "01" for Indian, otherwise the trimmed text typed into TxtOthr. With
             // neither button checked it stays empty.
-            if (rdIndian.Checked == true)
+            if (rdIndian.Checked)
             {
-                splitIntro = "01";
+                Nationality = "01";
             }
-            else if (rdOthr.Checked == true)
+            else if (rdOthr.Checked)
             {
-                splitIntro = TxtOthr.Text.ToString().Trim();
+                Nationality = TxtOthr.Text.Trim();
             }
             // Only positive codes are kept, so a zero or negative selection leaves the flag at 0.
             if(cmbAccHolderTypeFlag.Value!=null && Convert.ToInt32(cmbAccHolderTypeFlag.Value)>0)
@@ -253,13 +253,13 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             {
                 CountryofBirth = cmbCountryofBirth.Value.ToString();
             }
-            if (rdPanxmptY.Checked == true)
+            if (rdPanxmptY.Checked)
             {
-                bsePan = "Y";
+                PanExempt = "Y";
             }
-            else if (rdPanxmptN.Checked == true)
+            else if (rdPanxmptN.Checked)
             {
-                bsePan = "N";
+                PanExempt = "N";
             }
             if (ComboIdentityProof.Value != null)
             {
@@ -290,7 +290,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // With CbSame ticked, the permanent address is a copy of the correspondence controls,
             // including its proof code and date, and SamText "Y" records that choice.
             // ComboCountry, ComboState and ComboCity must all hold a value here.
-            if (CbSame.Checked == true)
+            if (CbSame.Checked)
             {
                 AddressTypeP = Convert.ToString(cmbAddressType.Value);
                 Address1P = TxtAddress1.Text.Trim();
@@ -301,20 +301,20 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 StateP = ComboState.Value.ToString();
                 CityP = ComboCity.Value.ToString();
                 AdrsPrfVal2 = AdrsPrfVal;
-                AddressPrfValidDt = TxtOthrAdrsPrf.Text.Trim();
+                POthrAddressPrfText = TxtOthrAdrsPrf.Text.Trim();
                 dtt = ValidDt.Date;
                 // A Date equal to DateTime.MinValue is treated as no date chosen and yields an
-                // empty tm. Otherwise the date is written as two-digit month, two-digit day and
+                // empty PAddressPrfValidDtText. Otherwise the date is written as two-digit month, two-digit day and
                 // four-digit year joined by hyphens.
                 if (Convert.ToDateTime(dtt.ToString()) == DateTime.MinValue)
                 {
-                    tm = String.Empty;
+                    PAddressPrfValidDtText = String.Empty;
                 }
                 else
                 {
                     dtt = ValidDt.Date;
                     dtt = Convert.ToDateTime(dtt.ToString());
-                    tm = dtt.ToString("MM-dd-yyyy");
+                    PAddressPrfValidDtText = dtt.ToString("MM-dd-yyyy");
                 }
                 PDistrict = System.Convert.ToString(txtLocDist.Value);
                 SamText = "Y";
@@ -341,19 +341,19 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 {
                     AdrsPrfVal2 = ComboRegAdrs.Value.ToString();
                 }
-                AddressPrfValidDt = TxtOthrAdrsPrfP.Text.Trim();
+                POthrAddressPrfText = TxtOthrAdrsPrfP.Text.Trim();
                 dtt = ValidDtP.Date;
                 // The permanent branch applies the same empty-date rule to ValidDtP.
                 if (Convert.ToDateTime(dtt.ToString()) == DateTime.MinValue)
                 {
-                    tm = String.Empty;
+                    PAddressPrfValidDtText = String.Empty;
 
                 }
                 else
                 {
                     dtt = ValidDtP.Date;
                     dtt = Convert.ToDateTime(dtt.ToString());
-                    tm = dtt.ToString("MM-dd-yyyy");
+                    PAddressPrfValidDtText = dtt.ToString("MM-dd-yyyy");
                 }
             }
             // JDAddressFlag chooses the source of the JD address: "1" copies the correspondence
@@ -362,8 +362,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             JDAddressFlag = Convert.ToString(cmbJDAddressType.Value);
             if (JDAddressFlag == "3")
             {
-                JD_AddressType = cmbJDCrpndsAdrs.Value.ToString();
-                JD_Type = cmbJDAddType.Value.ToString();
+                JD_AddressProof = cmbJDCrpndsAdrs.Value.ToString();
+                JD_AddressType = cmbJDAddType.Value.ToString();
                 JD_Address1 = txtJDAddress1.Value.ToString();
                 JD_Address2 = txtJDAddress2.Value.ToString();
                 JD_Address3 = txtJDAddress3.Value.ToString();
@@ -392,8 +392,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // the proof and the district may be empty, as in the permanent branch above.
             if (JDAddressFlag == "2")
             {
-                JD_AddressType = Convert.ToString(ComboRegAdrs.Value);
-                JD_Type = cmbPaddressType.Value.ToString();
+                JD_AddressProof = Convert.ToString(ComboRegAdrs.Value);
+                JD_AddressType = cmbPaddressType.Value.ToString();
                 JD_Address1 = TxtAddress1P.Text.Trim();
                 JD_Address2 = TxtAddress2P.Text.Trim();
                 JD_Address3 = TxtAddress3P.Text.Trim();
@@ -419,8 +419,8 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // top of this block.
             if (JDAddressFlag == "1")
             {
-                JD_AddressType = AdrsPrfVal;
-                JD_Type = Convert.ToString(cmbAddressType.Value);
+                JD_AddressProof = AdrsPrfVal;
+                JD_AddressType = Convert.ToString(cmbAddressType.Value);
                 JD_Address1 = TxtAddress1.Text.Trim();
                 JD_Address2 = TxtAddress2.Text.Trim();
                 JD_Address3 = TxtAddress3.Text.Trim();
@@ -460,7 +460,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
                 // The hidden field holds '~'-separated parts, and the third part is kept. Fewer
                 // than three parts, or a null value, falls to the catch and gives "0": "a~b" gives
                 // "0" and "a~b~42" gives "42".
-                IPVDoneby = TxtIPVby_hidden.Value.Split('~')[2].ToString();
+                IPVDoneby = TxtIPVby_hidden.Value.Split('~')[2];
             }
             catch
             {
@@ -498,28 +498,28 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         {
             CityValue = ComboCity.Value.ToString();
         }
-        TxtTIN = Convert.ToString(txtTIN.Value);
+        TinValue = Convert.ToString(txtTIN.Value);
         // The TIN issuing country is stored only when a TIN was entered. An empty TIN leaves the
         // country empty even if one is selected.
-        if (!String.IsNullOrEmpty(TxtTIN) && cmbTINCountry.Value != null)
+        if (!String.IsNullOrEmpty(TinValue) && cmbTINCountry.Value != null)
         {
             tinCountryValue = Convert.ToString(cmbTINCountry.Value);
         }
-        string rMode = "";
-        string CreatedBy = "";
-        string CreateDateTime = "";
+        string ClntUccValue = "";
+        string VerifyUser = "";
+        string AddressPrfValidDtText = "";
 
-        // CreateDateTime holds the correspondence proof date from ValidDt and fills the
+        // AddressPrfValidDtText holds the correspondence proof date from ValidDt and fills the
         // AddressPrfValidDt field. The creation stamp itself comes from oDBEngine.GetDate in the
         // values array.
         if (ValidDt.Date != DateTime.MinValue)
         {
-            dtt = Convert.ToDateTime(ValidDt.Date);
-            CreateDateTime = dtt.ToString("MM-dd-yyyy");
+            dtt = ValidDt.Date;
+            AddressPrfValidDtText = dtt.ToString("MM-dd-yyyy");
         }
 
 // The three arrays hold 141 entries each and are matched purely by position. A field added or
-// moved here must be added or moved at the same index in strOldValues and strNewValues.
+// moved here must be added or moved at the same index in strFieldTypes and strNewValues.
 String[] strFields = new String[]
 {"ClientSource"
 ,"ClientType"
@@ -667,7 +667,7 @@ String[] strFields = new String[]
 ;
         // One "S" per field (fourteen rows of ten plus one), which keeps this array the same
         // length as strFields.
-        String[] strOldValues ={
+        String[] strFieldTypes ={
 "S","S","S","S","S","S","S","S","S","S"
 ,"S","S","S","S","S","S","S","S","S","S"
 ,"S","S","S","S","S","S","S","S","S","S"
@@ -684,21 +684,18 @@ String[] strFields = new String[]
 ,"S","S","S","S","S","S","S","S","S","S"
 ,"S"
       };
-       // Values fill fields by position, and several names differ from the field they fill. rMode
-       // (always empty) fills ClntUCC, the empty local CreatedBy fills VerifyUser, and _UserID
-       // fills CreatedBy. AddressPrfValidDt (the other-proof text) fills POthrAddressPrf and tm
-       // fills PAddressPrfValidDt. JD_Type fills KYCMain_JDAddressType and JD_AddressType fills
-       // KYCMain_JDAddressProof. ComboClType, ComboCompany, ComboPanExempt and ComboCountry are
+       // Values fill fields by position. ClntUccValue and VerifyUser are always empty, and _UserID
+       // fills CreatedBy. ComboClType, ComboCompany, ComboPanExempt and ComboCountry are
        // dereferenced whatever the flags, so they must hold a value.
        String[] strNewValues ={
- ClType
+ ClientSource
  ,ComboClType.Value.ToString()
  ,ComboCompany.Value.ToString()
  ,TxtFormNo.Text.Trim()
- ,TxtClientID.Text.ToString()
- ,FormNoVal
+ ,TxtClientID.Text
+ ,AppliNoVal
  ,AppliDt.Date.ToString("MM-dd-yyyy")
- ,rMode
+ ,ClntUccValue
  ,Identitys
  ,TxtApplicntName.Text.Trim()
  ,TxtApplicntMidlName.Text.Trim()
@@ -709,11 +706,11 @@ String[] strFields = new String[]
  ,dobDt.Date.ToString("dd-MMM-yyyy")
  ,IncorpDt.Date.ToString("MM-dd-yyyy")
  ,ComboIncorpPlc.Text
- ,splitIntro
+ ,Nationality
  ,IdentityStatus
  ,NRIVal
  ,TxtOthrStatus.Text.Trim()
- ,bsePan
+ ,PanExempt
  ,TxtPan.Text.Trim()
  ,TxtUIN.Text.Trim()
  ,TxtRegNo.Text.Trim()
@@ -736,7 +733,7 @@ String[] strFields = new String[]
  , TxtEmlID.Text.Trim()
  , AdrsPrfVal
  ,TxtOthrAdrsPrf.Text.Trim()
- , CreateDateTime
+ , AddressPrfValidDtText
  ,SamText
  , Address1P
  ,Address2P
@@ -746,8 +743,8 @@ String[] strFields = new String[]
  , StateP
  ,CityP
  ,AdrsPrfVal2
- , AddressPrfValidDt
- ,tm
+ , POthrAddressPrfText
+ ,PAddressPrfValidDtText
  ,OtherDetails
  , Incm
  , TxtAmnt.Text.Trim()
@@ -771,13 +768,13 @@ String[] strFields = new String[]
  ,"-1"
  , _UserID
  ,oDBEngine.GetDate().ToString("dd-MMM-yyyy")
- ,CreatedBy
+ ,VerifyUser
  ,TxtStateOthr.Text.Trim()
  ,TxtStateOthrP.Text.Trim()
  ,IPVConTypeVal
  ,TxtBranch.Text.Trim()
- ,TxtBranch_hidden.Value.ToString()
- ,txtApplicantPrefix.Text.Trim(),btnFather.Checked == true ? "01" : "02",txtFatherPrefix.Text,txtFatherFirstName.Text,txtFatherMiddleName.Text,txtFatherLastName.Text,
+ ,TxtBranch_hidden.Value
+ ,txtApplicantPrefix.Text.Trim(),btnFather.Checked ? "01" : "02",txtFatherPrefix.Text,txtFatherFirstName.Text,txtFatherMiddleName.Text,txtFatherLastName.Text,
  txtMaidenNamePrefix.Text,txtMaidenNameFirst.Text,txtMaidenNameMiddle.Text,txtMaidenNameLast.Text,txtMotherNamePrefix.Text,txtMotherFirstName.Text,txtMotherMiddleName.Text,txtMotherLastName.Text
 , hdnApplicantNameUpdateFlag.Value
 , hdnPersonalEntityDetailsUpdateFlag.Value
@@ -788,9 +785,9 @@ String[] strFields = new String[]
 , hdnIdentityDetailsUpdateFlag.Value
 , hdnRelatedPersonDetailsFlag.Value
 , hdnControllingPersonDetailsFlag.Value
-, hdnImageDetailsUpdateFlag.Value,AccHolderTypeFlag.ToString(),AccHolderType.ToString(),AccountType.ToString(),CountryofIncorporation,CountryresidenceTaxLaws,IdentificationType,TxtTIN,tinCountryValue.ToString()
+, hdnImageDetailsUpdateFlag.Value,AccHolderTypeFlag.ToString(),AccHolderType.ToString(),AccountType.ToString(),CountryofIncorporation,CountryresidenceTaxLaws,IdentificationType,TinValue,tinCountryValue
 ,ResidentialStatus,TaxapplicantresidentFlag,Jurisdictionofresidence,ResidentTaxIdentificationNumber,CountryofBirth,PlaceofBirth,txtIdentityNo.Text,AddressType,HDistrict,PDistrict,AddressTypeP,JDAddressFlag
-                  ,JD_Type
+                  ,JD_AddressType
                   ,JD_Address1
                   ,JD_Address2
                   ,JD_Address3
@@ -799,7 +796,7 @@ String[] strFields = new String[]
                   ,JD_Country
                   ,JD_District
                   ,JD_Pin
-                  ,JD_AddressType
+                  ,JD_AddressProof
                   ,JD_AddressProofValidDate
 };
         // CmnUpdt is always "Y" for EDIT and AddEdit. In that case the record is updated when the
@@ -809,29 +806,29 @@ String[] strFields = new String[]
         {
             if (System.IO.File.Exists(Server.MapPath(KraXMLPath)))
             {
-                oGenericXML.Update_XML(KraXMLPath, strFields, strOldValues, strNewValues, "KRA", "", "1");
+                oGenericXML.Update_XML(KraXMLPath, strFields, strFieldTypes, strNewValues, "KRA", "", "1");
             }
             else
             {
-                oGenericXML.Add_XML(KraXMLPath, strFields, strOldValues, strNewValues, "KRA");
+                oGenericXML.Add_XML(KraXMLPath, strFields, strFieldTypes, strNewValues, "KRA");
             }
         }
         else if (Identitys == "Y" || Addresses == "Y" || OtherDetails == "Y")
         {
             // When CmnUpdt is not "Y" but some section is flagged, the record is updated without
             // checking that the file exists.
-            oGenericXML.Update_XML(KraXMLPath, strFields, strOldValues, strNewValues, "KRA", "", "1");
+            oGenericXML.Update_XML(KraXMLPath, strFields, strFieldTypes, strNewValues, "KRA", "", "1");
         }
         else
         {
             // With no flag set, the same update-or-create choice as the first branch applies.
             if (System.IO.File.Exists(Server.MapPath(KraXMLPath)))
             {
-                oGenericXML.Update_XML(KraXMLPath, strFields, strOldValues, strNewValues, "KRA", "", "1");
+                oGenericXML.Update_XML(KraXMLPath, strFields, strFieldTypes, strNewValues, "KRA", "", "1");
             }
             else
             {
-                oGenericXML.Add_XML(KraXMLPath, strFields, strOldValues, strNewValues, "KRA");
+                oGenericXML.Add_XML(KraXMLPath, strFields, strFieldTypes, strNewValues, "KRA");
             }
         }
     }

@@ -157,22 +157,19 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
         CombinedGroupByQuery = string.Empty;
         if (WhichCall == "CallAjax-Branch")
         {
-            String CombinedQuery = oGenericMethod.GetAllBranch();
-            CombinedGroupByQuery = CombinedQuery;
+            CombinedGroupByQuery = oGenericMethod.GetAllBranch();
         }
         // Expects "CallAjax-Group~Type", and the text after the first '~' becomes the group type;
         // without a '~', indexing [1] throws.
         if (WhichCall.Contains("CallAjax-Group"))
         {
-            String GrpType = WhichCall.Split('~')[1].ToString();
-            String CombinedQuery = oGenericMethod.GetAllGroups(GrpType);
-            CombinedGroupByQuery = CombinedQuery;
+            String GrpType = WhichCall.Split('~')[1];
+            CombinedGroupByQuery = oGenericMethod.GetAllGroups(GrpType);
         }
         // Only client contacts, selected with the "CL" code, are listed.
         if (WhichCall == "CallAjax-Client")
         {
-            String CombinedQuery = oGenericMethod.GetAllContact("CL");
-            CombinedGroupByQuery = CombinedQuery;
+            CombinedGroupByQuery = oGenericMethod.GetAllContact("CL");
         }
     }
 
@@ -183,7 +180,7 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
     
     void ICallbackEventHandler.RaiseCallbackEvent(string eventArgument)
     {
-        string rawEventArgument = eventArgument.ToString();
+        string rawEventArgument = eventArgument;
 
         // Group requests carry a type suffix, so they are matched with Contains rather than
         // equality.
@@ -201,40 +198,40 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // the part before it becomes the id.
             string[] splitData = rawEventArgument.Split('~');
             string[] parms = splitData[1].Split(',');
-            string WhichType = "";
+            string selectedIds = "";
             string WhichDisplay = "";
             for (int i = 0; i < parms.Length; i++)
             {
                 // For Branch and Group the ids are joined as they are: "Branch~12;Main,15;North"
-                // gives WhichType "12,15" and a reply of "Branch!12,15".
+                // gives selectedIds "12,15" and a reply of "Branch!12,15".
                 if (splitData[0] != "Client")
                 {
                     string[] SingleParam = parms[i].Split(';');
-                    if (WhichType == "")
+                    if (selectedIds == "")
                     {
-                        WhichType = SingleParam[0];
+                        selectedIds = SingleParam[0];
                         WhichDisplay = SingleParam[0] + ";" + SingleParam[1];
                     }
                     else
                     {
-                        WhichType += "," + SingleParam[0];
+                        selectedIds += "," + SingleParam[0];
                         WhichDisplay += "," + SingleParam[0] + ";" + SingleParam[1];
                     }
                 }
                 else
                 {
                     // For Client the id is cut at the first '-' and quoted: "Client~C001-Ann;Ann"
-                    // gives WhichType "'C001'" and a reply of "Client!'C001'".
+                    // gives selectedIds "'C001'" and a reply of "Client!'C001'".
                     string[] SingleParam = parms[i].Split(';');
                     string[] SingleParamValue = SingleParam[0].Split('-');
-                    if (WhichType == "")
+                    if (selectedIds == "")
                     {
-                        WhichType = "'" + SingleParamValue[0] + "'";
+                        selectedIds = "'" + SingleParamValue[0] + "'";
                         WhichDisplay = "'" + SingleParamValue[0] + "';" + SingleParam[1];
                     }
                     else
                     {
-                        WhichType += ",'" + SingleParamValue[0] + "'";
+                        selectedIds += ",'" + SingleParamValue[0] + "'";
                         WhichDisplay += (",'" + SingleParamValue[0] + "';" + SingleParam[1]);
                     }
                 }
@@ -243,15 +240,15 @@ public partial class KRA_Pages_RegistrationForm : System.Web.UI.Page, System.Web
             // Any prefix other than Branch, Group or Client leaves data unset.
             if (splitData[0] == "Branch")
             {
-                data = "Branch!" + WhichType;
+                data = "Branch!" + selectedIds;
             }
             else if (splitData[0] == "Group")
             {
-                data = "Group!" + WhichType;
+                data = "Group!" + selectedIds;
             }
             else if (splitData[0] == "Client")
             {
-                data = "Client!" + WhichType;
+                data = "Client!" + selectedIds;
             }
         }
     }
