@@ -73,30 +73,30 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
         }
         if (Request.QueryString["parentF"] != null && File.Exists(Server.MapPath(Request.QueryString["parentF"])) && File.Exists(Server.MapPath("../KRA/KRADOC/" + Path.GetFileName(Request.QueryString["docF"]))))
         {
-             int val =0;
+             int statusColumn = 0;
 
              if (ApplicableFor == "Customer/Client")
                  {
-                     val = 77;
+                     statusColumn = 77;
                  }
              else
              {
-                 val = 78;
+                 statusColumn = 78;
 
              }
 
 
             GenericXML xml = new GenericXML();
-            string[,] s1 = xml.XmlMethods(GenericXML.XWhichMethod.GetNode, "../KRA/KRADOC/", ParentXmlFileName, "NewDataSet/KRA", null, -1, val);
-                string kraidandkrastatus = s1[0, 0].Split('_')[0];
+            string[,] statusNode = xml.XmlMethods(GenericXML.XWhichMethod.GetNode, "../KRA/KRADOC/", ParentXmlFileName, "NewDataSet/KRA", null, -1, statusColumn);
+                string kraidandkrastatus = statusNode[0, 0].Split('_')[0];
 
                 string rejectedreason = "";
 
 
-                if (s1[0, 0].Split('_').Length > 1)
+                if (statusNode[0, 0].Split('_').Length > 1)
                 {
-                    string vvvv = s1[0, 0].Split('_')[1];
-                    rejectedreason = vvvv.Split('^')[0];
+                    string rejectionPart = statusNode[0, 0].Split('_')[1];
+                    rejectedreason = rejectionPart.Split('^')[0];
                 }
                 string imagestr = null;
 
@@ -138,7 +138,7 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
                     
                     string[] src = imagestr.Split('!');
                     string sourcepath = "";
-                    string documentnamee = "";
+                    string documentNames = "";
                     
                     for (int x= 0; x < src.Length; x++)
                     {
@@ -148,9 +148,9 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
 
                         if (sourcepath == "")
                         {
-                            if (File.Exists(Server.MapPath("..\\KRA\\KRADOC\\" + src[x].ToString().Replace('~', '^').Split('^')[1])))
+                            if (File.Exists(Server.MapPath("..\\KRA\\KRADOC\\" + src[x].Replace('~', '^').Split('^')[1])))
                             {
-                                sourcepath = src[x].ToString().Replace('~', '^').Split('^')[1];
+                                sourcepath = src[x].Replace('~', '^').Split('^')[1];
                             }
                             else
                             {
@@ -165,33 +165,33 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
                             }
                             if (dt.Rows.Count > 0)
                             {
-                                documentnamee = dt.Rows[0][0].ToString();
+                                documentNames = dt.Rows[0][0].ToString();
                             }
                             else
                             {
-                                documentnamee = "No Image Available";
+                                documentNames = "No Image Available";
                             }
                         }
                         else
                         {
-                            if (File.Exists(Server.MapPath("..\\KRA\\KRADOC\\" + src[x].ToString().Replace('~', '^').Split('^')[1])))
+                            if (File.Exists(Server.MapPath("..\\KRA\\KRADOC\\" + src[x].Replace('~', '^').Split('^')[1])))
                             {
-                                sourcepath = sourcepath + "~" + src[x].ToString().Replace('~', '^').Split('^')[1];
+                                sourcepath = sourcepath + "~" + src[x].Replace('~', '^').Split('^')[1];
                             }
                             else
                             {
                                 sourcepath = sourcepath + "~" + "No Image";
                             }
-                            string dtyid = src[x].ToString().Replace('~', '^').Split('^')[1];
-                            string dtyyidd = dtyid.Split('/')[0];
-                            dt = OGenericMethod.GetDataTable("select ltrim(rtrim(isnull(dty_documentType,''))) from tbl_master_documentType where dty_id='" + dtyyidd.ToString().Replace("'", "''") + "'");
+                            string docSource = src[x].Replace('~', '^').Split('^')[1];
+                            string docTypeId = docSource.Split('/')[0];
+                            dt = OGenericMethod.GetDataTable("select ltrim(rtrim(isnull(dty_documentType,''))) from tbl_master_documentType where dty_id='" + docTypeId.Replace("'", "''") + "'");
                             if (dt.Rows.Count > 0)
                             {
-                                documentnamee = documentnamee + "~" + dt.Rows[0][0].ToString();
+                                documentNames = documentNames + "~" + dt.Rows[0][0].ToString();
                             }
                             else
                             {
-                                documentnamee = documentnamee + "~" + "No Image Available";
+                                documentNames = documentNames + "~" + "No Image Available";
                             }
                         }
                     
@@ -202,7 +202,7 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
                         sourcepath = "none";
                     }
 
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "jScript4", "<script language='javascript'>imageanchorset('" + HttpUtility.JavaScriptStringEncode(sourcepath) + "','" + HttpUtility.JavaScriptStringEncode(documentnamee) + "','" + HttpUtility.JavaScriptStringEncode(kraidandkrastatus) + "','" + HttpUtility.JavaScriptStringEncode(rejectedreason) + "');</script>");
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "jScript4", "<script language='javascript'>imageanchorset('" + HttpUtility.JavaScriptStringEncode(sourcepath) + "','" + HttpUtility.JavaScriptStringEncode(documentNames) + "','" + HttpUtility.JavaScriptStringEncode(kraidandkrastatus) + "','" + HttpUtility.JavaScriptStringEncode(rejectedreason) + "');</script>");
                 }
                 else
                 {
@@ -225,11 +225,11 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
         CbpSuggestdocument.JSProperties["cpverifieddoc"] = null;
         CbpSuggestdocument.JSProperties["cpupdatedoc"] = null;
 
-        string cntKRAPoints = e.Parameter.Split('~')[0];
+        string command = e.Parameter.Split('~')[0];
 
 
         int totaldoc = 0;
-        if (cntKRAPoints == "openpopup")
+        if (command == "openpopup")
         {
             DataSet dataset1 = new DataSet();
             dataset1.ReadXml(Server.MapPath("../KRA/KRADOC/" + DocXmlFileName));
@@ -247,62 +247,60 @@ public partial class Kra_KraAuthentication_ImageViewer : System.Web.UI.Page, Sys
                 }
             }
 
-            int verifiedalreadyfiled = 0;
-            int totaldocused = 0;
+            int verifiedCount = 0;
 
             errorimage = e.Parameter.Split('~')[2];
             genericXML.XmlMethods(GenericXML.XWhichMethod.GetNode, "../KRA/KRADOC/", DocXmlFileName, "NewDataSet/KRADocRecord", null, -1, 4);
 
             CbpSuggestdocument.JSProperties["cptotaldoc"] = totaldoc;
-            totaldocused = totaldoc;
-            verifiedalreadyfiled = Convert.ToInt32(e.Parameter.Split('~')[1]);
-            verifiedalreadyfiled = totaldocused - verifiedalreadyfiled;
-            CbpSuggestdocument.JSProperties["cpverifieddoc"] = verifiedalreadyfiled;
+            verifiedCount = Convert.ToInt32(e.Parameter.Split('~')[1]);
+            verifiedCount = totaldoc - verifiedCount;
+            CbpSuggestdocument.JSProperties["cpverifieddoc"] = verifiedCount;
         }
 
-        if (cntKRAPoints == "proceed")
+        if (command == "proceed")
         {
             string verificationstatus = e.Parameter.Split('~')[1];
             string verificationstatus1 = e.Parameter.Split('~')[2];
 
-            string make = "";
+            string joinedErrorImages = "";
 
-                int val = 0;
+                int statusColumn = 0;
 
 
                             if (ApplicableFor == "Customer/Client")
                  {
-                     val = 77;
+                     statusColumn = 77;
                  }
              else
              {
-                 val = 78;
+                 statusColumn = 78;
 
              }
 
             if (verificationstatus == verificationstatus1)
             {
-                string[,] lastSelectedAction = new string[1, 1];
-                lastSelectedAction[0, 0] = "1";
-                genericXML.XmlMethods(GenericXML.XWhichMethod.SetNode, "../KRA/KRADOC/", ParentXmlFileName, "NewDataSet/KRA", lastSelectedAction, val, 4);
+                string[,] statusValue = new string[1, 1];
+                statusValue[0, 0] = "1";
+                genericXML.XmlMethods(GenericXML.XWhichMethod.SetNode, "../KRA/KRADOC/", ParentXmlFileName, "NewDataSet/KRA", statusValue, statusColumn, 4);
             }
             else
             {
                 string[] errorimages = (errorimage ?? "").Split('$');
                 for (int m = 0; m < errorimages.Length; m++)
                 {
-                    if (make == "")
+                    if (joinedErrorImages == "")
                     {
-                        make = errorimages[m].ToString();
+                        joinedErrorImages = errorimages[m];
                     }
                     else
                     {
-                        make = make + "$" + errorimages[m].ToString();
+                        joinedErrorImages = joinedErrorImages + "$" + errorimages[m];
                     }
                 }
-                string[,] lastSelectedAction = new string[1, 1];
-                lastSelectedAction[0, 0] = "0_" + make;
-                genericXML.XmlMethods(GenericXML.XWhichMethod.SetNode, "../KRA/KRADOC/", ParentXmlFileName, "NewDataSet/KRA", lastSelectedAction, val, 4);
+                string[,] statusValue = new string[1, 1];
+                statusValue[0, 0] = "0_" + joinedErrorImages;
+                genericXML.XmlMethods(GenericXML.XWhichMethod.SetNode, "../KRA/KRADOC/", ParentXmlFileName, "NewDataSet/KRA", statusValue, statusColumn, 4);
             }
 
             CbpSuggestdocument.JSProperties["cpupdatedoc"] = "close";

@@ -87,7 +87,7 @@ using ServicesWEB;
             {
                 if (Request.QueryString["docF"] != null)
                 {
-                    DocXmlFileName = Request.QueryString["docF"].ToString();
+                    DocXmlFileName = Request.QueryString["docF"];
                 }
                 if (Request.QueryString["appFor"] != null)
                 {
@@ -98,10 +98,10 @@ using ServicesWEB;
             if (IsInsideFolder(Server.MapPath("../KRA/KRADOC/"), strDocPath) && File.Exists(strDocPath))
             {
                 string strImage = null;
-                System.IO.FileInfo FileInfo = new System.IO.FileInfo(Server.MapPath(".") + "\\KRADoc\\" + DocXmlFileName);
-                if (IsInsideFolder(Server.MapPath(".") + "\\KRADoc", FileInfo.FullName) && FileInfo.Exists)
+                System.IO.FileInfo docFile = new System.IO.FileInfo(Server.MapPath(".") + "\\KRADoc\\" + DocXmlFileName);
+                if (IsInsideFolder(Server.MapPath(".") + "\\KRADoc", docFile.FullName) && docFile.Exists)
                 {
-                    string[] Filelist = new string[] { FileInfo.FullName };
+                    string[] Filelist = new string[] { docFile.FullName };
 
                     GenericXML oGenericXML = new GenericXML();
                     string strFileName = oGenericXML.AppendXMLFiles(Server.MapPath(".") + "\\KRADoc", Filelist);
@@ -137,16 +137,16 @@ using ServicesWEB;
                 {
                     string[] aryImage = strImage.Split('!');
                     string strPath = "";
-                    string strImageIds = "";
+                    string strDocTypeNames = "";
 
                     for (int j = 0; j < aryImage.Length; j++)
                     {
                         DataTable docs = new DataTable();
                         if (strPath == "")
                         {
-                            if (File.Exists(Server.MapPath("..\\KRA\\KRADOC\\" + aryImage[j].ToString().Replace("~", "^").Split('^')[1])))
+                            if (File.Exists(Server.MapPath("..\\KRA\\KRADOC\\" + aryImage[j].Replace("~", "^").Split('^')[1])))
                             {
-                                strPath = aryImage[j].ToString().Replace("~", "^").Split('^')[1];
+                                strPath = aryImage[j].Replace("~", "^").Split('^')[1];
                             }
                             else
                             {
@@ -158,35 +158,35 @@ using ServicesWEB;
                             }
                             if (docs.Rows.Count > 0)
                             {
-                                strImageIds = docs.Rows[0][0].ToString();
+                                strDocTypeNames = docs.Rows[0][0].ToString();
                             }
                             else
                             {
-                                strImageIds = "No Image Available";
+                                strDocTypeNames = "No Image Available";
                             }
                         }
                         else
                         {
 
-                            if (File.Exists(Server.MapPath("..\\KRA\\KRADOC\\" + aryImage[j].ToString().Replace("~", "^").Split('^')[1])))
+                            if (File.Exists(Server.MapPath("..\\KRA\\KRADOC\\" + aryImage[j].Replace("~", "^").Split('^')[1])))
                             {
-                                strPath = strPath + "~" + aryImage[j].ToString().Replace("~", "^").Split('^')[1];
+                                strPath = strPath + "~" + aryImage[j].Replace("~", "^").Split('^')[1];
                             }
                             else
                             {
                                 strPath = strPath + "~" + "No Image";
                             }
                            
-                            string strpath= aryImage[j].ToString().Replace("~", "^").Split('^')[1];
-                            string Dtypecode = strpath.Split('/')[0];
+                            string strDocSource= aryImage[j].Replace("~", "^").Split('^')[1];
+                            string Dtypecode = strDocSource.Split('/')[0];
                             docs = OGenericMethod.GetDataTable("select ltrim(rtrim(isnull(dty_documentType,''))) from tbl_master_documentType where dty_id='" + Dtypecode.Replace("'", "''") + "'");
                             if (docs.Rows.Count > 0)
                             {
-                                strImageIds = strImageIds + "~" + docs.Rows[0][0].ToString();
+                                strDocTypeNames = strDocTypeNames + "~" + docs.Rows[0][0].ToString();
                             }
                             else
                             {
-                                strImageIds = strImageIds + "~" + "No Image Available";
+                                strDocTypeNames = strDocTypeNames + "~" + "No Image Available";
                             }
 
                         }
@@ -196,7 +196,7 @@ using ServicesWEB;
                     {
                         strPath = "none";
                     }
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "jScript", "<script language='javascript'>imageanchorset('" + HttpUtility.JavaScriptStringEncode(strPath) + "','" + HttpUtility.JavaScriptStringEncode(strImageIds) + "');</script>");
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "jScript", "<script language='javascript'>imageanchorset('" + HttpUtility.JavaScriptStringEncode(strPath) + "','" + HttpUtility.JavaScriptStringEncode(strDocTypeNames) + "');</script>");
                 }
                 else
                 {
@@ -216,15 +216,14 @@ using ServicesWEB;
             CbpSuggestdocument.JSProperties["cptotaldoc"] = null;
             CbpSuggestdocument.JSProperties["cpverifieddoc"] = null;
             CbpSuggestdocument.JSProperties["cpupdatedoc"] = null;
-            int Count1;
-            Count1 = 0;
+            int totalDocCount = 0;
 
-            string strSegVise = e.Parameter.Split('~')[0];
+            string strCommand = e.Parameter.Split('~')[0];
             if (!IsInsideFolder(Server.MapPath("../KRA/KRADOC/"), Server.MapPath("../KRA/KRADOC/" + DocXmlFileName)))
             {
                 return;
             }
-            if (strSegVise == "openpopup")
+            if (strCommand == "openpopup")
             {
 
                 DataSet Doc_Info = new DataSet();
@@ -240,27 +239,25 @@ using ServicesWEB;
                             {
                                 if (Doc_Info.Tables[0].Rows[i]["ApplicableFor"].ToString() == ApplicableFor)
                                 {
-                                    Count1 = Count1 + 1;
+                                    totalDocCount = totalDocCount + 1;
                                 }
                             }
                         }
                     }
                 }
-                int Count2;
-                Count2 = 0;
                 errorimage = e.Parameter.Split('~')[2];
                 oGenericXML.XmlMethods(GenericXML.XWhichMethod.OpenDocument, "../KRA/KRADOC/", DocXmlFileName, "NewDataSet/KRADocRecord");
-                CbpSuggestdocument.JSProperties["cptotaldoc"] = Count1;
-                Count2 = Convert.ToInt32(e.Parameter.Split('~')[1]);
-                CbpSuggestdocument.JSProperties["cpverifieddoc"] = Count2;
+                CbpSuggestdocument.JSProperties["cptotaldoc"] = totalDocCount;
+                int verifiedDocCount = Convert.ToInt32(e.Parameter.Split('~')[1]);
+                CbpSuggestdocument.JSProperties["cpverifieddoc"] = verifiedDocCount;
             }
-            if (strSegVise == "proceed")
+            if (strCommand == "proceed")
             {
                 int NodeID = 0;
-                string strExpandLink = "";
+                string strInvalidRowIds = "";
                 string strFileName = e.Parameter.Split('~')[1];
                 string strImageid = e.Parameter.Split('~')[2];
-                string[] arynode = errorimage.Split('$');
+                string[] aryErrorImages = errorimage.Split('$');
 
                 DataSet Doc_Info = new DataSet();
                 Doc_Info.ReadXml(Server.MapPath("../KRA/KRADOC/" + DocXmlFileName));
@@ -301,31 +298,31 @@ using ServicesWEB;
                 }
                 dt.AcceptChanges();
 
-                foreach (string expandlink in arynode)
+                foreach (string errorImageEntry in aryErrorImages)
                 {
                     foreach (DataRow dr in dt.Rows)
                     {
-                        if (expandlink.Substring(3).ToString() == dr["NodeID"].ToString())
+                        if (errorImageEntry.Substring(3) == dr["NodeID"].ToString())
                         {
-                            if (strExpandLink == "")
+                            if (strInvalidRowIds == "")
                             {
-                                strExpandLink = dr["RowID"].ToString();
+                                strInvalidRowIds = dr["RowID"].ToString();
                             }
                             else
                             {
-                                strExpandLink = strExpandLink + "," + dr["RowID"].ToString();
+                                strInvalidRowIds = strInvalidRowIds + "," + dr["RowID"].ToString();
                             }
                             break;
                         }
                     }
                 }
-                string[] Invalidaryrowid = strExpandLink.Split(',');
+                string[] Invalidaryrowid = strInvalidRowIds.Split(',');
 
 
                 for (int j = 0; j < Invalidaryrowid.Length; j++)
                 {
 
-                    oGenericXML.Delete_Row_XML("../KRA/KRADOC/" + DocXmlFileName, Invalidaryrowid[j].ToString());
+                    oGenericXML.Delete_Row_XML("../KRA/KRADOC/" + DocXmlFileName, Invalidaryrowid[j]);
                 }
                 CbpSuggestdocument.JSProperties["cpupdatedoc"] = "close";
             }
