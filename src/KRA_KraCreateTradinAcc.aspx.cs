@@ -151,37 +151,37 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
                         // setting value leaves both visible.
                         if (P_globvalue == "Manual")
                         {
-                            if (GvAuthRecord.Columns[0].Visible == true)
+                            if (GvAuthRecord.Columns[0].Visible)
                             {
                                 GvAuthRecord.Columns[0].Visible = false;
                             }
                         }
                         if (P_globvalue == "Auto")
                         {
-                            if (GvAuthRecord.Columns[1].Visible == true)
+                            if (GvAuthRecord.Columns[1].Visible)
                             {
                                 GvAuthRecord.Columns[1].Visible = false;
                             }
                         }
                         // In the plain "S" listing, columns 8 to 12 are shown again, because the
                         // "Next" and "create" views hide them.
-                        if (GvAuthRecord.Columns[8].Visible == false)
+                        if (!GvAuthRecord.Columns[8].Visible)
                         {
                             GvAuthRecord.Columns[8].Visible = true;
                         }
-                        if (GvAuthRecord.Columns[9].Visible == false)
+                        if (!GvAuthRecord.Columns[9].Visible)
                         {
                             GvAuthRecord.Columns[9].Visible = true;
                         }
-                        if (GvAuthRecord.Columns[10].Visible == false)
+                        if (!GvAuthRecord.Columns[10].Visible)
                         {
                             GvAuthRecord.Columns[10].Visible = true;
                         }
-                        if (GvAuthRecord.Columns[11].Visible == false)
+                        if (!GvAuthRecord.Columns[11].Visible)
                         {
                             GvAuthRecord.Columns[11].Visible = true;
                         }
-                        if (GvAuthRecord.Columns[12].Visible == false)
+                        if (!GvAuthRecord.Columns[12].Visible)
                         {
                             GvAuthRecord.Columns[12].Visible = true;
                         }
@@ -198,14 +198,14 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
                         oAspxHelper.BindGrid(GvAuthRecord, Gridbind);
                         if (P_globvalue == "Manual")
                         {
-                            if (GvAuthRecord.Columns[0].Visible == true)
+                            if (GvAuthRecord.Columns[0].Visible)
                             {
                                 GvAuthRecord.Columns[0].Visible = false;
                             }
                         }
                         if (P_globvalue == "Auto")
                         {
-                            if (GvAuthRecord.Columns[1].Visible == true)
+                            if (GvAuthRecord.Columns[1].Visible)
                             {
                                 GvAuthRecord.Columns[1].Visible = false;
                             }
@@ -236,14 +236,14 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
                     oAspxHelper.BindGrid(GvAuthRecord, Gridbind);
                     if(P_globvalue == "Manual")
                     {
-                        if (GvAuthRecord.Columns[0].Visible == true)
+                        if (GvAuthRecord.Columns[0].Visible)
                         {
                            GvAuthRecord.Columns[0].Visible = false;
                         }
                     }
                     if(P_globvalue == "Auto")
                     {
-                        if (GvAuthRecord.Columns[1].Visible == true)
+                        if (GvAuthRecord.Columns[1].Visible)
                         {
                             GvAuthRecord.Columns[1].Visible = false;
                         }
@@ -367,7 +367,7 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
             SelectedIds = (SelectedIds == null) ? "0" : SelectedIds.Substring(0, SelectedIds.LastIndexOf(','));
             SelectedIds = SelectedIds.Replace("'", "");
             // Remember this selection for the later "create" step, which compares against it.
-            P_stepid = SelectedIds.ToString();
+            P_stepid = SelectedIds;
             DataFetchandGridBind(SelectedIds, "Next", P_globnumber);
         }
         // Builds SelectedIds from the rows still ticked. DeSelectedIds is then rebuilt from the
@@ -390,19 +390,19 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
             SelectedIds = SelectedIds.Replace("'", "");
             // P_stepid must have been set by an earlier "Next" callback. Without it, Session has
             // no value and Split fails.
-            string[] tempselected = P_stepid.ToString().Split(',');
-            string[] newselect = SelectedIds.ToString().Split(',');
+            string[] rememberedIds = P_stepid.Split(',');
+            string[] stillSelectedIds = SelectedIds.Split(',');
             // Start from the remembered list between commas and cut out each id that is still
             // selected. For example, "3,7,9" with "3,9" still ticked becomes ",7," and then "7"
             // after the trims below.
             DeSelectedIds = "," + P_stepid + ",";
-            for (int k = 0;k < newselect.Length;k++)
+            for (int k = 0;k < stillSelectedIds.Length;k++)
             {
-                for (int l = 0; l < tempselected.Length; l++)
+                for (int l = 0; l < rememberedIds.Length; l++)
                 {
-                    if(tempselected[l] == newselect[k])
+                    if(rememberedIds[l] == stillSelectedIds[k])
                     {
-                       DeSelectedIds= DeSelectedIds.Replace("," + newselect[k] + ",",",");
+                       DeSelectedIds= DeSelectedIds.Replace("," + stillSelectedIds[k] + ",",",");
                     }
                 }
             }
@@ -424,7 +424,7 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
         // skipped.
         if (e.RowType != GridViewRowType.Data) return;
         int rowVisibleIndex = e.VisibleIndex; 
-        var emailid = e.GetValue("kycmain_id").ToString();
+        var kycMainId = e.GetValue("kycmain_id").ToString();
         var tcode = e.GetValue("partner").ToString();
         // In Manual mode, the first cell becomes a link that passes the row's kycmain_id to the
         // client's openpopupgrid, where the code is entered by hand.
@@ -434,7 +434,7 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
             e.Row.Cells[0].Style.Add("cursor", "hand");
             e.Row.Cells[0].ToolTip = "Click Here To Generate UCC !";
             e.Row.Cells[0].Style.Add("text-decoration", "underline");
-            e.Row.Cells[0].Attributes.Add("onclick", "javascript:openpopupgrid('" + emailid + "');");
+            e.Row.Cells[0].Attributes.Add("onclick", "javascript:openpopupgrid('" + kycMainId + "');");
         }
     }
     /// <summary>
@@ -447,8 +447,8 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
         CbpSuggestdocument.JSProperties["cpSystemucc"] = null;
         CbpSuggestdocument.JSProperties["cpGenerated"] = null;
         CbpSuggestdocument.JSProperties["cpTotalucc"] = null;
-        string mode = e.Parameter.Split('~')[0].ToString();
-        string kycid = e.Parameter.Split('~')[1].ToString();
+        string mode = e.Parameter.Split('~')[0];
+        string kycid = e.Parameter.Split('~')[1];
         string autouccbatch = "";
         // "Systemucc" asks the procedure for a single suggested value, which is returned through
         // cpSystemucc.
@@ -458,15 +458,15 @@ public partial class KRA_KraCreateTradinAcc : System.Web.UI.Page
         }
         if(mode == "Generated")
         {
-            autouccbatch = e.Parameter.Split('~')[2].ToString();
+            autouccbatch = e.Parameter.Split('~')[2];
             oGenericMethod = new GenericMethod();
             // The entered code is placed directly into the SQL text, so any single quotes in it
             // are doubled first.
             string safekycid = kycid.Replace("'", "''");
-            DataTable chkdoc = oGenericMethod.GetDataTable("tbl_master_contactExchange,tbl_master_contact", "top 1 cnt_ucc,crg_tcode", "cnt_ucc='" + safekycid + "' or crg_tcode='" + safekycid + "' and cnt_internalid=crg_cntid ");
+            DataTable existingCodes = oGenericMethod.GetDataTable("tbl_master_contactExchange,tbl_master_contact", "top 1 cnt_ucc,crg_tcode", "cnt_ucc='" + safekycid + "' or crg_tcode='" + safekycid + "' and cnt_internalid=crg_cntid ");
             // If the code is already found as a UCC or trading code, report it back with the code
             // and stop, so the procedure is not called to generate it.
-            if(chkdoc.Rows.Count > 0)
+            if(existingCodes.Rows.Count > 0)
             {
                 CbpSuggestdocument.JSProperties["cpGenerated"] = "This UCC has already used for others" + "~" + kycid;
                 return;

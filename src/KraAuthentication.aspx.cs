@@ -49,7 +49,7 @@ public partial class Kra_KraAuthentication : System.Web.UI.Page
     }
     void DataFetchandGridBind(string id, string mode)
     {
-        DataSet dt = new DataSet();
+        DataSet ds = new DataSet();
         oAspxHelper = new AspxHelper();
         // Each parameter is packed as "name|dbtype|size|value|kind". The ids size of -1 lets the
         // whole comma list go through, and authorizefor takes the one-character record type from
@@ -57,40 +57,40 @@ public partial class Kra_KraAuthentication : System.Web.UI.Page
         string[] reqobj = { "fromdate|" + GenericStoreProcedure.ParamDBType.DATE + "|20|" + dtDate.Value + "|" + GenericStoreProcedure.ParamType.ARGUMENT, 
                             "todate|"   + GenericStoreProcedure.ParamDBType.DATE + "|20|" + dtToDate.Value + "|" + GenericStoreProcedure.ParamType.ARGUMENT,
                             "ids|"      + GenericStoreProcedure.ParamDBType.NVARCHAR + "|" + -1 + "|" + id + "|" + GenericStoreProcedure.ParamType.ARGUMENT, 
-                            "mode|"     + GenericStoreProcedure.ParamDBType.NVARCHAR + "|" + 10 + "|" + mode + "|" + GenericStoreProcedure.ParamType.ARGUMENT,
-                            "authorizefor|"     + GenericStoreProcedure.ParamDBType.NVARCHAR + "|" + 1 + "|" + CmbRecordChoser.SelectedItem.Value + "|" + GenericStoreProcedure.ParamType.ARGUMENT,
-                            "Userid|"     + GenericStoreProcedure.ParamDBType.NVARCHAR + "|" + 10 + "|" + HttpContext.Current.Session["userid"].ToString() + "|" + GenericStoreProcedure.ParamType.ARGUMENT,
-                            "Company|"     + GenericStoreProcedure.ParamDBType.NVARCHAR + "|" + 500 + "|" + HttpContext.Current.Session["userCompanyHierarchy"].ToString() + "|" + GenericStoreProcedure.ParamType.ARGUMENT
+                            "mode|"     + GenericStoreProcedure.ParamDBType.NVARCHAR + "|10|" + mode + "|" + GenericStoreProcedure.ParamType.ARGUMENT,
+                            "authorizefor|"     + GenericStoreProcedure.ParamDBType.NVARCHAR + "|1|" + CmbRecordChoser.SelectedItem.Value + "|" + GenericStoreProcedure.ParamType.ARGUMENT,
+                            "Userid|"     + GenericStoreProcedure.ParamDBType.NVARCHAR + "|10|" + HttpContext.Current.Session["userid"].ToString() + "|" + GenericStoreProcedure.ParamType.ARGUMENT,
+                            "Company|"     + GenericStoreProcedure.ParamDBType.NVARCHAR + "|500|" + HttpContext.Current.Session["userCompanyHierarchy"].ToString() + "|" + GenericStoreProcedure.ParamType.ARGUMENT
                             };
         
         oGenericStoreProcedure = new GenericStoreProcedure();
-        dt = oGenericStoreProcedure.Procedure_DataSet(reqobj, "KraAuthentication");
+        ds = oGenericStoreProcedure.Procedure_DataSet(reqobj, "KraAuthentication");
        
-        if (dt != null)
+        if (ds != null)
         {
-            if (dt.Tables.Count > 0)
+            if (ds.Tables.Count > 0)
             {
-                if (dt.Tables[0].Rows.Count > 0) // Check  If Table has Data
+                if (ds.Tables[0].Rows.Count > 0) // Check  If Table has Data
                 {
                     if (mode == "childgrid")
                     {
-                        oAspxHelper.BindGrid(gridpartner, dt);
+                        oAspxHelper.BindGrid(gridpartner, ds);
                         gridpartner.JSProperties["cpopencontrol"] = "open";
                     }
                     else
                     {
                         // Both the list mode "S" and the update mode "U" come through here, so the
                         // procedure's result decides whether the grid or a message is shown.
-                        if (dt.Tables[0].Columns.Count > 1)
+                        if (ds.Tables[0].Columns.Count > 1)
                         {
-                            oAspxHelper.BindGrid(GvAuthRecord, dt);
+                            oAspxHelper.BindGrid(GvAuthRecord, ds);
                         }
                         else
                         {
                             // A result with a single column is read as a message from the
                             // procedure, such as the outcome of an update, and is sent to the
                             // client instead of being bound.
-                            GvAuthRecord.JSProperties["cpmsgshow"] = dt.Tables[0].Rows[0][0].ToString();
+                            GvAuthRecord.JSProperties["cpmsgshow"] = ds.Tables[0].Rows[0][0].ToString();
                         }
                     }
                 }
@@ -177,9 +177,9 @@ public partial class Kra_KraAuthentication : System.Web.UI.Page
         // The parameter is "command~…" and only the first part is read. "s" turns on the filter
         // row, "All" clears the filter and hides the filter row, and "Update" approves the
         // selected rows.
-        string[] Split = e.Parameters.Split('~');
+        string[] parts = e.Parameters.Split('~');
        
-        string call_from = Split[0];
+        string call_from = parts[0];
         if (call_from == "s")
         {
             GvAuthRecord.Settings.ShowFilterRow = true;
@@ -268,10 +268,10 @@ public partial class Kra_KraAuthentication : System.Web.UI.Page
 
     protected void gridpartner_CustomCallback(object sender, ASPxGridViewCustomCallbackEventArgs e)
     {
-        string[] Split = e.Parameters.Split('~');
+        string[] parts = e.Parameters.Split('~');
         // The partner popup sends the kycmain_id as the first part, and it is used as the ids
         // argument in childgrid mode.
-        string entityid = Split[0].ToString();
+        string entityid = parts[0];
 
         gridpartner.JSProperties["cpopencontrol"] = null;
         DataFetchandGridBind(entityid,"childgrid");

@@ -21,7 +21,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
     string updatebatchnumber = "";
     string idfilename = string.Empty;
     string idfilepath = string.Empty;
-    string id;
+    string exportFileId;
     public string filename
     {
         get { return (string)Session["file"]; }
@@ -116,11 +116,11 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
         oGenericMethod = new GenericMethod();
         oAspxHelper = new AspxHelper();
         ddlimtype.Items.Clear();
-        string Parm1 = e.Parameter.ToString();
-        if (!string.IsNullOrEmpty(Parm1))
+        string parameter = e.Parameter.ToString();
+        if (!string.IsNullOrEmpty(parameter))
         {
             ddlimtype.Enabled = true;
-            DataTable DTimtype = oGenericMethod.GetDataTable("Select KRAStaticData_Value as value,KRAStaticData_ID as ID from Config_KRAStaticData where KRAStaticData_Type='" + Parm1.ToString().Split('~')[0].Replace("'", "''") + "' and KRAStaticData_KRAId='" + Parm1.ToString().Split('~')[1].Replace("'", "''") + "'");
+            DataTable DTimtype = oGenericMethod.GetDataTable("Select KRAStaticData_Value as value,KRAStaticData_ID as ID from Config_KRAStaticData where KRAStaticData_Type='" + parameter.Split('~')[0].Replace("'", "''") + "' and KRAStaticData_KRAId='" + parameter.Split('~')[1].Replace("'", "''") + "'");
             if (DTimtype.Rows.Count > 0)
             {
                 oAspxHelper.Bind_Combo(ddlimtype, DTimtype, "value", "ID", 0);
@@ -138,27 +138,27 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
         DataSet DTexportdata = new DataSet(); oAspxHelper = new AspxHelper();
         oGenericStoreProcedure=new GenericStoreProcedure();
         oGenericMethod = new GenericMethod();
-        string[] dt = new string[12];
-        dt[0] = "fromdate|" + GenericStoreProcedure.ParamDBType.DateTime + "|20|" + dtDate.Date.ToString("yyyy-MM-dd") + "|" + GenericStoreProcedure.ParamType.Input;
-        dt[1] = "todate|" + GenericStoreProcedure.ParamDBType.DateTime + "|20|" + dtToDate.Date.ToString("yyyy-MM-dd") + "|" + GenericStoreProcedure.ParamType.Input;
-        dt[2] = "ids|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|-1|" + id + "|" + GenericStoreProcedure.ParamType.Input;
-        dt[3] = "mode|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + mode + "|" + GenericStoreProcedure.ParamType.Input;
-        dt[4] = "authorizefor|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|1|" + CmbRecordChoser.SelectedItem.Value + "|" + GenericStoreProcedure.ParamType.Input;
-        dt[5] = "Userid|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + HttpContext.Current.Session["userid"].ToString() + "|" + GenericStoreProcedure.ParamType.Input;
-        dt[6] = "Company|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|500|'" + ((object)ddlcompanytype.SelectedItem.Value).ToString().Trim() + "'|" + GenericStoreProcedure.ParamType.Input;
-        dt[7] = "Clienttype|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + ((object)ddlClientType.SelectedItem.Value).ToString().Substring(0, 1).Trim() + "|" + GenericStoreProcedure.ParamType.Input;
-        dt[8] = "Exporttype|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + ddlExportType.SelectedItem.Text.ToString().Trim() + "|" + GenericStoreProcedure.ParamType.Input;
-        dt[9] = "Exportmode|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + exportmode.ToString().Trim() + "|" + GenericStoreProcedure.ParamType.Input;
+        string[] procParams = new string[12];
+        procParams[0] = "fromdate|" + GenericStoreProcedure.ParamDBType.DateTime + "|20|" + dtDate.Date.ToString("yyyy-MM-dd") + "|" + GenericStoreProcedure.ParamType.Input;
+        procParams[1] = "todate|" + GenericStoreProcedure.ParamDBType.DateTime + "|20|" + dtToDate.Date.ToString("yyyy-MM-dd") + "|" + GenericStoreProcedure.ParamType.Input;
+        procParams[2] = "ids|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|-1|" + id + "|" + GenericStoreProcedure.ParamType.Input;
+        procParams[3] = "mode|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + mode + "|" + GenericStoreProcedure.ParamType.Input;
+        procParams[4] = "authorizefor|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|1|" + CmbRecordChoser.SelectedItem.Value + "|" + GenericStoreProcedure.ParamType.Input;
+        procParams[5] = "Userid|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + HttpContext.Current.Session["userid"].ToString() + "|" + GenericStoreProcedure.ParamType.Input;
+        procParams[6] = "Company|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|500|'" + ddlcompanytype.SelectedItem.Value.ToString().Trim() + "'|" + GenericStoreProcedure.ParamType.Input;
+        procParams[7] = "Clienttype|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + ddlClientType.SelectedItem.Value.ToString().Substring(0, 1).Trim() + "|" + GenericStoreProcedure.ParamType.Input;
+        procParams[8] = "Exporttype|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + ddlExportType.SelectedItem.Text.Trim() + "|" + GenericStoreProcedure.ParamType.Input;
+        procParams[9] = "Exportmode|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + exportmode.Trim() + "|" + GenericStoreProcedure.ParamType.Input;
         if (ddlimtype.Text != "")
-            dt[10] = "IMType|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + ((object)ddlimtype.SelectedItem.Value).ToString().Trim() + "|" + GenericStoreProcedure.ParamType.Input;
+            procParams[10] = "IMType|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + ddlimtype.SelectedItem.Value.ToString().Trim() + "|" + GenericStoreProcedure.ParamType.Input;
         else
-            dt[10] = "IMType|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10||" + GenericStoreProcedure.ParamType.Input;
+            procParams[10] = "IMType|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10||" + GenericStoreProcedure.ParamType.Input;
         if (chkparamucc.Checked)
-            dt[11] = "BatchNumber|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + hdnbatchnumber.Value + "|" + GenericStoreProcedure.ParamType.Input;
+            procParams[11] = "BatchNumber|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + hdnbatchnumber.Value + "|" + GenericStoreProcedure.ParamType.Input;
         else
-            dt[11] = "BatchNumber|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + hdnbatch.Value + "|" + GenericStoreProcedure.ParamType.Input;
+            procParams[11] = "BatchNumber|" + GenericStoreProcedure.ParamDBType.Nvarchar + "|10|" + hdnbatch.Value + "|" + GenericStoreProcedure.ParamType.Input;
             
-            DTexportdata = oGenericStoreProcedure.Procedure_DataSet(dt, "Kra_Export_Fetch");
+            DTexportdata = oGenericStoreProcedure.Procedure_DataSet(procParams, "Kra_Export_Fetch");
         if (hdngridbindornot.Value != "")
         {
           
@@ -217,7 +217,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
                         oAspxHelper.BindGrid(GvAuthRecord);
                         oAspxHelper.BindGrid(BatchCancelGrid);
                         BatchCancelGrid.JSProperties["cpEmpty"] = "nullvalue";
-                        if (((object)CmbRecordChoser.SelectedItem.Value).ToString() == "L")
+                        if (CmbRecordChoser.SelectedItem.Value.ToString() == "L")
                         {
 
                             GvAuthRecord.JSProperties["cpEmpty"] = "nullvalue";
@@ -235,7 +235,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
                 else
                 {
                     oAspxHelper.BindGrid(GvAuthRecord);
-                    if (((object)CmbRecordChoser.SelectedItem.Value).ToString() == "L")
+                    if (CmbRecordChoser.SelectedItem.Value.ToString() == "L")
                     {
                         
                         GvAuthRecord.JSProperties["cpEmpty"] = "nullvalue";
@@ -253,7 +253,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
             else
             {
                 oAspxHelper.BindGrid(GvAuthRecord);
-                if (((object)CmbRecordChoser.SelectedItem.Value).ToString() == "L")
+                if (CmbRecordChoser.SelectedItem.Value.ToString() == "L")
                 {
                     
                     GvAuthRecord.JSProperties["cpEmpty"] = "nullvalue";
@@ -297,7 +297,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
                         { MON = serverdatetime.Date.Month.ToString(); }
                         else { MON = "0" + serverdatetime.Date.Month.ToString(); }
                        
-                            if (((object)ddlExportType.SelectedItem.Value).ToString() == "4")
+                            if (ddlExportType.SelectedItem.Value.ToString() == "4")
                         {
                             string Fi = string.Empty;
                             string BRANCHCODE = string.Empty;
@@ -340,7 +340,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
                         else
                         {
                             fcode = serverdatetime.Date.Year + MON + DT;
-                            filename = "KYC_"+((object)ddlClientType.SelectedItem.Value).ToString()+"_" + fcode + ".T" + P_batchnumber;
+                            filename = "KYC_"+ddlClientType.SelectedItem.Value.ToString()+"_" + fcode + ".T" + P_batchnumber;
                         }
                         
                        
@@ -365,12 +365,12 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
                                 foreach (DataRow row in DTexportdata.Tables[3].Rows)
                                 {
                                     int count = DTexportdata.Tables[3].Columns.Count;
-                                    for (int i2 = 0; i2 < count; i2++)
+                                    for (int col = 0; col < count; col++)
                                     {
 
-                                        if (!Convert.IsDBNull(row[i2]))
+                                        if (!Convert.IsDBNull(row[col]))
                                         {
-                                            output.Write(row[i2]);
+                                            output.Write(row[col]);
                                         }
 
                                     }
@@ -382,7 +382,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
                             //insert into export table
                             string table = "Trans_ExportFiles";
                             string columns = "ExportFiles_Segment,ExportFiles_BatchNumber,ExportFiles_Type,ExportFiles_Name,ExportFiles_Path,ExportFiles_CreateUser,ExportFiles_CreateDateTime ";
-                            string values = "'" + Session["userlastsegment"].ToString() + "','" + P_batchnumber.ToString().Replace("'", "''") + "','KRA_" + ddlExportType.SelectedItem.Text.ToString().Replace("'", "''") + "','" + filename.Replace("'", "''") + "','" + savefilepath.Replace("'", "''") + "','" + Session["userid"].ToString() + "','" + DateTime.Now.ToShortDateString() + "'";
+                            string values = "'" + Session["userlastsegment"].ToString() + "','" + P_batchnumber.Replace("'", "''") + "','KRA_" + ddlExportType.SelectedItem.Text.Replace("'", "''") + "','" + filename.Replace("'", "''") + "','" + savefilepath.Replace("'", "''") + "','" + Session["userid"].ToString() + "','" + DateTime.Now.ToShortDateString() + "'";
                          
                             oGenericMethod.CallGeneric_StoreProcedure("InsertIntoTable", "SPECIFICCOL~" + table + "~" + columns + "~" + values + "");
 
@@ -435,7 +435,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
         }
         if (callbackParams[0] == "Show" || callbackParams[0] == "U" || callbackParams[0] == "A" || callbackParams[0] == "L")
         {
-            DataTable DTclientid = oGenericMethod.GetDataTable("select * from tbl_master_company where isnull(cmp_KRAIntermediaryID,'')='' and cmp_internalid='" + ((object)ddlcompanytype.SelectedItem.Value).ToString().Trim().Replace("'", "''") + "'");
+            DataTable DTclientid = oGenericMethod.GetDataTable("select * from tbl_master_company where isnull(cmp_KRAIntermediaryID,'')='' and cmp_internalid='" + ddlcompanytype.SelectedItem.Value.ToString().Trim().Replace("'", "''") + "'");
             if (DTclientid.Rows.Count > 0)
             {
                 GvAuthRecord.JSProperties["cpvalidate"] = "imidnotexist";
@@ -454,24 +454,22 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
 
                 if (GvAuthRecord.Selection.IsRowSelected(i))
                 {
-                    {
 
 
-                        P_SelectedIds = P_SelectedIds + ((object)this.GvAuthRecord.GetRowValues(i, "kycmain_id")).ToString() + ",";
-                        vResultCheckedCount++;
+                    P_SelectedIds = P_SelectedIds + this.GvAuthRecord.GetRowValues(i, "kycmain_id").ToString() + ",";
+                    vResultCheckedCount++;
 
-                    }
                 }
             }
             oGenericMethod = new GenericMethod();
             DataTable DTBATCHNO = new DataTable();
             if (ddlExportType.SelectedItem.Text.ToUpper() != "DOTEX")
             {
-                 DTBATCHNO= oGenericMethod.GetDataTable("select Right(REPLICATE('0',8)+cast(isnull(max(ExportFiles_BatchNumber),0)+1 as varchar(8)),8) as batchnumber from Trans_ExportFiles where ExportFiles_Segment='1' and ExportFiles_Type='KRA_" + ddlExportType.SelectedItem.Text.ToString().Trim().Replace("'", "''") + "'");
+                 DTBATCHNO= oGenericMethod.GetDataTable("select Right(REPLICATE('0',8)+cast(isnull(max(ExportFiles_BatchNumber),0)+1 as varchar(8)),8) as batchnumber from Trans_ExportFiles where ExportFiles_Segment='1' and ExportFiles_Type='KRA_" + ddlExportType.SelectedItem.Text.Trim().Replace("'", "''") + "'");
             }
             else
             {
-                DTBATCHNO = oGenericMethod.GetDataTable("select Right(REPLICATE('0',3)+cast(isnull(max(ExportFiles_BatchNumber),0)+1 as varchar(3)),3) as batchnumber from Trans_ExportFiles where ExportFiles_Segment='1' and ExportFiles_Type='KRA_" + ddlExportType.SelectedItem.Text.ToString().Trim().Replace("'", "''") + "'");
+                DTBATCHNO = oGenericMethod.GetDataTable("select Right(REPLICATE('0',3)+cast(isnull(max(ExportFiles_BatchNumber),0)+1 as varchar(3)),3) as batchnumber from Trans_ExportFiles where ExportFiles_Segment='1' and ExportFiles_Type='KRA_" + ddlExportType.SelectedItem.Text.Trim().Replace("'", "''") + "'");
             
             }
          
@@ -493,10 +491,10 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
     protected void GvAuthRecord_HtmlRowCreated(object sender, DevExpress.Web.ASPxGridView.ASPxGridViewTableRowEventArgs e)
     {
         if (e.RowType != GridViewRowType.Data) return;
-        string kycid = ((object)e.GetValue("kycmain_id")).ToString();
-        string pr = ((object)e.GetValue("partner")).ToString();
-        string kra = ((object)e.GetValue("batchnumber")).ToString();
-        if (pr == "Yes")
+        string kycid = e.GetValue("kycmain_id").ToString();
+        string partner = e.GetValue("partner").ToString();
+        string batchNumber = e.GetValue("batchnumber").ToString();
+        if (partner == "Yes")
         {
             e.Row.Cells[11].Style.Add("cursor", "hand");
             e.Row.Cells[11].ToolTip = "Click Here To View !";
@@ -504,7 +502,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
             e.Row.Cells[11].Style.Add("color", "Blue");
             e.Row.Cells[11].Style.Add("text-decoration", "underline");
         }
-        if (kra != "")
+        if (batchNumber != "")
         {
             e.Row.Cells[0].Controls[0].Visible = false;
             e.Row.Cells[0].ToolTip = "AllReady Exported";
@@ -520,12 +518,12 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
         CbpSuggestdocument.JSProperties["cpcancelbatch"] = null;
         CbpSuggestdocument.JSProperties["cpbatchexist"] = null;
         CbpSuggestdocument.JSProperties["cpmessage"] = null;
-        string[] callbackcancel = e.Parameter.ToString().Split('~');
-        if (callbackcancel[0] == "Cancelbatch")
+        string[] callbackParams = e.Parameter.Split('~');
+        if (callbackParams[0] == "Cancelbatch")
         {
             string batchnumber = e.Parameter.Split('~')[1];
             oGenericMethod = new GenericMethod();
-            int update = oGenericMethod.Update_Table("Master_KYCMain", "KYCMain_ExportDateTime=null,KYCMain_ExportUser=null,KYCMain_BatchNumber=null,Kycmain_kraID=null", "KYCMain_BatchNumber='" + batchnumber.Replace("'", "''") + "' and Kycmain_kraID='" + ((object)ddlExportType.SelectedItem.Value).ToString().Replace("'", "''") + "'");
+            int update = oGenericMethod.Update_Table("Master_KYCMain", "KYCMain_ExportDateTime=null,KYCMain_ExportUser=null,KYCMain_BatchNumber=null,Kycmain_kraID=null", "KYCMain_BatchNumber='" + batchnumber.Replace("'", "''") + "' and Kycmain_kraID='" + ddlExportType.SelectedItem.Value.ToString().Replace("'", "''") + "'");
             if (update > 0)
             {
                 DataFetchandGridBind("NA", "L", "Screen");
@@ -533,13 +531,12 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
             }
 
         }
-        if (callbackcancel[0] == "Export")
+        if (callbackParams[0] == "Export")
         {
-            string P_SelectedIds = this.P_SelectedIds;
             updatebatchnumber = e.Parameter.Split('~')[1];
             oGenericMethod = new GenericMethod();
             DataTable dt = oGenericMethod.GetDataTable("SELECT ExportFiles_BatchNumber,* FROM Trans_ExportFiles" +
-                   " where ExportFiles_Segment='1' and ExportFiles_Type='KRA_"+ddlExportType.SelectedItem.Text.ToString().Replace("'", "''")+"' and ExportFiles_BatchNumber='" + updatebatchnumber.Replace("'", "''") + "'");
+                   " where ExportFiles_Segment='1' and ExportFiles_Type='KRA_"+ddlExportType.SelectedItem.Text.Replace("'", "''")+"' and ExportFiles_BatchNumber='" + updatebatchnumber.Replace("'", "''") + "'");
             if (dt != null && dt.Rows.Count > 0)
             {
                 CbpSuggestdocument.JSProperties["cpbatchexist"] = "Exist";
@@ -556,13 +553,13 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
     protected void cmbExport_SelectedIndexChanged(object sender, EventArgs e)
     {
         oGenericMethod = new GenericMethod();
-        DataTable dt = oGenericMethod.GetDataTable("Trans_ExportFiles", "ExportFiles_ID", "ExportFiles_Segment='1' and ExportFiles_Type='KRA_" + ddlExportType.SelectedItem.Text.ToString().Replace("'", "''") + "'  and ExportFiles_Name='" + Convert.ToString(filename).Replace("'", "''") + "' and ExportFiles_Path='" + Convert.ToString(savefilepath).Replace("'", "''") + "' and ExportFiles_CreateUser='" + Session["userid"].ToString() + "' and ExportFiles_CreateDateTime='" + DateTime.Now.ToShortDateString() + "' and ExportFiles_BatchNumber='" + hdnbatchnumber.Value.Replace("'", "''") + "'");
+        DataTable dt = oGenericMethod.GetDataTable("Trans_ExportFiles", "ExportFiles_ID", "ExportFiles_Segment='1' and ExportFiles_Type='KRA_" + ddlExportType.SelectedItem.Text.Replace("'", "''") + "'  and ExportFiles_Name='" + Convert.ToString(filename).Replace("'", "''") + "' and ExportFiles_Path='" + Convert.ToString(savefilepath).Replace("'", "''") + "' and ExportFiles_CreateUser='" + Session["userid"].ToString() + "' and ExportFiles_CreateDateTime='" + DateTime.Now.ToShortDateString() + "' and ExportFiles_BatchNumber='" + hdnbatchnumber.Value.Replace("'", "''") + "'");
         if (dt.Rows.Count > 0)
         {
-            id = dt.Rows[0][0].ToString();
+            exportFileId = dt.Rows[0][0].ToString();
 
         }
-        DataTable dt1 = oGenericMethod.GetDataTable("Trans_ExportFiles", "ExportFiles_Name,ExportFiles_Path", "ExportFiles_Segment='1' and ExportFiles_Type='KRA_" + ddlExportType.SelectedItem.Text.ToString().Replace("'", "''") + "' and ExportFiles_CreateUser='" + Session["userid"].ToString() + "' and ExportFiles_ID='" + id + "'");
+        DataTable dt1 = oGenericMethod.GetDataTable("Trans_ExportFiles", "ExportFiles_Name,ExportFiles_Path", "ExportFiles_Segment='1' and ExportFiles_Type='KRA_" + ddlExportType.SelectedItem.Text.Replace("'", "''") + "' and ExportFiles_CreateUser='" + Session["userid"].ToString() + "' and ExportFiles_ID='" + exportFileId + "'");
         if (dt1.Rows.Count > 0)
         {
             idfilename = dt1.Rows[0][0].ToString();
@@ -590,8 +587,7 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
     }
     protected void cmbExport1_SelectedIndexChanged(object sender, EventArgs e)
     {
-        string P_SelectedIds = this.P_SelectedIds;
-        DataFetchandGridBind(P_SelectedIds, ((object)ddlExportType.SelectedItem.Value).ToString(), "Export");
+        DataFetchandGridBind(P_SelectedIds, ddlExportType.SelectedItem.Value.ToString(), "Export");
     }
     protected void BatchCancelGrid_CustomCallback(object sender, DevExpress.Web.ASPxGridView.ASPxGridViewCustomCallbackEventArgs e)
     {
@@ -620,10 +616,10 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
         ASPxGridView detailGrid = sender as ASPxGridView;
         DataTable childdv = new DataTable();
         childdv = Dtjournalchild.Copy();
-        string bnumber = ((object)detailGrid.GetMasterRowFieldValues("batchnumber")).ToString();
+        string bnumber = detailGrid.GetMasterRowFieldValues("batchnumber").ToString();
         for (int i = 0; i < childdv.Rows.Count; i++)
         {
-            if (childdv.Rows[i]["batchnumber"].ToString().Trim() != bnumber.ToString().Trim())
+            if (childdv.Rows[i]["batchnumber"].ToString().Trim() != bnumber.Trim())
             {
                 childdv.Rows[i].Delete();
             }
@@ -637,8 +633,8 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
     {
         if (e.RowType != GridViewRowType.Data) return;
 
-        string batchnumber = ((object)e.GetValue("batchnumber")).ToString();
-        string itemcount = ((object)e.GetValue("Counting")).ToString();
+        string batchnumber = e.GetValue("batchnumber").ToString();
+        string itemcount = e.GetValue("Counting").ToString();
         if (batchnumber != "")
         {
 
@@ -657,9 +653,9 @@ public partial class KRA_Kra_Export : System.Web.UI.Page, System.Web.SessionStat
     }
     protected void gridpartner_CustomCallback(object sender, DevExpress.Web.ASPxGridView.ASPxGridViewCustomCallbackEventArgs e)
     {
-        string text = e.Parameters.Split('~')[0].ToString();
+        string kycId = e.Parameters.Split('~')[0];
         gridpartner.JSProperties["cpopencontrol"]=null;
-        DataFetchandGridBind(text, "childgrid", "Screen");
+        DataFetchandGridBind(kycId, "childgrid", "Screen");
     }
 
 }
